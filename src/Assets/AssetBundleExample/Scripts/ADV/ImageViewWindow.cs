@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/*
+ * ADV用窓表示スクリプト
+ */
+
+public class ImageViewWindow : Window
+{
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// ガチャシーンのパラメータクラス
+/// </summary>
+public class GachaSceneParameter : SceneParameter
+{
+	public PlayData.UnitData[] Units;
+}

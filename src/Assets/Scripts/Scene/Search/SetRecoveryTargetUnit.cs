@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SetRecoveryTargetUnit : MonoBehaviour
+{
+
+    [SerializeField]
+    public SearchUnitStatus RecoveryTargetUnit;
+
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,24 @@
+public class CSFont : CSAbstractInterface {
+
+	protected override void SubTapAction()
+	{
+		mGameObjectInfo.mTapAction(gameObject);
+	}
+
+	protected override void SubLongTapAction()
+	{
+	}
+	
+	protected override void SubFlickAction()
+	{
+	}
+
+    protected override void SubDragAndDropAction()
+    {
+    }
+
+    protected override void SubWaiting()
+	{
+    }
+
+}

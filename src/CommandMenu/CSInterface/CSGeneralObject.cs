@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class CSGeneralObject : CSAbstractInterface {
+
+    public static GameObject selectingItem { get; set; }
+
+    protected override void SubTapAction()
+    {
+        mGameObjectInfo.mTapAction(gameObject);
+    }
+
+    protected override void SubLongTapAction()
+    {
+        mGameObjectInfo.mLongTapAction(gameObject);
+    }
+
+    protected override void SubFlickAction()
+    {
+        mGameObjectInfo.mFlickAction(gameObject);
+    }
+
+    protected override void SubDragAndDropAction()
+    {
+    }
+
+    protected override void SubWaiting()
+    {
+        mGameObjectInfo.mWaitingAction(gameObject);
+    }
+
+}

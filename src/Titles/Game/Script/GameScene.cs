@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// ゲーム.
+/// </summary>
+public abstract class GameScene : Scene
+{
+    protected GameScene()
+    {
+    }
+}

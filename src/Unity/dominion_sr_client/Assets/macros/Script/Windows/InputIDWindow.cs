@@ -1,0 +1,6 @@
+using UnityEngine;
+/// <summary>
+/// @brief IDを入力_ウィンドウ
+/// </summary>
+public class InputIDWindow : SubWindow {
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+using System.Collections;
+/// <summary>
+/// @brief ユーザー情報ウインドウクラス
+/// </summary>
+public class UserInfoWindow : SubWindow {
+    [SerializeField]
+    private UIInput UserNameInputFieald;
+    [SerializeField]
+    private UILabel UserNameLabel;
+
+    [SerializeField]
+    private UIInput m_UserNameInput;
+    [SerializeField]
+    private UISprite LeaderUnitSprite;
+
+//	Lv
+    [SerializeField]
+    private UILabel UserLevelLabel;
+//	経験値
+    [SerializeField]
+    private UILabel UserExpLabel;
+//	所有ユニット数
+    [SerializeField]
+    private UILabel UnitCountLabel;
+//	所有アイテム数
+    [SerializeField]
+    private UILabel EquipCountLabel;
+//	アイテム☆HP回復数
+    [SerializeField]
+    private UILabel HPHealingPortionCountLabel;
+//	アイテム☆ST回復数
+    [SerializeField]
+    private UILabel STHealingPortionCountLabel;
+//	所属チーム数
+    [SerializeField]
+    private UILabel TeamCountLabel;
+//	探索チーム数
+    [SerializeField]
+    private UILabel ExpeditionTeamCountLabel;
+//	プレイヤーID
+    [SerializeField]
+    private UILabel UserIDLabel;
+
+    //リーダーユニット
+    private Unit m_Unit;
+    
+    protected override void Start()
+    {
+        
+        base.Start();
+    }
+
+    protected override void OnEnable()
+    {
+    	base.OnEnable();
+        Unit unit = App.Instance.PlayData.CurrentTeam.FirestUnit.BaseUnit;
+
+        if (unit != null) 
+        {
+            PlayData.UnitData unitData = new PlayData.UnitData(unit);
+            m_Unit = unitData.BaseUnit;
+        }
+        StartCoroutine(SetUserDatas());
+    }
+    
+    public override void Show ()
+    {
+        base.Show ();
+    }
+
+    private IEnumerator SetUserDatas()
+    {
+        StartCoroutine(m_Unit.LoadResourceCoroutine(Unit.LOADATLAS.ALL, null));
+        while (m_Unit.Atlas == null) { yield return null; }
+        App.Instance.PlayData.LoadPlayerData();
+
+        LeaderUnitSprite.atlas = m_Unit.Atlas;
+        LeaderUnitSprite.spriteName = m_Unit.ID + "_20";
+            
+        m_UserNameInput.text = App.Instance.PlayData.Name;
+        UserNameLabel.text = App.Instance.PlayData.Name;
+        
+        UserLevelLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Lv;
+        UserExpLabel.text =  string.Empty + (App.Instance.PlayData as PlayData).Exp;
+        UnitCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Units.Length + "/" + (App.Instance.PlayData as PlayData).UnitListSlot;
+        EquipCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Equips.Length + "/" + (App.Instance.PlayData as PlayData).EquipListSlot;
+        HPHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(122);
+        STHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(121);
+		
+        TeamCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Team.Length + "/" + 4;
+		
+        ExpeditionTeamCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).ExpeditionTeams.Length + "/" + 4;
+        UserIDLabel.text = string.Empty + ((PlayData)App.Instance.PlayData).Info.UserID;
+		
+		LoadingWindow.Hide();
+        yield return null;
+
+        StopAllCoroutines();
+    }
+    
+    public void ChangeUserNameSubmitButton()
+    {
+        App.Instance.PlayData.SetUserName(UIInput.current.value);
+        ((PlayData)App.Instance.PlayData).SavePlayerData();
+        App.Instance.PlayData.MissionCheck_ChangeNameCount(1);
+        Panel.FindPanel<MainHeaderPanel>().Refresh();
+    }
+    
+    public void OnClickBackButton()
+    {
+        Window.FindWindow<EtcWindow>().Show();
+        Hide();
+    }
+}

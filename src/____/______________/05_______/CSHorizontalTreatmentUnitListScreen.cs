@@ -1,0 +1,180 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// 横並びのフレーム白色のユニットリスト画面: 入渠
+/// </summary>
+public class CSHorizontalTreatmentUnitListScreen : CSListView
+{
+	/// <summary>
+	/// 表示用のユニット情報（４件単位で取得してくる）
+	/// </summary>
+	List<UnitUserInfo> mUnitUserInfoList = new List<UnitUserInfo>( 4 );
+	/// <summary>
+	/// 初回時に取得したユニットユーザー情報
+	/// </summary>
+	public List<UnitUserInfo> mMainInfoList = new List<UnitUserInfo>();
+
+	public CSHorizontalTreatmentUnitListScreen( Vector3 position )
+	: base( position, mNonScrollGameObjectIDList, "HorizontalTreatmentUnitListScreen", 0.0f, null )
+	{
+		// ユニットコンテナセットの生成
+		mTeamContainerSetUnitList = new CSTeamContainerSet( CSTeamContainerSet.mTeamContainerSetDDGameObjectIDList, CSTeamSet.mTeamSetDDGameObjectIDList, CSUnitContainer.mUnitContainerGameObjectIDList );
+		// カメラを削除する
+		Object.Destroy( mScrollCamera );
+		this.mScrollCamera = null;
+		// チーム情報ユニットセットの親子関係の生成
+		mTeamContainerSetUnitList.CreateParentChildRelationship( mGameObjectInfo );
+		// 座標設定
+		mGameObjectInfo.mGameObject.transform.position = new Vector3( position.x, position.y, position.z );
+
+		// ゲームオブジェクトの表示非表示の設定
+		SetActiveAll( true );
+
+		// 初期画面でゲームオブジェクトを非表示
+		SetActive( false );
+	}
+
+	/// <summary>
+	/// チームインフォメーションセットユニットリストを呼び出す
+	/// </summary>
+	public CSTeamContainerSet mTeamContainerSetUnitList { get; set; }
+	/// <summary>
+	/// ユニットリストの表示位置
+	/// </summary>
+	public int mPageIndex { get; set; }
+
+	/// <summary>
+	/// 自画面の表示非表示フラグを切りかえる
+	/// </summary>
+	/// <param name="viewFlag">If set to <c>true</c> view flag.</param>
+	public override void View( bool viewFlag )
+	{
+		// 画面表示フラグ
+		SetActive( viewFlag );
+
+		// 非表示の場合
+		if( viewFlag == false )
+		{
+			return;
+		}
+
+		// 表示に必要な情報を更新する
+		UpdateParameter();
+	}
+
+	/// <summary>
+	/// 表示に必要な情報を更新する
+	/// </summary>
+	public void UpdateParameter()
+	{
+		// ユニット情報を更新
+		UpdateUnitUserInfoParameter();
+	}
+
+	/// <summary>
+	/// ユニット情報を更新する
+	/// </summary>
+	public void UpdateUnitUserInfoParameter()
+	{
+		int iii, loopCount;
+
+		// ユニットユーザーUUIDを取得
+		Dictionary< int, UnitUserInfo > unitUserUUIDDic = new Dictionary< int, UnitUserInfo >();
+
+		// 表示用ユニット情報をクリアする
+		mUnitUserInfoList.Clear ();
+
+		// 自画面で表示するユニット情報
+		foreach( UnitUserInfo unitInfo in CSBaseParam.mUnitUserInfo.Values )
+		{
+			UnitUserInfo unitUserInfoWork = new UnitUserInfo();
+			EquipBaseInfo equipBaseInfo = new EquipBaseInfo();
+			equipBaseInfo.GetEquipInfo( CSBaseParam.mEquipBaseInfo, unitInfo, unitUserInfoWork );
+
+			// シナリオ障害状態でないもの及び、HP＜０のもの
+			if( unitInfo.mHp < 0 && unitInfo.mStatus == UnitStatus.normal )
+			{
+				unitUserUUIDDic[ unitInfo.mUUID ] = unitInfo;
+			}
+		}
+
+		// ユニットユーザーUUIDをソートする
+		CSSort sort = new CSSort();
+		// ソートデータを引数として戻す
+		mMainInfoList = sort.SortUnitHPDecreasingRateDescending( unitUserUUIDDic );
+
+		// ユニットリストテキストの更新処理
+		CSTreatmentScreen treatmentScreen = (CSTreatmentScreen)(CSCommonScreen.mCommonScreenDic[ TransitionID.treatment ]);
+		if( mMainInfoList.Count > 0 )
+		{
+			CSTextGameObject.UpdateText( treatmentScreen.mGameObjectInfoDic[ 109022 ], (mPageIndex + 1).ToString() + "/" + (mMainInfoList.Count / 4 + ( mMainInfoList.Count % 4 == 0 ? 0 : 1 ) ).ToString() );
+		}
+		else
+		{
+			CSTextGameObject.UpdateText( treatmentScreen.mGameObjectInfoDic[ 109022 ], "0/0" );
+		}
+
+		loopCount = mUnitUserInfoList.Capacity;
+		for( iii = 0; iii < loopCount; iii++ )
+		{
+			if( iii + ( loopCount * mPageIndex ) >= mMainInfoList.Count )
+			{
+				mUnitUserInfoList.Add( new UnitUserInfo() );
+				mUnitUserInfoList[ mUnitUserInfoList.Count - 1 ].mUUID = 0;
+			}
+			else
+			{
+				mUnitUserInfoList.Add( mMainInfoList[ iii + ( loopCount * mPageIndex ) ] );
+			}
+		}
+
+		// リストのユニットを更新
+		int jjj = 9;
+		for( int kkk = 0; kkk < jjj; kkk ++ )
+		{
+			// 番号奇数
+			if( kkk % 2 == 0 )
+			{
+				mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ] );
+			}
+			// 番号偶数
+			else
+			{
+				// ユニット情報が空だった場合
+				if( mUnitUserInfoList[ kkk / 2 ].mUUID <= 0 )
+				{
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ].mUID = 0;
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ].mUUID = 0;
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ] );
+					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mGameObjectInfoList[ 0 ].mGameObject, true );
+				}
+				// ユニット情報がある場合
+				else
+				{
+					// 入渠残り時間の取得
+					System.TimeSpan recoveryTime = CSTreatmentScreen.GetRecoveryTime( mUnitUserInfoList[ kkk / 2 ] );
+					// 入渠時間の更新
+					CSTextGameObject.UpdateText( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.mGameObjectInfoDic[ 501052 ], recoveryTime.Hours.ToString( "D2" ) + ":" + recoveryTime.Minutes.ToString( "D2" ) + ":" + recoveryTime.Seconds.ToString( "D2" ) );
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mUnitUserInfoList[ kkk / 2 ] );
+					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mGameObjectInfoList[ 0 ].mGameObject, true );
+				}
+			}
+		}
+
+	}
+
+	// ユニットリスト画面「>」ボタン
+	public void UnitListNextButtonTapAction( GameObject gameObject )
+	{
+		mPageIndex = (int)Mathf.Repeat( mPageIndex + 1, mMainInfoList.Count / 4 + ( mMainInfoList.Count % 4 == 0 ? 0 : 1 ) );
+		UpdateUnitUserInfoParameter();
+	}
+
+	// ユニットリスト画面「<」ボタン
+	public void UnitListPrevButtonTapAction( GameObject gameObject )
+	{
+		mPageIndex = (int)Mathf.Repeat( mPageIndex - 1, mMainInfoList.Count / 4 + ( mMainInfoList.Count % 4 == 0 ? 0 : 1 ) );
+		UpdateUnitUserInfoParameter();
+	}
+}
