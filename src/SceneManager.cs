@@ -33,7 +33,7 @@ public class SceneManager : MonoBehaviour{
 	}
 
 
-	public void ChangeScene<T>(SceneParameter param,bool isReleaseOther=false) where T : Scene{
+	public void ChangeScene<T>(SceneParameter param = null,bool isReleaseOther=false) where T : Scene{
 		StartCoroutine (_ChangeSceneCoroutine (typeof(T), param, isReleaseOther));
 	}
 
@@ -41,7 +41,7 @@ public class SceneManager : MonoBehaviour{
 		StartCoroutine (_ChangeSceneCoroutine(scene.GetType() , param,isReleaseOther));
 	}
 
-	public void ChangeScene(System.Type scene,SceneParameter param,bool isReleaseOther=false){
+	public void ChangeScene(System.Type scene,SceneParameter param = null,bool isReleaseOther=false){
 		StartCoroutine (_ChangeSceneCoroutine (scene, param, isReleaseOther));
 	}
 

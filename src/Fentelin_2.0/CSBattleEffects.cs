@@ -522,7 +522,7 @@ public class CSBattleEffects : CSEffect
 																												 0,
 																												 null,
 																												 0f,
-																												 null );						
+																												 null, -1, null );						
 
 			float unitPosY = teamContainerSetUnitList.mTeamSetList[0].mGameObjectInfoList[0].mHeight * 2f;
 			teamContainerSetUnitList.mGameObjectInfoList[0].mExpandedAnimationInfo = new ExpandedAnimationInfo( teamContainerSetUnitList.mGameObjectInfoList[0],
@@ -540,7 +540,7 @@ public class CSBattleEffects : CSEffect
 																												0,
 																												null,
 																												0f,
-																												null );
+																												null, -1, null );
 		}
 
 		//エフェクト
@@ -573,7 +573,7 @@ public class CSBattleEffects : CSEffect
 																			   0,
 																			   null,
 																			   0f,
-																			   null );
+																			   null, -1, null );
 			//リザルトマークアクティブ設定
 			CSGameObject.SetActive( gameObjectInfo.mGameObject, true );
 		}
@@ -1016,7 +1016,7 @@ public class CSBattleEffects : CSEffect
 																								0,
 																								null,
 																								0f,
-																								null );
+																								null, -1, null );
 		//ゲームオブジェクトを判別するためのフラグを設定
 		effectObject.mGameObjectInfoList[0].mGeneralFlag = defenderUnitContainer.mUnitObject.mUnitUserInfo.mUUID.ToString() + defenderUnitContainer.mUnitObject.mUnitUserInfo.mUID.ToString( "D5" );
 

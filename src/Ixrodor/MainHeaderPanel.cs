@@ -85,7 +85,7 @@ public class MainHeaderPanel : Panel
                 PlayerExp baseData = App.Instance.FindPlayerExp(App.Instance.PlayData.Lv);
                 PlayerExp nextData = App.Instance.FindPlayerExp(App.Instance.PlayData.Lv + 1);
                 nextExp = nextData.NextLvExp - baseData.NextLvExp;
-                baseExp = App.Instance.PlayData.Exp - baseData.NextLvExp;
+                baseExp = (long)App.Instance.PlayData.Exp - baseData.NextLvExp;
             }
 
             this.m_ExpLabel.text = data.Exp + "/" + data.NextLvExp;

@@ -187,7 +187,7 @@ public class CSFile
 
 				MonoBehaviour  mb          = CSGameObject.mMainCameraGameObject.GetComponent<CSVocadol> ();
 				CachingLoad    cachingLoad = CSGameObject.mMainCameraGameObject.GetComponent<CachingLoad> ();
-				mb.StartCoroutine ( cachingLoad.CachingLoadRequest ( directory, CACHE_VERSION, filePath, CachingLoad.CallbackDownLoadRequest ) );
+				cachingLoad.CachingSyncLoadRequest ( directory, CACHE_VERSION, new Dictionary<string, Func<AssetBundle, string, int>> () { { filePath, CachingLoad.CallbackDownLoadRequest } } );
 			}
 		}
 		
@@ -202,9 +202,10 @@ public class CSFile
 		Int32 readBytesLengthZeroCount = 0;
 		
 		for ( i = readBytesLength - 1 ; i >= 0 ; i-- ) {
-			if ( readBytes[i] == 0 ) {
-				readBytesLengthZeroCount ++;
+			if ( readBytes[i] != 0 ) {
+				break;
 			}
+			readBytesLengthZeroCount ++;
 		}
 		
 		Array.Resize ( ref readBytes, readBytesLength - readBytesLengthZeroCount );

@@ -1,4 +1,4 @@
-using PlayData;
+using static PlayData;
 using UnityEngine;
 
 public class UnitEvolutionWindow : SubWindow

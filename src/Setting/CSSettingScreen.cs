@@ -105,7 +105,7 @@ public class CSSettingScreen : CSCommonScreen {
 		}
 		
 		String deviceUniqueIdentifier = SystemInfo.deviceUniqueIdentifier;
-		var monoBehaviour = CSGameObject.mMainCameraGameObject.GetComponent<CSFenvono>();
+		var monoBehaviour = CSGameObject.mMainCameraGameObject.GetComponent<CSVocadol>();
 		var communication = CSGameObject.mMainCameraGameObject.GetComponent<CSCommunication>();
 		
 		//リリース時のURL

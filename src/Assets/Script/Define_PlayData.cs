@@ -1125,7 +1125,7 @@ public class PlayData
 					// 足りない分だけ経験値を所得
 					data.AddExp(baseExp);
 				}
-                data.Stamina = Define.TryInt(record[recordID++], 0);
+                recordID++;	// NextExp（Lvから再計算済み）
 				data.HP = Define.TryInt(record[recordID++], 0);
 				data.MaxHP = Define.TryInt(record[recordID++], 0);
 				data.SetStengtheingDEF(Define.TryInt(record[recordID++], 0));

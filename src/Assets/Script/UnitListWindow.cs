@@ -962,7 +962,7 @@ public class UnitListWindow : SubWindow {
 		App.Instance.PlayData.UnitSortMode = mode;
 		App.Instance.PlayData.SavePlayerData();
 
-		if( mode == Define.UnitSortMode.Profile )
+		if( mode == Define.UnitSortMode.Chara )
 		{
 			this.m_Units.Remove( null );
 			PlayData.UnitData[] units = this.m_Units.ToArray();

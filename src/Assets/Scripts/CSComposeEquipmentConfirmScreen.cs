@@ -7,6 +7,26 @@ public class CSComposeEquipmentConfirmScreen : CSCommonScreen
     public Dictionary<WeaponType, int> mSelectWeaponTypeDic;
     public Dictionary<int, int> mAttributeCountDic;
 
+    public CSComposeEquipmentConfirmScreen() : base(CSBaseParam.mGameObjectIDDic[TransitionID.composeEquipmentConfirm], "ComposeEquipmentConfirmScreen")
+    {
+        //コインのアイテムIDと必要数テキスト
+        mCoinGameObjectIDDic = new Dictionary<int, int>() { { 111, 11201011 }, { 112, 11201012 }, { 113, 11201013 }, { 114, 11201014 }, { 115, 11201015 }, { 116, 11201016 } };
+        //武器種と製作画面の武器ボタン
+        mSelectWeaponTypeDic = new Dictionary<WeaponType, int>()
+        {
+            { WeaponType.sword, 112009 }, { WeaponType.greatsword, 112010 }, { WeaponType.archery, 112011 }, { WeaponType.scythes, 112012 },
+            { WeaponType.lance, 112013 }, { WeaponType.staff, 112014 }, { WeaponType.grapple, 112015 }, { WeaponType.gun, 112016 },
+            { WeaponType.book, 112017 }, { WeaponType.microphone, 112018 }, { WeaponType.keyboard, 112019 }, { WeaponType.guitar, 112020 },
+            { WeaponType.accessories, 112021 },
+        };
+        mGameObjectInfoDic[11201031].mTapAction = ComposeEquipmentButtonTapAction;
+        mGameObjectInfoDic[11201032].mTapAction = ReturnButtonTapAction;
+
+        CreateParentChildRelationship(mGameObjectInfo);
+        SetActiveAll(true);
+        SetActive(false);
+    }
+
     public override void View(bool viewFlag)
     {
         SetActive(viewFlag);

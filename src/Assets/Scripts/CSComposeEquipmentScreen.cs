@@ -31,6 +31,32 @@ public class CSComposeEquipmentScreen : CSCommonScreen
     public WeaponType mSelectWeaponType;
     public Dictionary<int, WeaponType> mSelectWeaponTypeDic;
 
+    public CSComposeEquipmentScreen() : base(CSBaseParam.mGameObjectIDDic[TransitionID.composeEquipment], "ComposeEquipmentScreen")
+    {
+        //素材コイン(火,風,土,水,光,闇)のアイテムID
+        mCoinGameObjectIDList = new List<int>() { 111, 112, 113, 114, 115, 116 };
+        mAttributeCountList = new List<int>() { 0, 0, 0, 0, 0, 0 };
+        mAttributeCountLastSettingList = new List<int>() { 0, 0, 0, 0, 0, 0 };
+        mComposeEquipmentCountDic = new Dictionary<int, int>() { { 112039, 1 }, { 112040, 5 }, { 112041, 10 } };
+        mSelectWeaponTypeDic = new Dictionary<int, WeaponType>()
+        {
+            { 112009, WeaponType.sword }, { 112010, WeaponType.greatsword }, { 112011, WeaponType.archery }, { 112012, WeaponType.scythes },
+            { 112013, WeaponType.lance }, { 112014, WeaponType.staff }, { 112015, WeaponType.grapple }, { 112016, WeaponType.gun },
+            { 112017, WeaponType.book }, { 112018, WeaponType.microphone }, { 112019, WeaponType.keyboard }, { 112020, WeaponType.guitar },
+            { 112021, WeaponType.accessories },
+        };
+        foreach (int id in mSelectWeaponTypeDic.Keys) { mGameObjectInfoDic[id].mTapAction = SelectWeaponType; }
+        foreach (int id in mComposeEquipmentCountDic.Keys) { mGameObjectInfoDic[id].mTapAction = ComposeEquipmentButtonTapAction; }
+        foreach (int id in mUpButtonObjectID) { mGameObjectInfoDic[id].mTapAction = UpDownButtonTapAction; }
+        foreach (int id in mDownButtonObjectID) { mGameObjectInfoDic[id].mTapAction = UpDownButtonTapAction; }
+
+        CreateParentChildRelationship(mGameObjectInfo);
+        //武器ボタンの子に非選択時の覆い(112050～)を置く
+        foreach (int id in mSelectWeaponTypeDic.Keys) { mGameObjectInfoDic[id + 41].mGameObject.transform.parent = mGameObjectInfoDic[id].mGameObject.transform; }
+        SetActiveAll(true);
+        SetActive(false);
+    }
+
     public override void View(bool viewFlag)
     {
         SetActive(viewFlag);

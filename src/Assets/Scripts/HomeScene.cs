@@ -377,7 +377,7 @@ public class HomeScene : MainScene
 			
 			yield return StartCoroutine(NetworkProcessor.Instance.CheckPresentCoroutine(gotPresents));
 			WebAPI.ApiCheckPresentResult check_present_result = NetworkProcessor.Instance.CheckPresentResult;
-			if ( check_present_result.status == WebAPI.ApiStatus.SUCCESS )
+			if ( check_present_result.status == 0 )
 			{	//サーバーからプレゼントを取得
 				if ( 0 < check_present_result.presents.Length )
 				{

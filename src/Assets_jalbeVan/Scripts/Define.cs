@@ -41,6 +41,7 @@ public class Define
 	public const int DEFAULT_EQUIP_SLOT_COUNT = 50;
 	public const int OP_TEAM_MAX_COUNT = 4;
 	public const int EX_TEAM_MAX_COUNT = 4;
+	public const char SPLIT_CHAR_TAB = '\t', SPLIT_CHAR_COMMA = ',';
 	
 	public enum ATTRIBUTE : uint
 	{

@@ -580,7 +580,7 @@ public class GachaWindow : SubWindow {
 		}
 		// レア度を設定.
 		for(int i = 0 ; i < m_NomalUnitRarityGrid.gameObject.transform.childCount ; i++) {
-			if(i <= nomalUnitDatas[rand].BaseUnit.Rarity) {
+			if(i <= (int)nomalUnitDatas[rand].BaseUnit.Rarity) {
 				m_NomalUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(true);
 			} else {
 				m_NomalUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(false);
@@ -659,7 +659,7 @@ public class GachaWindow : SubWindow {
 		}
 		// レア度を設定.
 		for(int i = 0 ; i < m_RareUnitRarityGrid.gameObject.transform.childCount ; i++) {
-			if(i <= rareUnitDatas[rand].BaseUnit.Rarity) {
+			if(i <= (int)rareUnitDatas[rand].BaseUnit.Rarity) {
 				m_RareUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(true);
 			} else {
 				m_RareUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(false);
@@ -738,7 +738,7 @@ public class GachaWindow : SubWindow {
 		}
 		// レア度を設定.
 		for(int i = 0 ; i < m_EventUnitRarityGrid.gameObject.transform.childCount ; i++) {
-			if(i <= eventUnitDatas[rand].BaseUnit.Rarity) {
+			if(i <= (int)eventUnitDatas[rand].BaseUnit.Rarity) {
 				m_EventUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(true);
 			} else {
 				m_EventUnitRarityGrid.gameObject.transform.GetChild(i).gameObject.SetActive(false);

@@ -16,7 +16,6 @@ public class CSGameObject
 	private static Action<GameObject>[] mGameObjectName;
 	private static int[] mGameObjectID;
 	private static int mCount;
-	public static TransitionInfo mTransitionInfo;
 
 	public static float mDefaultDiffResponsePosZ = 0.001f;
 	public static int mAtlasPadding = 1;

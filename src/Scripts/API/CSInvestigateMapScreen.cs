@@ -30,6 +30,19 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		
 	private static float lastTime = Time.timeSinceLevelLoad;
 	
+	public CSInvestigateMapScreen() : base(CSBaseParam.mGameObjectIDDic[TransitionID.investigateMap], "InvestigateMapScreen")
+	{
+		// スポット状態ごとの画像名
+		mEeventDictionary = new Dictionary<EventType,string>();
+		foreach(EventType eventType in Enum.GetValues(typeof(EventType)))
+		{
+			mEeventDictionary[eventType] = "map/spot_" + eventType;
+		}
+		CreateParentChildRelationship(mGameObjectInfo);
+		SetActiveAll(true);
+		SetActive(false);
+	}
+	
 	public override void View(bool viewFlag)
 	{
         SetActive(viewFlag);
@@ -560,10 +573,10 @@ public class CSInvestigateMapScreen : CSCommonScreen
 			EquipBaseInfo equipBaseInfo    = new EquipBaseInfo();
 			
 			// ユニットユーザー情報とユニットベース情報をレベルアップ前に統合する
-			UnitUserInfo mergeUnitInfo = equipBaseInfo.GetEquipInfo(CSBaseParam.mEquipBaseInfo, tmpUserUnitInfo, mergeUnitUserInfo);
+			equipBaseInfo.GetEquipInfo(CSBaseParam.mEquipBaseInfo, tmpUserUnitInfo, mergeUnitUserInfo);
 			
 			if(tmpUserUnitInfo.mHp+(tmpUserUnitInfo.mHpBase
-				+tmpUserUnitInfo.mMHp+(tmpUserUnitInfo.mMHp)) > 0)
+				+tmpUserUnitInfo.mMHp+(mergeUnitUserInfo.mMHp)) > 0)
 			{
 				tmpUserUnitInfo.mEnergy = Mathf.Clamp(tmpUserUnitInfo.mEnergy+TAP_ENERGY, MIN_ENERGY, 0);
 				

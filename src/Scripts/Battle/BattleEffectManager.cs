@@ -173,7 +173,7 @@ public class BattleEffectManager : MonoBehaviour {
 	/// <param name="pos1">開始位置.</param>
 	/// <param name="pos2">目標位置.</param>
 	/// <param name="movTime">移動時間.</param>
-	public GameObject CreateEffect(string effectName, Vector3 pos1, Vector3 pos2, float movTime) {
+	public GameObject CreateEffect(string effectName, Vector3 pos1, Vector3 pos2, float movTime = 0.0f) {
        
 		pos1.z--;
 		pos2.z--;
@@ -273,7 +273,7 @@ public class BattleEffectManager : MonoBehaviour {
 
 
 		var effectPositions = new System.Collections.Generic.List<Vector3>();
-		if (effectData.area == BattleEffect.SpecialTargetArea.Unit) {
+		if (effectData.area == BattleEffect.SpecialTargetArea.Single) {
 
 			// エフェクトの位置を参照先ユニットの座標にする.
 			for (int i=0; i<targetUnits.Length; i++) {

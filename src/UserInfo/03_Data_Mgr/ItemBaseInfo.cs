@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using COM.calnono.common;
 using UnityEngine;
 
 public class ItemBaseInfo

@@ -109,7 +109,7 @@ public class EquipRemoveWindow : SubWindow
 			else
 			{
 				var listWindow = Window.FindWindow<EquipListWindow>();
-				listWindow.SetEquipDatas( equips, DB.Define.EQUIP_TYPE.ALL );
+				listWindow.SetEquipDatas( equips, Define.EQUIP_TYPE.ALL );
 				listWindow.Refresh();
 				listWindow.Show();
 			}

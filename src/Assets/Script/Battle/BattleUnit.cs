@@ -331,7 +331,7 @@ public class BattleUnit : MonoBehaviour
 
 		var param = BattleEffectManager.Instance.GetBattleAttackEffect((int)m_UnitData.BaseUnit.Weapon);
 		Vector3 effectStartPos;
-		if( param.range == BattleEffect.EffectRange.Centre )
+		if( param.range == BattleEffect.AttackRange.ShortRange )
 		{
 			targetPos = Vector3.Lerp( m_HomePosition, targetUnit.transform.position, 0.4f );
 			targetPos.x = targetUnit.transform.position.x;
@@ -514,7 +514,7 @@ public class BattleUnit : MonoBehaviour
 		List<BattleUnit> targetList = new List<BattleUnit>();	//検索
 
 		//対象単体
-		if( skill.Target == Define.SKILL_TARGET.MYSELF )
+		if( skill.Target == Define.SKILL_TARGET.SELF )
 		{
 			targetList.Add( this );
 		}

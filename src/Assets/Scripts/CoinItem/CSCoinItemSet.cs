@@ -84,7 +84,7 @@ public class CSCoinItemSet : CSObject
             TranslatePosition
             (
                 gameObjectInfo: gameObjectInfo.Value,
-                translate: new Vector3
+                vector3: new Vector3
                 (
                     x: posInfo.x + mGameObjectInfoList[0].mGameObject.transform.position.x,
                     y: posInfo.y + mGameObjectInfoList[0].mGameObject.transform.position.y,

@@ -57,7 +57,7 @@ public class CSVerticalExpeditionListScreen : CSListView {
             if (!CSBaseParam.mExpeditionBaseInfo.ContainsKey(emUserInfo.mExpeditionID)) {
                 continue;
             }
-            if (emUserInfo.mExpeditionState == (ExpeditionStateType)ExpeditionState.unknown
+            if (emUserInfo.mExpeditionState == ExpeditionStateType.unknown
                 || emUserInfo.mExpeditionState == ExpeditionStateType.unknown
                 || emUserInfo.mExpeditionState == ExpeditionStateType.ableStandby) {
                 continue;

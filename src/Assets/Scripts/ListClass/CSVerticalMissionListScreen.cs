@@ -47,7 +47,7 @@ public class CSVerticalMissionListScreen : CSListView {
             if (!CSBaseParam.mMissionBaseInfo.ContainsKey(msUserInfo.mMissionID)) {
                 continue;
             }
-            if (msUserInfo.mMissionState == (MissionStateType)MissionState.unknown
+            if (msUserInfo.mMissionState == MissionStateType.unknown
                 || msUserInfo.mMissionState == MissionStateType.unknown 
                 || msUserInfo.mMissionState == MissionStateType.completed
                 || msUserInfo.mMissionState == MissionStateType.ableStandby ) {

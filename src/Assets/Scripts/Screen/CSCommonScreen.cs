@@ -56,6 +56,9 @@ public abstract class CSCommonScreen : CSObject {
 		commonScreenDic.Add(TransitionID.battle, new CSBattleScreen());
 		commonScreenDic.Add(TransitionID.battleResult, new CSBattleResultScreen());
 		commonScreenDic.Add(TransitionID.adv, new CSADVScreen());		
+		commonScreenDic.Add(TransitionID.unitList, new CSUnitListScreen());
+		commonScreenDic.Add(TransitionID.scout, new CSScoutScreen());
+		commonScreenDic.Add(TransitionID.sample03, commonScreenDic[TransitionID.scout]);
 		
 		mCommonScreenDic = commonScreenDic;
 		yield return null;

@@ -71,7 +71,7 @@ public class OperationSubsectiosWindow : Window
 			var list = m_ScenarioData.Items;
 			foreach (var it in list)
 			{
-				if (it.BaseSubScenario.ViewType == Scenario.TYPE.NORMAL)
+				if (it.BaseSubScenario.ViewType == Scenario.TYPE.STORY)
 				{
 					if (!it.IsClear) items.Add(it);
 				}
@@ -166,7 +166,7 @@ public class OperationSubsectiosWindow : Window
 
         if (m_ScenarioData != null)
         {
-            if (m_ScenarioData.BaseScenario.Category == Scenario.LARGE_CATEGORY.MAIN_STORY)
+            if (m_ScenarioData.BaseScenario.Category == Scenario.LARGE_CATEGORY.NORMAL)
             {
                 window.Setup(OperationSelectWindow.MODE.NORMAL);
             }
@@ -232,7 +232,7 @@ public class OperationSubsectiosWindow : Window
 			window.Show();
 			window.Setup();
 		}
-		else if(subScenario.ViewType == Scenario.TYPE.NORMAL)
+		else if(subScenario.ViewType == Scenario.TYPE.STORY)
         {
             App.Instance.PlayData.SetScenarioNew((uint)m_SubScenarioDatas[item.Index].BaseSubScenario.ScenarioID, (uint)m_SubScenarioDatas[item.Index].ID, false);
             StorySceneParameter ssp = new StorySceneParameter();
@@ -242,9 +242,9 @@ public class OperationSubsectiosWindow : Window
 		}
 		else if(subScenario.ViewType == Scenario.TYPE.BATTLE_ONLY)
 		{
-			SearchSceneParameter param = new SearchSceneParameter();
-			param.ScenarioFileName = subScenario.ScenarioFiliName;
-			param.subScenarioData = item.SubScenarioData;
+			BattleSceneParameter param = new BattleSceneParameter();
+			param.BattleSceneFile = subScenario.ScenarioFiliName;
+			param.SearchParam.subScenarioData = item.SubScenarioData;
 			SceneManager.Instance.ChangeScene<BattleScene>(param, true);
 		}
         else if (subScenario.ViewType == Scenario.TYPE.SEARCH_ONLY)

@@ -39,7 +39,7 @@ public class SearchMenuWindow : Window
 	public void OnRetire(MessageBoxWindow.Result result)
 	{
 		App.Instance.SavePlayData();
-		if (result == MessageBoxWindow.Result.YES) m_SearchScene.Retire();
+		if (result == MessageBoxWindow.Result.Yes) m_SearchScene.Retire();
 	}
 
 	public void OnClickBGMVolumeUpButton()

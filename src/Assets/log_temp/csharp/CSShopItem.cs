@@ -178,7 +178,7 @@ public class CSShopItem : CSObject
 			}
 		}
 		else{
-			CSGameObject.mQuavafenGameObject.GetComponent<CSStore>().StartPurchase ( mShopItemBaseInfo.mShopItemID.ToString(), CallbackStore );
+			CSGameObject.mSmoomlaGameObject.GetComponent<CSStore>().StartPurchase ( mShopItemBaseInfo.mShopItemID.ToString(), CallbackStore );
 		}
 	}
 	
@@ -205,7 +205,7 @@ public class CSShopItem : CSObject
 		func[ mShopItemBaseInfo.mItemID ]( gameObject );
 
 		// 購入ログを送る
-		CSFenvono fenvono = CSGameObject.mMainCameraGameObject.GetComponent<CSFenvono>();
+		CSVocadol fenvono = CSGameObject.mMainCameraGameObject.GetComponent<CSVocadol>();
 		CSCommunication communication = CSGameObject.mMainCameraGameObject.GetComponent<CSCommunication>();
 		string param = CSBaseParam.mUserConfigInfo[ UserConfigType.USR_ID ] + "::" + mShopItemBaseInfo.mShopItemID + "::" + mShopItemBaseInfo.mPossessions + "::" + mShopItemBaseInfo.mPrice + "::" + SystemInfo.deviceUniqueIdentifier + "::";
 		fenvono.StartCoroutine( communication.SavePurchasedLogRequest( @"http://billing.example/billing/purchase_log.php", param  ) );

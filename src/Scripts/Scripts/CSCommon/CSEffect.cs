@@ -50,7 +50,7 @@ public abstract class CSEffect : CSObject
     /// <param name="objectName">名前</param>
     public CSEffect(List<int> effectGameObjectIDList, string objectName) : base(effectGameObjectIDList)
     {
-        mGameObjectInfo = new GameObjectInfo(GameObjectInfo.NullAction, GameObjectInfo.NullAction, GameObjectInfo.NullAction, GameObjectInfo.NullAction, "nullTexture", GT.general, 0.0f, 0.0f, 0.0f, mDefaultParentSize.x, mDefaultParentSize.y, 0.0f, 0.0f, 0.0f, 0.0f, 0, 0, 0, 0, 0, string.Empty, string.Empty, string.Empty, string.Empty);
+        mGameObjectInfo = new GameObjectInfo(GameObjectInfo.NullAction, GameObjectInfo.NullAction, GameObjectInfo.NullAction, GameObjectInfo.NullAction, "nullTexture", GT.general, 0.0f, 0.0f, 0.0f, mDefaultParentSize.x, mDefaultParentSize.y, 0.0f, 0.0f, 0.0f, 0.0f, 0, 0, 0, 0, 0, string.Empty, string.Empty, string.Empty, string.Empty, null, TextAnchor.UpperLeft);
 
         mGameObjectInfo.mGameObjectID = 0;
 

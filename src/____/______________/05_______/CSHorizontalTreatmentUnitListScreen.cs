@@ -93,7 +93,7 @@ public class CSHorizontalTreatmentUnitListScreen : CSListView
 			equipBaseInfo.GetEquipInfo( CSBaseParam.mEquipBaseInfo, unitInfo, unitUserInfoWork );
 
 			// シナリオ障害状態でないもの及び、HP＜０のもの
-			if( unitInfo.mHp < 0 && unitInfo.mStatus == UnitStatus.normal )
+			if( unitInfo.mHp < 0 && unitInfo.mStatus == UnitUserStatusType.normal )
 			{
 				unitUserUUIDDic[ unitInfo.mUUID ] = unitInfo;
 			}

@@ -109,6 +109,40 @@ public class CSSystemSort : CSSystemMenu
     };
 
     /// <summary>
+    /// システムソートビューのインスタンスを初期化する
+    /// </summary>
+    /// <param name="position">座標</param>
+    public CSSystemSort(Vector3 position) :
+        base(new List<int>(), "SystemSort")
+    {
+        //システムソートセットの生成
+        mSystemSortSetUnitList = new CSSystemSortSet(CSSystemSortSet.mSystemSortSetUnitListGameObjectIDList, CSSystemSortObject.mSystemSortObjectUnitListGameObjectIDList);
+        mSystemSortSetTeamUnitBuild = new CSSystemSortSet(CSSystemSortSet.mSystemSortSetTeamUnitBuildGameObjectIDList, CSSystemSortObject.mSystemSortObjectTeamUnitBuildGameObjectIDList);
+        mSystemSortSetReinforcementDetail = new CSSystemSortSet(CSSystemSortSet.mSystemSortSetReinforcementDetailGameObjectIDList, CSSystemSortObject.mSystemSortObjectReinforcementDetailGameObjectIDList);
+        mSystemSortSetEquipment = new CSSystemSortSet(CSSystemSortSet.mSystemSortSetEquipmentGameObjectIDList, CSSystemSortObject.mSystemSortObjectEquipmentGameObjectIDList);
+
+        //ソートボタンタップアクションの設定
+        foreach (int id in mSystemSortObjectUnitListDic.Keys) { mSystemSortSetUnitList.mSystemSortObject.mGameObjectInfoDic[id].mTapAction = SortUnitListTapActiton; }
+        foreach (int id in mSystemSortObjectTeamUnitBuildDic.Keys) { mSystemSortSetTeamUnitBuild.mSystemSortObject.mGameObjectInfoDic[id].mTapAction = SortTeamUnitBuildTapActiton; }
+        foreach (int id in mSystemSortObjectReinforcementDetailDic.Keys) { mSystemSortSetReinforcementDetail.mSystemSortObject.mGameObjectInfoDic[id].mTapAction = SortReinforcementDetailTapActiton; }
+        foreach (int id in mSystemSortObjectEquipmentDic.Keys) { mSystemSortSetEquipment.mSystemSortObject.mGameObjectInfoDic[id].mTapAction = SortEquipmentTapActiton; }
+
+        //親子関係の構築
+        mSystemSortSetUnitList.CreateParentChildRelationship(mGameObjectInfo);
+        mSystemSortSetTeamUnitBuild.CreateParentChildRelationship(mGameObjectInfo);
+        mSystemSortSetReinforcementDetail.CreateParentChildRelationship(mGameObjectInfo);
+        mSystemSortSetEquipment.CreateParentChildRelationship(mGameObjectInfo);
+        //座標設定
+        mGameObjectInfo.mGameObject.transform.position = new Vector3(position.x, position.y, position.z);
+        //オブジェクト有効化
+        SetActiveAll(true);
+        //ビュー無効化
+        SetActive(false);
+        //固定サブカメラ無効化
+        CSGameObject.SetActive(mFixingSubCamera.gameObject, false);
+    }
+
+    /// <summary>
     /// システムソートビューの表示を設定する
     /// </summary>
     /// <param name="viewFlag">表示フラグ</param>

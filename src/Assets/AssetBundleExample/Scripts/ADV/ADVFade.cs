@@ -48,7 +48,7 @@ public class ADVFade : MonoBehaviour
 		}
 	}
 
-	public void FadeOut(float fadeTime, OnFinishFade onFinishFadeOut)
+	public void FadeOut(float fadeTime, OnFinishFade onFinishFadeOut = null)
 	{
 		if (m_FadeCoroutine != null)
 		{
@@ -57,7 +57,7 @@ public class ADVFade : MonoBehaviour
 		m_FadeCoroutine = StartCoroutine(FadeCoroutine(fadeTime, 1.0f, onFinishFadeOut));
 	}
 
-	public void FadeIn(float fadeTime, OnFinishFade onFinishFadeIn)
+	public void FadeIn(float fadeTime, OnFinishFade onFinishFadeIn = null)
 	{
 		if (m_FadeCoroutine != null)
 		{

@@ -767,4 +767,21 @@ public class GameObjectInfo
 	/// ヌルAction.
 	/// </summary>
 	public static void NullAction(GameObject gameObject){}
+
+	/// <summary>
+	/// ゲームオブジェクトID.
+	/// </summary>
+	public enum IdType
+	{
+		ItemFrameSet = 202010, ItemFrameSet_pos, ListContainerSet, ListContainerSet_pos, ListContainerSetFrame, ListContainerSetTitle,
+		ListContainerSetPageText, ListContainerSetBackground, ListSetGetItem,
+		ListSetGetItem_pos1 = 202021, ListSetGetItem_pos2, ListSetGetItem_pos3, ListSetGetItem_pos4,
+		ListSetGetItem_pos5, ListSetGetItem_pos6, ListSetGetItem_pos7, ListSetGetItem_pos8,
+		GetItemContainer = 202030, GetItemImage, GetItemPossessions, GetItemPossessionsNum,
+		ItemContainer = 514001, ItemFrame, ItemImage, ItemLockIcon, ItemName, ItemEmptyFrame,
+		RedCircleSprite = 514011, GreenTriangleSprite, PurpleDiamondSprite, YellowStarSprite, OrangeOctagonSprite,
+		SkyblueCrescentSprite, BlueSquareSprite, SmallCoalSprite, SmallAluminumSprite,
+		ExpeditionSet = 105020, ExpeditionSet_floorPos, ExpeditionContainer,
+		MapAreaObject = 10401021, MapAreaObject_pos, MapAreaImage, MapAreaText,
+	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using PlayData;
+using static PlayData;
 
 public class Expedition
 {

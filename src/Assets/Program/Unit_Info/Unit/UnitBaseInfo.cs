@@ -31,6 +31,14 @@ public class UnitBaseInfo : CharaInfo{
 	public int mMode{get;set;}
 
 	public List<UnitBaseInfo> mUnitBaseInfoList{get;set;}
+	//アルバム1ページ分のユニット配置ID(5列x2行)
+	public static int[] mGameObjectIDList = new int[]{1303011, 1303012, 1303013, 1303014, 1303015, 1303016, 1303017, 1303018, 1303019, 1303020};
+
+	//配置番号から列と行を求める
+	public static void GetPosXYByIndex(out int posX, out int posY, int index){
+		posX = index % 5;
+		posY = index / 5;
+	}
 
 	public IEnumerator CreateUnit(Dictionary<int,UnitBaseInfo> unitBaseInfo, 
 	                              Dictionary<int,CharaInfo> charaInfo, 

@@ -118,6 +118,9 @@ public class DropItemInfo{
 			
 		} else if(DropItemInfoDic.ContainsKey(ItemType.equipment)) {
 			
+			// 装備品は入手時に登録済み.表示せずに次へ.
+			DropItemInfoDic.Remove(ItemType.equipment);
+			ViewNextGetItem(gameObject);
 		} else {
 			
 			CSGameObject.SetActive(CSGeneralEffects.mGeneralEffectGameObjectList["PaperEffect"], false);

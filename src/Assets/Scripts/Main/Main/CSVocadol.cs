@@ -181,6 +181,7 @@ public class CSVocadol : MonoBehaviour
         CSVerticalExpeditionListScreen.UpdateTimerTexts();
 		CSADVScreen.UpdateViewingMessage();
 		CSClockScreenAnimation.OnUpdate();
+		CSTreatmentScreen.UpdateHPText();
 	}	
 	
 	/**
@@ -197,8 +198,8 @@ public class CSVocadol : MonoBehaviour
 	{
 		CSDotNetZip cSDotNetZip = new CSDotNetZip();
 		
-		cSDotNetZip.CreateZipFile(new List<string>(){"C:\\ZipSample\\ファイル1.txt", "C:\\ZipSample\\ファイル2.bmp"}, "C:\\ZipSample\\サンプル.zip");
-		cSDotNetZip.UnZipFile("C:\\ZipSample\\サンプル.zip", "C:\\ZipSample\\サンプル解凍後");
+		CSDotNetZip.CreateZipFile(new List<string>(){"C:\\ZipSample\\ファイル1.txt", "C:\\ZipSample\\ファイル2.bmp"}, "C:\\ZipSample\\サンプル.zip");
+		CSDotNetZip.UnZipFile("C:\\ZipSample\\サンプル.zip", "C:\\ZipSample\\サンプル解凍後");
 	}
 	
 	//	解像度を変えて実行速度テストするためのテストコード

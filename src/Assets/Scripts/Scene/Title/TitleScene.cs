@@ -218,7 +218,7 @@ public class TitleScene : Scene
 
 		if( NetworkProcessor.Instance.UserActiveStatusResult.activeStatus == 1 ) {
 			// ----- 保持していたデータを復元 -----
-			yield return this.StartCoroutine( NetworkProcessor.Instance.SavePlayDataCoroutine( App.Instance.SAVEDATA_DIRECTORYNAME ) );
+			yield return this.StartCoroutine( NetworkProcessor.Instance.SavePlayDataCoroutine( App.Instance.SAVEDATA_DIRECTORYNAME, false ) );
 		}
 
 		loadingScene.Point	+=	1;

@@ -157,7 +157,7 @@ public class CSUnitDeleteDetailModalScreen : CSModalScreen
         CSGameObject.SetActive
         (
             gameObject: mGameObjectInfoDic[10199011].mGameObject,
-            activeFlag: mLockFlag
+            active: mLockFlag
         );
 
         unitDetailModal.UpdateMaxStatusIcon(this, unitDetailModal.mUnitObject);

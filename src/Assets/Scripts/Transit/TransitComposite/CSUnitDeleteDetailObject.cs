@@ -24,7 +24,7 @@ public class CSUnitDeleteDetailObject : CSObject
         commonScreen.View
         (
             messageBoxInfo: CSBaseParam.mMessageBoxInfo,
-            type: 6
+            messageID: 6
         );
     }
     //決定ボタンタップ時の後処理
@@ -70,9 +70,9 @@ public class CSUnitDeleteDetailObject : CSObject
             //アイテム獲得情報(コインの10％)
             itemDetailInfo.GetNewItem
             (
-                itemUserInfoList: CSBaseParam.mItemUserInfo,
-                itemID: itemIDList[i],
-                count: (int)(itemUserList[i] * 0.1f)
+                itemUserInfo: CSBaseParam.mItemUserInfo,
+                newItemID: itemIDList[i],
+                possessions: (int)(itemUserList[i] * 0.1f)
             );
         }
 

@@ -46,7 +46,7 @@ public class MissionListItem : CustomScrollViewItem
             return;
         }
 
-        if(m_Data.Status == PlayData.MissionData.STATUS.INACTIVE ||
+        if(m_Data.Status == PlayData.MissionData.STATUS.UNRECIVE ||
            m_Data.Status == PlayData.MissionData.STATUS.COMPLETE)
         {
             m_Pages[0].SetActive(true);
@@ -71,7 +71,7 @@ public class MissionListItem : CustomScrollViewItem
             m_NewSprite.gameObject.SetActive(false);
         }
 
-        if(data.Status == PlayData.MissionData.STATUS.INACTIVE)
+        if(data.Status == PlayData.MissionData.STATUS.UNRECIVE)
         {
             m_OrderButton.SetIndex(0);
         }

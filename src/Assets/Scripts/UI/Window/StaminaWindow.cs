@@ -67,7 +67,7 @@ public class StaminaWindow : Window
                 return;
             }
 
-            App.Instance.PlayData.AddPlayerStamina((float)App.Instance.PlayData.MaxStamina);
+            App.Instance.PlayData.AddPlayerStamina(App.Instance.PlayData.MaxStamina);
             App.Instance.PlayData.ItemIncrease(101, -1);
             App.Instance.PlayData.SavePlayerData();
             App.Instance.PlayData.SaveUserItemData();
@@ -104,7 +104,7 @@ public class StaminaWindow : Window
             }
 
             App.Instance.PlayData.ItemIncrease(121 , -1 , true);
-            App.Instance.PlayData.AddPlayerStamina((float)App.Instance.PlayData.MaxStamina);
+            App.Instance.PlayData.AddPlayerStamina(App.Instance.PlayData.MaxStamina);
             App.Instance.PlayData.SavePlayerData();
             Panel.FindPanel<MainHeaderPanel>().Refresh();
             HomeDialogWindow.Show(string.Empty, "スタミナが全回復しました！",

@@ -530,7 +530,7 @@ public class EquipUserInfo :
 		( (CSGeneralMessageBox)CSMessageBox.mMessageBoxDic[TransitionID.messageBox] )
 			.View(
 				CSBaseParam.mMessageBoxInfo,
-				(int)CSGeneralMessageBox.MESSAGE_TYPE.EQUIP_CANTIN);
+				20);
 	}
 	///-----------------------------
 	///  装備保持数に空きが残っている場合は新しい装備を登録する

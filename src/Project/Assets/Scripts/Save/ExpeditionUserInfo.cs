@@ -19,6 +19,14 @@ public enum ExpeditionStateType : int
 	progress	=	4,
 	///遠征中（時間経過はチェックしない）
 	progress2	=	5,
+	///遠征中
+	expediting	=	6,
+	///遠征失敗
+	miss		=	7,
+	///解放済み(遠征可能待ち)
+	ableStandby	=	8,
+	///空
+	empty		=	9,
 }
 
 public class ExpeditionUserInfo :

@@ -113,7 +113,7 @@ public class SearchScene : GameScene
         //get play data
         PlayData playData = App.Instance.PlayData;
         playData.LoadPlayerData ();
-		UnitTeam currentTeam = playData.CurrentTeam;
+		PlayData.UnitTeam currentTeam = playData.CurrentTeam;
 		
 		//get first character data
 		PlayData.UnitData unitData = currentTeam.FirestUnit;
@@ -451,7 +451,7 @@ public class SearchScene : GameScene
         // get play data
         PlayData playData = App.Instance.PlayData;
         playData.LoadPlayerData();
-        UnitTeam currentTeam = playData.CurrentTeam;
+        PlayData.UnitTeam currentTeam = playData.CurrentTeam;
 
         // get first character data
         PlayData.UnitData unitData = currentTeam.FirestUnit;

@@ -28,6 +28,13 @@ public class CSBattleScreen : CSCommonScreen
 
 	public CSBattleInfo mBattleInfo { get; set; }
 
+    public CSBattleScreen() : base(CSBaseParam.mGameObjectIDDic[TransitionID.battle], "BattleScreen")
+    {
+        this.CreateParentChildRelationship(this.mGameObjectInfo);
+        this.SetActiveAll(true);
+        this.SetActive(false);
+    }
+
     /// <summary>
     /// メニュー表示処理
     /// <param name="viewFlag">表示するかどうか</param>

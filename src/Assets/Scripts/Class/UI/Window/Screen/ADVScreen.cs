@@ -27,6 +27,23 @@ public class CSADVScreen : CSCommonScreen
     
     static float lastTime = Time.timeSinceLevelLoad;
 
+    public CSADVScreen() : base(CSBaseParam.mGameObjectIDDic[TransitionID.adv], "ADVScreen")
+    {
+        mCharacterPosition = new List<int>();
+        mCharacterUID = new Dictionary<int, int>();
+        mCharacterExpression = new Dictionary<int, int>();
+        //キャラクター画像(頭,表情)
+        mLeftCharImageID = new List<int>() { 300008, 300009 };
+        mRightCharImageID = new List<int>() { 300010, 300016 };
+        mViewingMessage = string.Empty;
+        //画面タップで次のメッセージ
+        mGameObjectInfoDic[300001].mTapAction = ADVTapAction;
+
+        CreateParentChildRelationship(mGameObjectInfo);
+        SetActiveAll(true);
+        SetActive(false);
+    }
+
     //画面表示
     public override void View(bool viewFlag)
     {
