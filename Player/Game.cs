@@ -80,7 +80,7 @@ namespace Player
 
 		// game A's scene 0: the singletons first, App last (its Start shows DownloadingScene)
 		static readonly string[] VocadolFirst = { "VOCADOL.GameSettings", "SceneManager", "WebAPI", "NetworkProcessor", "AssetBundlesManager",
-			"SoundManager", "Fade", "OpLockPanel", "LoadingScene", "DownloadingScene", "MessageBoxWindow", "HomeDialogWindow", "LoadingWindow" };
+			"SoundManager", "Fade", "OpLockPanel", "LoadingScene", "DownloadingScene", "MessageBoxWindow", "HomeDialogWindow", "LoadingWindow", "MainHeaderPanel" };
 
 		static void BuildVocadol()
 		{

@@ -48,10 +48,9 @@ public class App : MonoBehaviour
 
 	void Start()
 	{
-		// マスターデータの取得からタイトルへ
-		DownloadingScene scene = Scene.FindScene<DownloadingScene>();
-		scene.Setup(typeof(TitleScene));
-		scene.Show();
+		// マスターデータの取得からタイトルへ（SceneManagerが表示し、タイトルへの切り替えで隠す）
+		Scene.FindScene<DownloadingScene>().Setup(typeof(TitleScene));
+		SceneManager.Instance.ChangeScene<DownloadingScene>();
 	}
 
 	void OnDestroy()

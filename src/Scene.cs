@@ -35,7 +35,7 @@ public abstract class Scene : MonoBehaviour
 	public bool IsShowLoadingScene { get; protected set; }
 
 	/// <summary>
-	/// 表示しているか（非表示が完了するまではtrue）
+	/// 表示しているか（Showから非表示が完了するまでtrue）
 	/// </summary>
 	public bool IsShowed { get { return m_IsShowed; } }
 
@@ -134,7 +134,6 @@ public abstract class Scene : MonoBehaviour
 
 	protected virtual void OnShowed()
 	{
-		m_IsShowed = true;
 	}
 
 	protected virtual void OnHided()
@@ -161,6 +160,7 @@ public abstract class Scene : MonoBehaviour
 
 	private void ShowChildren()
 	{
+		m_IsShowed = true;
 		gameObject.SetActive(true);
 		for (int i = 0; i < m_HiddenChildren.Count; i++)
 		{

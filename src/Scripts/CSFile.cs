@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class CSFile
 {
-	const string CIPHER_KEY = "YOUR_CIPHER_KEY";
-	const string CIPHER_IV = "YOUR_CIPHER_IV";
+	const string CIPHER_KEY = "VOCADOLCHRONICLE-local-key-12345";
+	const string CIPHER_IV = "VOCADOLCHRONICLE-local-iv-123456";
 	const Int32 CACHE_VERSION = 1;
 
 	public CSFile ()

@@ -46,12 +46,12 @@ namespace UnityEngine
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Assets.Text(m_Bytes); } }
+		public override string ToString() { return text; }
 	}
 
 	// what Resources and AssetBundle make from a file: text as TextAsset, anything else a blank object of the asked type
 	static class Assets
 	{
-		static readonly string[] s_TextExt = { ".txt", ".bytes", ".csv", ".tsv", ".json", ".xml", ".html", ".htm", ".yaml", "" };
 		internal static string Text(byte[] b) { return b == null ? "" : Encoding.UTF8.GetString(b).TrimStart('\uFEFF'); }
 
 		internal static Type TypeOf(string file)
@@ -75,7 +75,7 @@ namespace UnityEngine
 			string name = Path.GetFileNameWithoutExtension(file);
 			if (asked != null && asked != typeof(Object) && !asked.IsAssignableFrom(t)) return Blank(asked, name);
 			if (t == typeof(TextAsset)) return new TextAsset(read()) { name = name };
-			if (t == typeof(Texture2D)) { Texture2D tex = new Texture2D(2, 2) { name = name }; tex.LoadImage(read()); return tex; }
+			if (t == typeof(Texture2D)) { Texture2D tex = (Texture2D)Blank(t, name); tex.LoadImage(read()); return tex; }
 			return Blank(t, name);
 		}
 
@@ -96,7 +96,7 @@ namespace UnityEngine
 	{
 		internal static List<string> s_Dirs;
 		// Unity merges every folder named Resources; .cs and .meta files there are not assets
-		static IEnumerable<string> Files(string path)
+		static IEnumerable<string> Files(string folder, SearchOption depth)
 		{
 			if (s_Dirs == null)
 			{
@@ -105,21 +105,33 @@ namespace UnityEngine
 			}
 			foreach (string dir in s_Dirs)
 			{
-				string d = Path.Combine(dir, Path.GetDirectoryName(path) ?? "");
+				string d = Path.Combine(dir, folder);
 				if (!Directory.Exists(d)) continue;
-				foreach (string f in Directory.GetFiles(d))
+				foreach (string f in Directory.GetFiles(d, "*", depth))
 					if (!f.EndsWith(".cs") && !f.EndsWith(".meta")) yield return f;
 			}
 		}
 
+		internal static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+		// as in Unity, one path gives the same asset each time
 		static Object Find(string path, Type type)
 		{
+			string key = path.ToLowerInvariant() + "|" + type;
+			if (s_Loaded.TryGetValue(key, out Object o) && o != null) return o;
+			o = Read(path, type == null || type == typeof(Object) ? null : type);
+			if (o != null) { o.m_IsAsset = true; s_Loaded[key] = o; }
+			return o;
+		}
+		static Object Read(string path, Type type)
+		{
 			string last = Path.GetFileName(path);
-			var files = Files(path).ToList();
+			var files = Files(Path.GetDirectoryName(path) ?? "", SearchOption.TopDirectoryOnly).ToList();
 			string file = files.FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), last, StringComparison.OrdinalIgnoreCase)
 					&& (type == null || type == typeof(Object) || type.IsAssignableFrom(Assets.TypeOf(f))))
 				?? files.FirstOrDefault(f => string.Equals(Path.GetFileName(f), last, StringComparison.OrdinalIgnoreCase));
 			if (file != null) return Assets.Make(file, () => File.ReadAllBytes(file), type);
+			// a missing text file is missing (null); other missing assets (art, sound, prefabs) are blank placeholders
+			if (Path.HasExtension(last) && Assets.TypeOf(last) == typeof(TextAsset)) return null;
 			return Assets.Blank(type == null || type == typeof(Object) ? typeof(GameObject) : type, last);
 		}
 
@@ -128,13 +140,10 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Find(path, typeof(T)) as T; }
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
-			var list = new List<T>();
-			foreach (string dir in Files(path + "/x").Select(Path.GetDirectoryName).Distinct())
-				foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-					if (!f.EndsWith(".cs") && !f.EndsWith(".meta") && typeof(T).IsAssignableFrom(Assets.TypeOf(f)))
-						list.Add((T)Assets.Make(f, () => File.ReadAllBytes(f), typeof(T)));
-			return list.ToArray();
+			return Files(path, SearchOption.AllDirectories).Where(f => typeof(T).IsAssignableFrom(Assets.TypeOf(f)))
+				.Select(f => (T)Assets.Make(f, () => File.ReadAllBytes(f), typeof(T))).ToArray();
 		}
+		// the stand-in's assets hold no engine memory: nothing to free
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}

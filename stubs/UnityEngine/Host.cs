@@ -94,7 +94,7 @@ namespace UnityEngine
 			s_Coroutines.Clear(); s_Invokes.Clear(); s_PendingDestroy.Clear();
 			s_Frame = 0; s_LoadLevel0 = false; QuitRequested = false;
 			Time.Reset();
-			PlayerPrefs.s_Values = null; Resources.s_Dirs = null;
+			PlayerPrefs.s_Values = null; Resources.s_Dirs = null; Resources.s_Loaded.Clear(); GUI.s_Typed.Clear();
 		}
 
 		static void DestroyAll()
@@ -158,9 +158,11 @@ namespace UnityEngine
 		}
 
 		// Unity fills serialized references from the scene file; here each null one gets an object of its type.
+		// As Unity's serializer does, null serialized arrays and lists become empty and [Serializable] classes get an instance.
 		static void FillSceneFields(Component c)
 		{
 			Type own = c.GetType();
+			InitSerialized(c, 0);
 			foreach (FieldInfo f in Cloner.Fields(own))
 			{
 				Type ft = f.FieldType;
@@ -172,7 +174,25 @@ namespace UnityEngine
 				if (ft.Assembly != typeof(Object).Assembly && !ft.Assembly.GetName().Name.StartsWith("Plugins"))
 					foreach (MonoBehaviour m in s_Behaviours)
 						if (m.GetType() == ft && !m.m_Destroyed && m.gameObject.activeInHierarchy) { found = m; break; }
-				f.SetValue(c, found ?? AddComponent(Child(c, f.Name).gameObject, ft, true));
+				try { f.SetValue(c, found ?? AddComponent(Child(c, f.Name).gameObject, ft, true)); }
+				catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
+			}
+		}
+		static void InitSerialized(object o, int depth)
+		{
+			foreach (FieldInfo f in Cloner.Fields(o.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.DeclaringType.Assembly == typeof(Object).Assembly || !Cloner.IsSerialized(f) || t.IsValueType || typeof(Object).IsAssignableFrom(t)
+					|| t == typeof(string) || f.GetValue(o) != null || !Cloner.Serializable(t)) continue;
+				if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType) f.SetValue(o, Activator.CreateInstance(t));
+				else if (depth < 5 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				{
+					object v = Activator.CreateInstance(t, true);
+					f.SetValue(o, v);
+					InitSerialized(v, depth + 1);
+				}
 			}
 		}
 		static Transform Child(Component c, string name)
@@ -221,7 +241,7 @@ namespace UnityEngine
 				{
 					foreach (Component c in x.m_Components) Gone(c);
 					x.m_Destroyed = true;
-					s_Objects.Remove(x);
+					s_Objects.RemoveAll(y => ReferenceEquals(y, x));
 				}
 			}
 			else if (o is Component c && !(c is Transform))
@@ -239,7 +259,7 @@ namespace UnityEngine
 		static void Gone(Component c)
 		{
 			c.m_Destroyed = true;
-			if (c is MonoBehaviour b) { s_Behaviours.Remove(b); StopCoroutines(b); CancelInvoke(b); }
+			if (c is MonoBehaviour b) { s_Behaviours.RemoveAll(y => ReferenceEquals(y, b)); StopCoroutines(b); CancelInvoke(b); }
 		}
 
 		// ---- Invoke

@@ -64,17 +64,19 @@ namespace UnityEngine
 			Interlocked.Increment(ref Host.s_Requests);
 			ThreadPool.QueueUserWorkItem(_ => Run(url, postData, headers));
 		}
-		WWW(string url, string cacheFile)
+		uint m_Crc;
+		WWW(string url, string cacheFile, uint crc)
 		{
 			m_CacheFile = cacheFile;
+			m_Crc = crc;
 			if (File.Exists(cacheFile)) url = new Uri(cacheFile).AbsoluteUri;
 			Interlocked.Increment(ref Host.s_Requests);
 			ThreadPool.QueueUserWorkItem(_ => Run(url, null, null));
 		}
 
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, Caching.FileFor(url, version)); }
-		// the stand-in's bundles carry no Unity CRC: the crc is not checked
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return LoadFromCacheOrDownload(url, version); }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0); }
+		// a downloaded bundle whose CRC-32 (of the zip) is not the given one (0: no check) is refused and not cached, with Unity's message
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, Caching.FileFor(url, version), crc); }
 
 		void Run(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -82,7 +84,12 @@ namespace UnityEngine
 			{
 				if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) m_Bytes = File.ReadAllBytes(new Uri(url).LocalPath);
 				else m_Bytes = Http(url, postData, headers);
-				if (m_CacheFile != null && m_Error == null && !File.Exists(m_CacheFile)) File.WriteAllBytes(m_CacheFile, m_Bytes);
+				if (m_CacheFile != null && m_Error == null && !File.Exists(m_CacheFile))
+				{
+					uint calc = (uint)new Ionic.Crc.CRC32().GetCrc32(new MemoryStream(m_Bytes));
+					if (m_Crc != 0 && calc != m_Crc) m_Error = "CRC Mismatch. Provided " + m_Crc.ToString("x8") + ", calculated " + calc.ToString("x8") + " from data. Will not load AssetBundle '" + url + "'";
+					else File.WriteAllBytes(m_CacheFile, m_Bytes);
+				}
 			}
 			catch (Exception e) { m_Error = e.Message; m_Bytes = m_Bytes ?? new byte[0]; }
 			m_Done = true;
@@ -92,6 +99,8 @@ namespace UnityEngine
 		byte[] Http(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+			req.ServicePoint.Expect100Continue = false;
+			req.ServicePoint.ConnectionLimit = 16;
 			string proxy = Environment.GetEnvironmentVariable("UNITY_HTTP_PROXY");
 			req.Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy, true);
 			if (headers != null)
@@ -124,18 +133,21 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_Done; } }
 		internal override bool KeepWaiting { get { return !m_Done; } }
-		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
-		public string text { get { return m_Done ? Assets.Text(m_Bytes) : ""; } }
-		public int size { get { return m_Done ? m_Bytes.Length : 0; } }
+		// the results wait for the request to end, as Unity's do for local and cached data (the games read a cached bundle at once)
+		WWW Done() { while (!m_Done) Thread.Sleep(1); return this; }
+		public string error { get { return Done().m_Error; } }
+		public byte[] bytes { get { return Done().m_Bytes; } }
+		public string text { get { return Assets.Text(Done().m_Bytes); } }
+		public int size { get { return Done().m_Bytes.Length; } }
 		public AssetBundle assetBundle
 		{
 			get
 			{
-				if (m_Bundle == null && m_Done && m_Error == null) m_Bundle = AssetBundle.Open(m_Bytes);
+				if (m_Bundle == null && Done().m_Error == null) m_Bundle = AssetBundle.Open(m_Bytes);
 				return m_Bundle;
 			}
 		}
+		// the request ends on its own thread; nothing else is held
 		public void Dispose() { }
 	}
 
@@ -143,7 +155,7 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>();
-		readonly List<Object> m_Loaded = new List<Object>();
+		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 
 		internal static AssetBundle Open(byte[] zip)
 		{
@@ -171,16 +183,18 @@ namespace UnityEngine
 			Func<string, string> noExt = p => Path.Combine(Path.GetDirectoryName(p), Path.GetFileNameWithoutExtension(p)).Replace('\\', '/');
 			string key = m_Files.Keys.FirstOrDefault(k => Same(k, name) || Same(noExt(k), name))
 				?? m_Files.Keys.FirstOrDefault(k => Same(Path.GetFileName(k), name) || Same(Path.GetFileNameWithoutExtension(k), name));
-			if (key == null) return null;
-			Object o = Assets.Make(key, () => m_Files[key], type);
-			m_Loaded.Add(o);
-			return o;
+			// art that is not shipped: a bundle holding one kind of art (a blank placeholder file) gives a blank of that kind
+			if (key == null) { Type[] kinds = m_Files.Keys.Select(Assets.TypeOf).Distinct().ToArray(); return kinds.Length == 1 && kinds[0] != typeof(TextAsset) ? Assets.Blank(type == null || type == typeof(Object) ? kinds[0] : type, name) : null; }
+			if (m_Loaded.TryGetValue(key + "|" + type, out Object o) && o != null) return o;
+			o = Assets.Make(key, () => m_Files[key], type);
+			o.m_IsAsset = true;
+			return m_Loaded[key + "|" + type] = o;
 		}
 		static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects) foreach (Object o in m_Loaded) Object.DestroyImmediate(o);
+			if (unloadAllLoadedObjects) foreach (Object o in m_Loaded.Values) Host.DestroyNow(o);
 			m_Files.Clear();
 			m_Destroyed = true;
 		}

@@ -11,6 +11,7 @@ namespace UnityEngine
 	{
 		string m_Name = "";
 		internal bool m_Destroyed;
+		internal bool m_IsAsset; // loaded by Resources or an AssetBundle: Unity refuses to destroy it
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
@@ -25,29 +26,34 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static void Destroy(Object obj) { if (!IsNull(obj)) Host.DestroyLater(obj); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-
-		public static Object Instantiate(Object original)
+		public static void Destroy(Object obj) { if (!IsNull(obj) && !IsAsset(obj)) Host.DestroyLater(obj); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj) && !IsAsset(obj)) Host.DestroyNow(obj); }
+		static bool IsAsset(Object o)
 		{
-			if (original is GameObject go) return Cloner.Clone(go);
+			if (!o.m_IsAsset && !(o is Component c && c.m_GO != null && c.m_GO.m_IsAsset)) return false;
+			Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+			return true;
+		}
+
+		public static Object Instantiate(Object original) { return Instantiate(original, null); }
+		static Object Instantiate(Object original, Action<Transform> place)
+		{
+			if (original is GameObject go) return Cloner.Clone(go, place);
 			if (original is Component c)
 			{
-				GameObject clone = Cloner.Clone(c.gameObject);
+				GameObject clone = Cloner.Clone(c.gameObject, place);
 				return clone.m_Components[c.gameObject.m_Components.IndexOf(c)];
 			}
-			Object o = (Object)original.MemberwiseClone();
+			Object o = original is Material m ? new Material(m) : (Object)original.MemberwiseClone();
 			o.name = original.name + "(Clone)";
+			o.m_IsAsset = false;
 			return o;
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject g ? g.transform : o is Component c ? c.transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
+			return Instantiate(original, t => { t.position = position; t.rotation = rotation; });
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 	}
@@ -56,7 +62,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_Active = true;
-		internal bool m_IsAsset;
 		Transform m_Transform;
 
 		public GameObject() : this("New Game Object", false) { }
@@ -124,7 +129,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Plane = 4 }
 
 	public class Component : Object
 	{
@@ -176,7 +181,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
+	public sealed class RequireComponent : Attribute { internal Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
 }
 
 namespace UnityEngine.UI

@@ -8,14 +8,14 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { RGBA4444 = 13 }
 	public enum RenderTextureFormat { ARGB32 }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum TextAlignment { Left, Center, Right }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextClipping { Overflow, Clip }
+	public enum CameraClearFlags { SolidColor = 2, Depth = 3 }
+	public enum TextAlignment { Center = 1 }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleCenter = 4 }
+	public enum TextClipping { Clip = 1 }
 
 	public sealed class Shader : Object
 	{
@@ -25,6 +25,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+		internal Renderer m_Owner;
 		public Shader shader;
 		public Texture mainTexture;
 		public int renderQueue;
@@ -50,18 +51,17 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material m_Shared;
-		bool m_Instanced;
 		internal MaterialPropertyBlock m_Block;
-		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instanced = false; } }
+		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; } }
 		// as in Unity, reading material gives this renderer its own copy of the shared one
 		public Material material
 		{
 			get
 			{
-				if (!m_Instanced) { m_Shared = m_Shared != null ? new Material(m_Shared) : new Material((Shader)null); m_Instanced = true; }
+				if (m_Shared == null || m_Shared.m_Owner != this) m_Shared = new Material(m_Shared ?? new Material((Shader)null)) { m_Owner = this };
 				return m_Shared;
 			}
-			set { m_Shared = value; m_Instanced = true; }
+			set { m_Shared = value; if (value != null) value.m_Owner = this; }
 		}
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_Block = properties; }
 	}
@@ -71,13 +71,22 @@ namespace UnityEngine
 
 	public sealed class Mesh : Object
 	{
+		internal MeshFilter m_Owner;
 		Vector2[] m_UV = { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
 		public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = (Vector2[])value.Clone(); } }
 	}
 	public sealed class MeshFilter : Component
 	{
 		Mesh m_Mesh;
-		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } }
+		// as in Unity, mesh is this filter's own copy (a clone's filter copies the mesh on first use)
+		public Mesh mesh
+		{
+			get
+			{
+				if (m_Mesh == null || m_Mesh.m_Owner != this) m_Mesh = new Mesh { uv = m_Mesh != null ? m_Mesh.uv : new Mesh().uv, m_Owner = this };
+				return m_Mesh;
+			}
+		}
 	}
 
 	public class Texture : Object
@@ -205,7 +214,7 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public CameraClearFlags clearFlags = (CameraClearFlags)1; // Unity's default, Skybox
 		public float depth;
 		public bool orthographic;
 		public float orthographicSize = 5f;

@@ -48,10 +48,9 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
+	// the stand-in's loads finish at once
 	public class AsyncOperation : YieldInstruction
 	{
-		internal Func<bool> m_IsDone;
-		public bool isDone { get { return m_IsDone == null || m_IsDone(); } }
-		internal override bool KeepWaiting { get { return !isDone; } }
+		public bool isDone { get { return true; } }
 	}
 }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { World }
 
 	public class Transform : Component
 	{
@@ -86,21 +86,18 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			if (relativeTo == Space.World) position = position + translation;
-			else position = position + rotation * translation;
-		}
+		public void Translate(Vector3 translation, Space relativeTo) { position = position + translation; }
 	}
 
 	// Instantiate: copies a GameObject tree with its components' serialized fields, references inside the tree pointing at the copies.
 	static class Cloner
 	{
-		public static GameObject Clone(GameObject original)
+		public static GameObject Clone(GameObject original, Action<Transform> place)
 		{
 			var map = new Dictionary<object, object>();
 			GameObject clone = CopyTree(original, null, map);
 			clone.name = original.name + "(Clone)";
+			place?.Invoke(clone.transform);
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
 			Host.RefreshTree(clone);
@@ -143,14 +140,17 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in Fields(src.GetType()))
 			{
-				bool engine = f.DeclaringType.Assembly == typeof(Object).Assembly;
-				if (engine ? !(src is MonoBehaviour) && f.DeclaringType != typeof(Component) && f.DeclaringType != typeof(Object) : IsSerialized(f) && Serializable(f.FieldType))
-					f.SetValue(dst, Copy(f.GetValue(src), map, 0));
+				if (f.DeclaringType.Assembly != typeof(Object).Assembly)
+				{
+					if (IsSerialized(f) && Serializable(f.FieldType)) f.SetValue(dst, Copy(f.GetValue(src), map, 0));
+				}
+				else if (!(src is MonoBehaviour) && !f.IsInitOnly && f.DeclaringType != typeof(Component) && f.DeclaringType != typeof(Object))
+					f.SetValue(dst, f.GetValue(src));
 			}
 		}
 
 		// the field types that Unity serializes (and so copies on Instantiate); others keep the clone's own initial value
-		static bool Serializable(Type t)
+		internal static bool Serializable(Type t)
 		{
 			if (t.IsPrimitive || t == typeof(string) || t.IsEnum || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return Serializable(t.GetElementType());

@@ -10,8 +10,8 @@ public class CSCommunication : MonoBehaviour
 	const Int32 Retry_Count = 3;
 	const string WEB_USER_REGISTRATE_UY = "YOUR_USER_REGISTRATE_UY";
 	const string USERCONFIG_FILE = "DataFile/User/UserConfigInfo_txt.bytes";
-	const string CIPHER_KEY = "YOUR_CIPHER_KEY";
-	const string CIPHER_IV = "YOUR_CIPHER_IV";
+	const string CIPHER_KEY = "VOCADOLCHRONICLE-local-key-12345";
+	const string CIPHER_IV = "VOCADOLCHRONICLE-local-iv-123456";
 	const string USER_REGIST_URL = "http://user.example/usr/aiOp.php";
 	public const Int32 USER_REGIST_ITEM_ID = 12136;
 

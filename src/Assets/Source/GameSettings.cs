@@ -44,6 +44,7 @@ namespace VOCADOL
 				if (lines[i].IndexOf("#") == 0 || index < 0) continue;
 
 				var field = GetType().GetField(lines[i].Substring(0, index).Trim());
+				if (field == null) continue;	// 他ゲームの設定行
 				string value = lines[i].Substring(index + 1).Trim();
 				field.SetValue(this, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType));
 			}

@@ -32,6 +32,7 @@ public class CSTimer
         "time.nist.gov",
     };
     public static int mNtpServerIndex = 0;
+    public static int mNtpPort = 123;
 
     // --------------------------------------------
 
@@ -41,7 +42,7 @@ public class CSTimer
      */
     public static DateTime GetNowTime()
     {
-        const int NTP_PORT = 123;
+        int NTP_PORT = mNtpPort;
 
         var dtBase = new DateTime(1900, 01, 01);
 

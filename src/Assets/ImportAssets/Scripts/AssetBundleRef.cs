@@ -17,20 +17,20 @@ public class AssetBundleRef
     }
 
     /// <summary>
-    /// アセットを読み込む（バンドルがなければResourcesから）
+    /// アセットを読み込む（バンドルがなければResources/AssetBundles/<バンドル名>/から）
     /// </summary>
     /// <param name="name">アセット名</param>
     /// <param name="isUnload">読み込み後にバンドルを解放するか</param>
     public T LoadAsset<T>(string name, bool isUnload = false) where T : Object
     {
-        T asset; Debug.Log("DBG LoadAsset " + bundleName + " " + name + " bundle=" + (bundle != null) + " raw=" + ((object)bundle != null) + " rc=" + refCount);
+        T asset;
         if (bundle != null)
         {
             asset = bundle.LoadAsset(name, typeof(T)) as T;
         }
         else
         {
-            asset = Resources.Load(System.IO.Path.ChangeExtension(name, null), typeof(T)) as T;
+            asset = Resources.Load("AssetBundles/" + bundleName + "/" + System.IO.Path.ChangeExtension(name, null), typeof(T)) as T;
         }
 
         if (isUnload)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 /// <summary>
 /// BGM・SE再生クラス
 /// 音はアセットバンドル"Sound"(CreateAtlasFlag時はResourcesの"Sound/<ファイル名>")から読み込む
+/// ファイル名:シナリオの#bgm/#seの名前、battle<bgmID 2桁>.mp3、se<GameObjectID>.mp3(ボタン・戦闘エフェクト)、result_<LastBattleResultType>.mp3 他
 /// </summary>
 public class CSSound
 {

@@ -96,7 +96,7 @@ public class TutorialWindow : Window
 		{
 			m_Items[i].gameObject.SetActive(i == m_PageIndex);
 		}
-		m_PageLabel.text = (m_PageIndex + 1) + "/" + m_Items.Count;
+		m_PageLabel.text = Mathf.Min(m_PageIndex + 1, m_Items.Count) + "/" + m_Items.Count;
 	}
 
 	/// <summary>
