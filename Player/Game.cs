@@ -53,6 +53,7 @@ namespace Player
 			Name = game;
 			Host.Reset();
 			Host.OnLoadLevel0 = BuildScene;
+			SceneData.Install(game);
 			if (game == "chronicle" && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_HTTP_PROXY")))
 				Environment.SetEnvironmentVariable("UNITY_HTTP_PROXY", "http://127.0.0.1:18080");
 			BuildScene();
@@ -111,7 +112,7 @@ namespace Player
 			"BackgroundQuad", "BackgroundQuad/Quad:SpriteRenderer", "Soomla", "Soomla/Store:CSStore",
 			"GeneralEffectGameObject", "~PaperEffect", "~GetUnit", "~GetUnit/Card", "~GetUnit/Detail:CSGetUnitDetailModalScreenAnimation",
 			"~GetItem", "~GetItem/Particle:ParticleSystem", "~ADVDetail", "~ADVDetail/Detail:CSADVDetailModalScreen", "~ADVDetail/Detail/Body",
-			"~Clock", "~Clock/Clock:CSClockScreenAnimation", "~Clock/Clock/Body", "~strengthen4", "~strengthen4/strengthen4Camera:Camera",
+			"~Clock", "~Clock/Clock:CSClockScreenAnimation", "~Clock/Clock/Body:MeshFilter,MeshRenderer", "~strengthen4", "~strengthen4/strengthen4Camera:Camera",
 			"~strengthen4/strengthen4_update", "~strengthen4/strengthen4_update/b_ok2", "~strengthen4/strengthen4_update/b_ok2/b_ok2_Res",
 			"~composition", "~composition/compositionCamera:Camera", "~composition/composition_update",
 			"~evolution", "~evolution/evolutionCamera:Camera", "~evolution/evolution_update", "~evolution/evolution_update/card",

@@ -81,7 +81,7 @@ namespace UnityEngine
 
 		internal static Object Blank(Type t, string name)
 		{
-			if (t == typeof(GameObject)) return new GameObject(name, true);
+			if (t == typeof(GameObject)) { GameObject g = new GameObject(name, true); if (Host.OnBlankPrefab != null) Host.OnBlankPrefab(g); return g; }
 			if (typeof(Component).IsAssignableFrom(t)) return Host.AddComponent(new GameObject(name, true), t, false);
 			if (t == typeof(Texture2D)) return new Texture2D(64, 64) { name = name };
 			if (t == typeof(Material)) return new Material((Shader)null) { name = name };

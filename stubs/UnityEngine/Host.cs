@@ -177,7 +177,12 @@ namespace UnityEngine
 				try { f.SetValue(c, found ?? AddComponent(Child(c, f.Name).gameObject, ft, true)); }
 				catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
 			}
+			if (OnSceneFields != null) OnSceneFields(c);
 		}
+		// the rest of what the scene and prefab files held (the Player's scene data): called after a new component's fields are filled, before its Awake
+		public static Action<Component> OnSceneFields;
+		// a prefab that is not shipped: a blank GameObject named after its path, to which the Player's scene data may add what the prefab held
+		public static Action<GameObject> OnBlankPrefab;
 		static void InitSerialized(object o, int depth)
 		{
 			foreach (FieldInfo f in Cloner.Fields(o.GetType()))

@@ -80,6 +80,7 @@ public class CSTextGameObject
 	// 改行コード(<br>)を置き換える。breakFlagがtrueなら改行に、さらにchangeTextLength文字ごとに改行を入れる。falseなら取り除く
 	public static string ReplaceBreakCode(string text, bool breakFlag, int changeTextLength)
 	{
+		if (text == null) { return null; }	// 空きの枠(名前無し)
 		if (!breakFlag)
 		{
 			return text.Replace("<br>", string.Empty);

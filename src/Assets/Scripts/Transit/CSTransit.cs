@@ -48,6 +48,7 @@ public class CSTransit
 			}
 		}
 		CSListView.AllUnViewScrollList();
+		CSMessageBox.mMessageBoxDic[TransitionID.messageBox].View(false);	// 遷移するメッセージ(21,27,29等)は閉じずに遷移する
 
 		mLastTransitionID = mTransitionID;
 		mTransitionID = transitionID;

@@ -1,0 +1,35 @@
+// The tests' start: boots a game through the Player's own code (Player.Game), on a fresh device folder,
+// with the server stand-in (stubs/GameServer) running in this process.
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	static bool s_Server;
+	public static string DataDir;
+
+	// a fresh device (UNITY_DATA_PATH), then the game's first scene; returns the device folder
+	public static string Boot(string game)
+	{
+		Environment.SetEnvironmentVariable("UNITY_LOG", "0");
+		if (!s_Server)
+		{
+			Player.Game.StartServer(18080, Path.Combine(Path.GetTempPath(), "vocadol-tests", "server-" + Guid.NewGuid().ToString("N")), 18123);
+			s_Server = true;
+		}
+		DataDir = Path.Combine(Path.GetTempPath(), "vocadol-tests", Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataDir);
+		Player.Game.Boot(game);
+		return DataDir;
+	}
+
+	// runs Player commands in order and returns what the last one printed
+	public static string Run(params string[] commands)
+	{
+		return commands.Select(Player.Game.Run).LastOrDefault();
+	}
+}
