@@ -5,8 +5,10 @@
 //   frames N | seconds S          run N frames / S seconds of game time
 //   until TEXT [realSeconds]      run frames until the screen shows TEXT (default limit 60 s of real time)
 //   tap Class.Method [args]       game A: call that public handler (what a button's onClick calls) on the active component
+//                                 (Class[N].Method: on the N-th active one of that class, 0 first)
 //   tap ID                        game B: mouse down/over/up on the object whose GameObjectInfo has that id
-//   type [Class.m_Field] TEXT     game A: set the UIInput's value (onChange) and submit it (onSubmit); default: the first active one
+//   type [Class.m_Field] TEXT     game A: set the UIInput's value (onChange) and submit it (onSubmit); default: the first active one;
+//                                 a UILabel field (one that a picker fills) gets the text
 //   type [N] TEXT                 game B: the N-th GUI.TextArea of the next OnGUI pass returns TEXT (default 0)
 //   print                         active scenes, screens and windows with their visible label / text mesh texts
 //   quit
@@ -115,6 +117,7 @@ namespace Player
 			"~Clock", "~Clock/Clock:CSClockScreenAnimation", "~Clock/Clock/Body:MeshFilter,MeshRenderer", "~strengthen4", "~strengthen4/strengthen4Camera:Camera",
 			"~strengthen4/strengthen4_update", "~strengthen4/strengthen4_update/b_ok2", "~strengthen4/strengthen4_update/b_ok2/b_ok2_Res",
 			"~composition", "~composition/compositionCamera:Camera", "~composition/composition_update",
+			"~composition/composition_update/ParentObject", "~composition/composition_update/ParentObject/coin_fire:SpriteRenderer", "~composition/composition_update/ParentObject/coin_fire/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_wind:SpriteRenderer", "~composition/composition_update/ParentObject/coin_wind/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_soil:SpriteRenderer", "~composition/composition_update/ParentObject/coin_soil/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_water:SpriteRenderer", "~composition/composition_update/ParentObject/coin_water/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_light/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_dark:SpriteRenderer", "~composition/composition_update/ParentObject/coin_dark/Light:SpriteRenderer",
 			"~evolution", "~evolution/evolutionCamera:Camera", "~evolution/evolution_update", "~evolution/evolution_update/card",
 			"~Transit", "~Transit/TransitCamera:Camera", "~Transit/Animation:CSTransitAnimation" };
 
@@ -242,7 +245,11 @@ namespace Player
 			if (int.TryParse(w[0], out id)) return TapId(id);
 			int dot = w[0].LastIndexOf('.');
 			if (dot <= 0) return "error: tap Class.Method [args] or tap ID";
-			MonoBehaviour target = Active(w[0].Substring(0, dot));
+			string cls = w[0].Substring(0, dot);
+			int nth = cls.EndsWith("]") ? int.Parse(cls.Substring(cls.IndexOf('[') + 1).TrimEnd(']')) : -1;
+			if (nth >= 0) cls = cls.Substring(0, cls.IndexOf('['));
+			// Class[N].Method: the N-th active one (0 first), e.g. a list item's button
+			MonoBehaviour target = nth >= 0 ? Behaviours().Where(x => x.GetType().Name == cls).ElementAt(nth) : Active(cls);
 			string name = w[0].Substring(dot + 1);
 			MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == w.Length - 1);
@@ -258,6 +265,8 @@ namespace Player
 		{
 			if (t.IsEnum) return Enum.Parse(t, s);
 			if (typeof(GameObject) == t) return GameObject.Find(s);
+			// a list item or other component argument: the N-th active one of that type (0 first), as the screen lists them
+			if (typeof(Component).IsAssignableFrom(t)) return Behaviours().Where(t.IsInstanceOfType).ElementAt(int.Parse(s));
 			return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
@@ -312,7 +321,10 @@ namespace Player
 			int dot = w[0].LastIndexOf('.');
 			if (w.Length > 1 && dot > 0 && FindType(w[0].Substring(0, dot)) != null)
 			{
-				input = GetMember(Active(w[0].Substring(0, dot)), w[0].Substring(dot + 1)) as UIInput;
+				object field = GetMember(Active(w[0].Substring(0, dot)), w[0].Substring(dot + 1));
+				// a label that a picker (UIPopupList) fills: the picked text
+				if (field is UILabel) { ((UILabel)field).text = w[1]; Frame(); return "typed"; }
+				input = field as UIInput;
 				rest = w[1];
 			}
 			else input = Behaviours().OfType<UIInput>().FirstOrDefault();

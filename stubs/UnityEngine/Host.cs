@@ -95,6 +95,7 @@ namespace UnityEngine
 			s_Frame = 0; s_LoadLevel0 = false; QuitRequested = false;
 			Time.Reset();
 			PlayerPrefs.s_Values = null; Resources.s_Dirs = null; Resources.s_Loaded.Clear(); GUI.s_Typed.Clear();
+			Screen.width = 1920; Screen.height = 1080;
 		}
 
 		static void DestroyAll()
@@ -202,7 +203,7 @@ namespace UnityEngine
 		}
 		static Transform Child(Component c, string name)
 		{
-			GameObject g = new GameObject(name, false);
+			GameObject g = new GameObject(name, c.gameObject.m_IsAsset);
 			g.transform.m_Parent = c.transform;
 			c.transform.m_Children.Add(g.transform);
 			return g.transform;

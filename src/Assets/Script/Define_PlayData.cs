@@ -1688,6 +1688,7 @@ public class PlayData
 		this.CheckDailys();
 		this.CheckWeeklys();
 		this.CheckMonthlys();
+		this.SaveUserPresentData();	// 未受取の報酬を入れたプレゼントボックスも保存
 	}
 
 	// 毎日のCheck

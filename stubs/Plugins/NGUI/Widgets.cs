@@ -54,7 +54,8 @@ public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 
-	[field: SerializeField] public Material spriteMaterial { get; set; }
+	// an atlas prefab always holds its material
+	[field: SerializeField] public Material spriteMaterial { get; set; } = new Material((Shader)null);
 	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
 
 	public BetterList<string> GetListOfSprites()

@@ -17,6 +17,7 @@ public class UnitTeamPanel : MonoBehaviour
 	[SerializeField]
 	private GameObject m_ExpeditionFilter;
 
+	[SerializeField]
 	private UnitTeamIcon[] m_Icons;
 
 	private int m_Index;

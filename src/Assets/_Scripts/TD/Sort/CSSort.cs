@@ -23,6 +23,8 @@ public class CSSort
             {SortTypeUnitList.attribute,              CompareUnitUserInfoAttribute},
             {SortTypeUnitList.maxHpDescending,        CompareUnitUserInfoHP},
             {SortTypeUnitList.stDescending,           CompareUnitUserInfoST},
+            {SortTypeUnitList.raritydDescending,      CompareUnitUserInfoRareDescending},
+            {SortTypeUnitList.raritydAscending,       CompareUnitUserInfoRareAscending},
         };
 
         //--個人別ソートリスト
@@ -50,6 +52,8 @@ public class CSSort
             {SortTypeTeamUnitBuild.attribute,              CompareUnitUserInfoAttribute},
             {SortTypeTeamUnitBuild.maxHpDescending,        CompareUnitUserInfoHP},
             {SortTypeTeamUnitBuild.stDescending,           CompareUnitUserInfoST},
+            {SortTypeTeamUnitBuild.raritydDescending,      CompareUnitUserInfoRareDescending},
+            {SortTypeTeamUnitBuild.raritydAscending,       CompareUnitUserInfoRareAscending},
         };
 
         //--個人別ソートリスト
@@ -77,6 +81,8 @@ public class CSSort
             {SortTypeReinforcementDetail.attribute,              CompareUnitUserInfoAttribute},
             {SortTypeReinforcementDetail.maxHpDescending,        CompareUnitUserInfoHP},
             {SortTypeReinforcementDetail.stDescending,           CompareUnitUserInfoST},
+            {SortTypeReinforcementDetail.raritydDescending,      CompareUnitUserInfoRareDescending},
+            {SortTypeReinforcementDetail.raritydAscending,       CompareUnitUserInfoRareAscending},
         };
 
         //--個人別ソートリスト
@@ -114,6 +120,10 @@ public class CSSort
             {SortTypeEquipment.weaponName,      CompareEquipUserInfoName},
             {SortTypeEquipment.levelDescending, CompareEquipUserInfoLvDescending},
             {SortTypeEquipment.levelAscending,  CompareEquipUserInfoLvAscending},
+            {SortTypeEquipment.getDateDescending, CompareEquipUserInfoEUID},
+            {SortTypeEquipment.getDateAscending,  (x, y) => CompareEquipUserInfoEUID(y, x)},
+            {SortTypeEquipment.raritydDescending, (x, y) => int.Parse(y.mRareRank).CompareTo(int.Parse(x.mRareRank))},
+            {SortTypeEquipment.raritydAscending,  (x, y) => int.Parse(x.mRareRank).CompareTo(int.Parse(y.mRareRank))},
         };
 
         //--個人別ソートリスト
@@ -237,6 +247,16 @@ public class CSSort
             return +1;
         }
         return CompareUnitUserInfoGetUID(x, y);
+    }
+
+    int CompareUnitUserInfoRareDescending(UnitUserInfo x, UnitUserInfo y)
+    {
+        return x.mRareRank != y.mRareRank ? y.mRareRank.CompareTo(x.mRareRank) : CompareUnitUserInfoGetUID(x, y);
+    }
+
+    int CompareUnitUserInfoRareAscending(UnitUserInfo x, UnitUserInfo y)
+    {
+        return x.mRareRank != y.mRareRank ? x.mRareRank.CompareTo(y.mRareRank) : CompareUnitUserInfoGetUID(x, y);
     }
 
     int CompareEquipUserInfoWeapon(EquipUserInfo x, EquipUserInfo y)
