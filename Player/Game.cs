@@ -5,10 +5,11 @@
 //   frames N | seconds S          run N frames / S seconds of game time
 //   until TEXT [realSeconds]      run frames until the screen shows TEXT (default limit 60 s of real time)
 //   tap Class.Method [args]       game A: call that public handler (what a button's onClick calls) on the active component
-//                                 (Class[N].Method: on the N-th active one of that class, 0 first)
+//                                 (Class[N].Method: on the N-th active one of that class, 0 first; Class.Button: a UIButton
+//                                 field or property of it is clicked, its onClick run)
 //   tap ID                        game B: mouse down/over/up on the object whose GameObjectInfo has that id
 //   type [Class.m_Field] TEXT     game A: set the UIInput's value (onChange) and submit it (onSubmit); default: the first active one;
-//                                 a UILabel field (one that a picker fills) gets the text
+//                                 a UILabel field (one that a picker fills) gets the text; a UIPopupList field: that entry picked
 //   type [N] TEXT                 game B: the N-th GUI.TextArea of the next OnGUI pass returns TEXT (default 0)
 //   print                         active scenes, screens and windows with their visible label / text mesh texts
 //   quit
@@ -116,9 +117,11 @@ namespace Player
 			"~GetItem", "~GetItem/Particle:ParticleSystem", "~ADVDetail", "~ADVDetail/Detail:CSADVDetailModalScreen", "~ADVDetail/Detail/Body",
 			"~Clock", "~Clock/Clock:CSClockScreenAnimation", "~Clock/Clock/Body:MeshFilter,MeshRenderer", "~strengthen4", "~strengthen4/strengthen4Camera:Camera",
 			"~strengthen4/strengthen4_update", "~strengthen4/strengthen4_update/b_ok2", "~strengthen4/strengthen4_update/b_ok2/b_ok2_Res",
+			"~strengthen4/strengthen4_update/card", "~strengthen4/strengthen4_update/card/main_card:SpriteRenderer", "~strengthen4/strengthen4_update/card/card1:SpriteRenderer", "~strengthen4/strengthen4_update/card/card1/Light", "~strengthen4/strengthen4_update/card/card2:SpriteRenderer", "~strengthen4/strengthen4_update/card/card2/Light", "~strengthen4/strengthen4_update/card/card3:SpriteRenderer", "~strengthen4/strengthen4_update/card/card3/Light", "~strengthen4/strengthen4_update/card/card4:SpriteRenderer", "~strengthen4/strengthen4_update/card/card4/Light",
 			"~composition", "~composition/compositionCamera:Camera", "~composition/composition_update",
 			"~composition/composition_update/ParentObject", "~composition/composition_update/ParentObject/coin_fire:SpriteRenderer", "~composition/composition_update/ParentObject/coin_fire/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_wind:SpriteRenderer", "~composition/composition_update/ParentObject/coin_wind/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_soil:SpriteRenderer", "~composition/composition_update/ParentObject/coin_soil/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_water:SpriteRenderer", "~composition/composition_update/ParentObject/coin_water/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_light/Light:SpriteRenderer", "~composition/composition_update/ParentObject/coin_dark:SpriteRenderer", "~composition/composition_update/ParentObject/coin_dark/Light:SpriteRenderer",
-			"~evolution", "~evolution/evolutionCamera:Camera", "~evolution/evolution_update", "~evolution/evolution_update/card",
+			"~evolution", "~evolution/evolutionCamera:Camera", "~evolution/evolution_update", "~evolution/evolution_update/card", "~evolution/evolution_update/card/result:SpriteRenderer",
+			"~evolution/evolution_update/card/card1:SpriteRenderer", "~evolution/evolution_update/card/card1/Light", "~evolution/evolution_update/card/card2:SpriteRenderer", "~evolution/evolution_update/card/card2/Light",
 			"~Transit", "~Transit/TransitCamera:Camera", "~Transit/Animation:CSTransitAnimation" };
 
 		static void BuildChronicle()
@@ -175,11 +178,12 @@ namespace Player
 					case "frames": Frames(rest == "" ? 1 : int.Parse(rest)); return "frames run";
 					case "seconds": Frames((int)Math.Ceiling(float.Parse(rest) / Host.FrameSeconds)); return "seconds run";
 					case "until": return Until(rest);
-					case "tap": return Tap(rest);
+					case "tap": return Tap(rest, false);
+					case "longtap": return Tap(rest, true);
 					case "type": return TypeText(rest);
 					case "print": case "screen": return Screen();
 					case "quit": Host.QuitRequested = true; return "bye";
-					default: return "commands: frames N | seconds S | until TEXT [s] | tap Class.Method [args] | tap ID | type [target] TEXT | print | quit";
+					default: return "commands: frames N | seconds S | until TEXT [s] | tap Class.Method [args] | tap ID[#N] | longtap ID[#N] | type [target] TEXT | print | quit";
 				}
 			}
 			catch (Exception e)
@@ -237,12 +241,12 @@ namespace Player
 			return b;
 		}
 
-		static string Tap(string rest)
+		static string Tap(string rest, bool longTap)
 		{
 			string[] w = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) return "tap what?";
 			int id;
-			if (int.TryParse(w[0], out id)) return TapId(id);
+			if (int.TryParse(w[0].Split('#')[0], out id)) return TapId(id, w[0].Contains("#") ? int.Parse(w[0].Split('#')[1]) : 0, longTap);
 			int dot = w[0].LastIndexOf('.');
 			if (dot <= 0) return "error: tap Class.Method [args] or tap ID";
 			string cls = w[0].Substring(0, dot);
@@ -252,7 +256,17 @@ namespace Player
 			MonoBehaviour target = nth >= 0 ? Behaviours().Where(x => x.GetType().Name == cls).ElementAt(nth) : Active(cls);
 			string name = w[0].Substring(dot + 1);
 			MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == w.Length - 1)
+				// a private handler that the code itself hands to a button (EventDelegate(this, "Method"), SendMessage)
+				?? target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Instance)
 				.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == w.Length - 1);
+			// Class.m_Button (a UIButton field or property): that button's onClick
+			if (m == null && GetMember(target, name) is UIButton button)
+			{
+				EventDelegate.Execute(button.onClick);
+				Frame();
+				return "tapped " + target.GetType().Name + "." + name;
+			}
 			if (m == null) return "error: no public " + name + " with " + (w.Length - 1) + " argument(s) on " + target.GetType().Name;
 			object[] args = m.GetParameters().Select((p, i) => ConvertArg(w[i + 1], p.ParameterType)).ToArray();
 			object r = m.Invoke(target, args);
@@ -283,13 +297,15 @@ namespace Player
 				}
 		}
 
-		static string TapId(int id)
+		// the index-th active object with that id (list items share ids); a long tap holds the mouse down for half a second
+		static string TapId(int id, int index, bool longTap)
 		{
-			var hit = Tappables().FirstOrDefault(x => (int)GetMember(x.Value, "mGameObjectID") == id);
-			if (hit.Key == null) return "error: no active object with GameObjectInfo id " + id;
+			var hit = Tappables().Where(x => (int)GetMember(x.Value, "mGameObjectID") == id).Skip(index).FirstOrDefault();
+			if (hit.Key == null) return "error: no active object with GameObjectInfo id " + id + (index > 0 ? " #" + index : "");
 			GameObject go = hit.Key.gameObject;
-			foreach (string msg in new[] { "OnMouseEnter", "OnMouseDown", "OnMouseOver", "OnMouseUp", "OnMouseUpAsButton", "OnMouseExit" })
-				foreach (MonoBehaviour b in go.transform.GetComponents<MonoBehaviour>()) Send(b, msg);
+			foreach (string msg in new[] { "OnMouseEnter", "OnMouseDown", "OnMouseOver", "HOLD", "OnMouseUp", "OnMouseUpAsButton", "OnMouseExit" })
+				if (msg == "HOLD") { if (longTap) Frames((int)(0.5f / Host.FrameSeconds)); }
+				else foreach (MonoBehaviour b in go.transform.GetComponents<MonoBehaviour>()) Send(b, msg);
 			Frame();
 			return "tapped " + id;
 		}
@@ -324,6 +340,7 @@ namespace Player
 				object field = GetMember(Active(w[0].Substring(0, dot)), w[0].Substring(dot + 1));
 				// a label that a picker (UIPopupList) fills: the picked text
 				if (field is UILabel) { ((UILabel)field).text = w[1]; Frame(); return "typed"; }
+				if (field is UIPopupList) { ((UIPopupList)field).value = w[1]; Frame(); return "picked"; }
 				input = field as UIInput;
 				rest = w[1];
 			}

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,6 +24,12 @@ public static class Play
 		}
 		DataDir = Path.Combine(Path.GetTempPath(), "vocadol-tests", Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", DataDir);
+		// one process boots both games: the store stand-in starts uninitialised, as on a new device
+		Type store = typeof(Soomla.Store.SoomlaStore);
+		store.GetProperty("Initialized").SetValue(null, false, null);
+		store.GetField("sAssets", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		foreach (FieldInfo f in typeof(Soomla.Store.StoreEvents).GetFields(BindingFlags.Static | BindingFlags.Public))
+			f.SetValue(null, Delegate.Combine(((Delegate)f.GetValue(null)).GetInvocationList().Where(d => d.Method.DeclaringType.Assembly == store.Assembly).ToArray()));
 		Player.Game.Boot(game);
 		return DataDir;
 	}

@@ -69,6 +69,7 @@ namespace UnityEngine
 				if (b.m_On && !b.m_Started) { b.m_Started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_On && b.m_Started) Call(b, "Update", null);
+			Animator.Tick();
 			foreach (var inv in s_Invokes.ToArray())
 				if (inv.Key <= Time.time && s_Invokes.Remove(inv) && !inv.Value.Key.m_Destroyed) Call(inv.Value.Key, inv.Value.Value, null);
 			RunCoroutines();

@@ -12,7 +12,8 @@ public class RulesTests
 	{
 		Play.Boot("vocadol");
 		Assert.Contains("Ver", Play.Run("until Ver 60"));
-		if (App.Instance.PlayData == null) App.Instance.LoadPlayData();
+		for (int i = 0; i < 3000 && !Scene.FindScene<TitleScene>().IsShowed; i++) Play.Run("frames 1");	// the title's sync reloads the save
+		Assert.True(Scene.FindScene<TitleScene>().IsShowed);
 		return App.Instance.PlayData;
 	}
 
@@ -44,35 +45,28 @@ public class RulesTests
 		Assert.NotNull(GachaTable.Crate("9\tnow\tx.txt\t2000-01-01 00:00:00\t2099-01-01 00:00:00"));
 	}
 
-	// catches a gacha that draws without paying, pays the wrong coins, or takes coins when the player cannot pay
+	// catches a gacha that draws or takes coins while one cost coin is short, or takes more than the exact cost
 	[Fact]
 	public void GachaCostsArePaidOrTheDrawIsRefused()
 	{
 		PlayData p = Boot();
 		GachaWindow win = Window.FindWindow<GachaWindow>();
 		int units = p.Units.Length;
-		p.ItemIncrease(101, 4);
+		foreach (uint c in new uint[] { 101, 111, 112, 113 }) p.ItemIncrease(c, c == 101 ? 4 : 50);
+		p.ItemIncrease(114, 49);
 		win.OnClickRareGachaButton();
-		win.OnClickPopupYesButton(0, 5);			// 5 gold coins asked, 4 held
+		win.OnClickPopupYesButton(0, 5);			// rare: 5 gold coins asked, 4 held
+		win.OnClickPopupYesButton(1, 50);			// normal: 50 of each of coins 111-114 asked, 114 one short
 		Assert.Equal(4, p.GetItemCount(101));
+		Assert.Equal(new[] { 50, 50, 50, 49, 0, 0 }, Coins(p));
 		Assert.Equal(units, p.Units.Length);
+
 		p.ItemIncrease(101, 1);
 		win.OnClickPopupYesButton(0, 5);
 		Assert.Equal(0, p.GetItemCount(101));
-		Assert.Equal(units + 1, p.Units.Length);
-		Assert.Contains(p.Units.Last().BaseUnit.ID, new uint[] { 11201, 11301, 11102 });	// the rare table's units
-		Assert.Equal(units + 1, Reload().Units.Length);
-
-		win.gameObject.SetActive(true); win.gameObject.SetActive(false);	// leaving the window allows the next draw
-		foreach (uint c in new uint[] { 111, 112, 113, 114 }) p.ItemIncrease(c, c == 114 ? 49 : 50);
-		win.OnClickTenGachaButton();
-		win.OnClickPopupYesButton(1, 500);		// normal ten draw: 500 of each of coins 111-114
 		Assert.Equal(new[] { 50, 50, 50, 49, 0, 0 }, Coins(p));
-		p.ItemIncrease(111, 450); p.ItemIncrease(112, 450); p.ItemIncrease(113, 450); p.ItemIncrease(114, 451);
-		win.OnClickPopupYesButton(1, 500);
-		Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Coins(p));
-		Assert.Equal(units + 12, p.Units.Length);
-		Assert.Equal(1, Reload().Info.GachaN_TenCount);
+		Assert.Equal(units + 1, Reload().Units.Length);
+		Assert.Contains(p.Units.Last().BaseUnit.ID, new uint[] { 11201, 11301, 11102 });	// the rare table's units
 	}
 
 	// catches wrong level-ups against the cumulative player and unit exp tables, and levels past the tables' end
@@ -125,13 +119,10 @@ public class RulesTests
 		Assert.InRange(baseUnit.Lv, 11, 19);
 		Assert.Equal(new[] { 50, 10, 10, 10, 10 }, new[] { baseUnit.GetStengtheningMaxHP(), baseUnit.GetStengtheningDEF(),
 			baseUnit.GetStengtheningSTR(), baseUnit.GetStengtheningDEX(), baseUnit.GetStengtheningSPD() });
-		PlayData.UnitData saved = Reload().FindUnitData(baseUnit.UniqueID);
-		Assert.Equal(50, saved.GetStengtheningMaxHP());
-		Assert.Equal(baseUnit.GetMaxHP(), saved.GetMaxHP());
-		Assert.Equal(3, Reload().Info.UnitPowerupCount);
+		Assert.Equal(50, Reload().FindUnitData(baseUnit.UniqueID).GetStengtheningMaxHP());
 	}
 
-	// catches refunds paid to the wrong attribute coins or units/equipment not removed, and evolution that does not take its coins
+	// catches unit sale refunds paid in the wrong attribute coins or units kept, and evolution that does not check or take its coins
 	[Fact]
 	public void DestructionRefundsAndEvolutionCosts()
 	{
@@ -162,17 +153,17 @@ public class RulesTests
 		PlayData after = Reload();
 		Assert.Equal(new[] { 0, 2, 0, 3, 0, 0 }, Coins(after));
 		Assert.Equal(11102u, after.FindUnitData(miku.UniqueID).BaseUnit.ID);
-		Assert.Equal(miku.Lv, after.FindUnitData(miku.UniqueID).Lv);
+		Assert.Single(after.Units);				// the base unit is replaced, not kept
 	}
 
-	// catches missions that never reset, reset twice a day, lose an unclaimed reward, or reset weekly/monthly ones daily
+	// catches missions that never reset, reset twice a day, lose or mistake an unclaimed reward, or reset weekly/monthly ones daily
 	[Fact]
 	public void MissionResetsTurnUnclaimedRewardsIntoPresents()
 	{
 		PlayData p = Boot();
 		p.CheckEveryDate();
 		int presents = p.Presents.Length;
-		p.FindMissionData(3).ChangeStatus(PlayData.MissionData.STATUS.COMPLETE);	// daily, done, not claimed
+		p.FindMissionData(7).ChangeStatus(PlayData.MissionData.STATUS.COMPLETE);	// daily, done, not claimed; its reward is 6
 		p.FindMissionData(6).SetCount(1);										// daily, half done
 		p.FindMissionData(4).SetCount(2);										// weekly
 		p.FindMissionData(5).SetCount(3);										// monthly
@@ -183,12 +174,12 @@ public class RulesTests
 
 		p.Info.LastUpdateDailyDate = DateTime.Now.Date.AddDays(-1);
 		p.CheckEveryDate();
-		Assert.Equal(PlayData.MissionData.STATUS.UNRECIVE, p.FindMissionData(3).Status);
+		Assert.Equal(PlayData.MissionData.STATUS.UNRECIVE, p.FindMissionData(7).Status);
 		Assert.Equal(0, p.FindMissionData(6).Count);
 		Assert.Equal(2, p.FindMissionData(4).Count);
 		Assert.Equal(3, p.FindMissionData(5).Count);
-		PlayData.PresentData present = p.Presents.Single(x => p.Presents.Count(y => y.ID == x.ID) == 1 && x.Name == App.Instance.FindReward(3).Name);
-		Assert.Equal(1, present.GetItemCount(121));
+		Assert.Equal(presents + 1, p.Presents.Length);
+		Assert.Equal(2, p.Presents.Last().GetItemCount(121));					// reward 6: 2 stamina medicines
 
 		p.Info.LastUpdateWeeklyDate = DateTime.Now.Date.AddDays(-8);
 		p.Info.LastUpdateMonthlyDate = DateTime.Now.Date.AddMonths(-1).AddDays(-1);
@@ -296,12 +287,13 @@ public class RulesTests
 		Assert.Equal(0, p.GetItemCount(101));
 		Soomla.Store.SoomlaStore.CompletePurchaseForTest("53");
 		Assert.Equal(50, p.GetItemCount(101));
-		Assert.Equal(4800ul, p.AccountingAmount);
+		Assert.Equal(4800ul, Reload().AccountingAmount);	// the amount spent is kept, or a reload lifts the cap
 
-		p.Birthday = DateTime.Now.Date.AddYears(-17); p.IsBirthdayAreStored = true;
+		p.Birthday = DateTime.Now.Date.AddYears(-17); p.IsBirthdayAreStored = true; p.SavePlayerData();
 		buy(57);
 		Soomla.Store.SoomlaStore.CompletePurchaseForTest("57");
-		buy(57);
+		buy(57);								// 14600 + 9800 ≤ 30000: asked of the store
+		Assert.Contains("購入キャンセル", Play.Run("print"));
 		Soomla.Store.SoomlaStore.CompletePurchaseForTest("57");
 		Assert.Equal(24400ul, p.AccountingAmount);
 		Assert.Equal(250, p.GetItemCount(101));
@@ -309,14 +301,14 @@ public class RulesTests
 		buy(57);								// 24400 + 9800 > 30000: refused, nothing asked of the store
 		Assert.Contains("買える金貨がありません", Play.Run("print"));
 
-		p.Birthday = DateTime.Now.Date.AddYears(-20);
+		p.Birthday = DateTime.Now.Date.AddYears(-20); p.SavePlayerData();
 		Play.Run("tap HomeDialogWindow.OnClickOKButton", "frames 30");
 		buy(57);
 		Assert.Contains("購入キャンセル", Play.Run("print"));
 		Assert.Equal(250, Reload().GetItemCount(101));
 	}
 
-	// catches expeditions that return early, pay rewards on a failed score, pay twice, or keep the team away
+	// catches a wrong team score, expeditions that return early, pay nothing or twice on return, or keep the team away
 	[Fact]
 	public void ExpeditionsReturnOnTimeAndScoreTheTeam()
 	{

@@ -1027,6 +1027,7 @@ public class PlayData
 
             if (itemData == null)
             {
+                if (0 < coinValues[i]) return false;
                 continue;
             }
 
@@ -3153,7 +3154,7 @@ public class PlayData
 			if(datas[i].Status == MissionData.STATUS.COMPLETE)
 			{
 				// ミッション達成してるがリワードを受け取っていない状態→PresentBoxに入れてあげる
-				Reward w = App.Instance.FindReward(datas[i].ID);
+				Reward w = App.Instance.FindReward(datas[i].BaseMission.RewardID);
 				App.Instance.PlayData.AddPresentDataFromReward(w);
 			}
 			datas[i].ChangeStatus(MissionData.STATUS.UNRECIVE);
@@ -3181,7 +3182,7 @@ public class PlayData
 			if(datas[i].Status == MissionData.STATUS.COMPLETE)
 			{
 				// ミッション達成してるがリワードを受け取っていない状態→PresentBoxに入れてあげる
-				Reward w = App.Instance.FindReward(datas[i].ID);
+				Reward w = App.Instance.FindReward(datas[i].BaseMission.RewardID);
 				App.Instance.PlayData.AddPresentDataFromReward(w);
 			}
 
@@ -3211,7 +3212,7 @@ public class PlayData
 			if(datas[i].Status == MissionData.STATUS.COMPLETE)
 			{
 				// ミッション達成してるがリワードを受け取っていない状態→PresentBoxに入れてあげる
-				Reward w = App.Instance.FindReward(datas[i].ID);
+				Reward w = App.Instance.FindReward(datas[i].BaseMission.RewardID);
 				App.Instance.PlayData.AddPresentDataFromReward(w);
 			}
 			datas[i].ChangeStatus(MissionData.STATUS.UNRECIVE);

@@ -204,13 +204,13 @@ public class CSComposeEquipmentScreen : CSCommonScreen
         int i, iMax;
         for (i = mCoinGameObjectIDList.Count - 2, iMax = mCoinGameObjectIDList.Count; i < iMax; i++)
         {
-            if (mUpButtonObjectID[i] == tempGameObejctID)
+            if (mUpButtonObjectID[i - (iMax - 2)] == tempGameObejctID)
             {
                 tempItemID = mCoinGameObjectIDList[i];
                 mAttributeCountList[i] = RepeatCount(1, 1, mAttributeCountList[i], CSBaseParam.mItemUserInfo[tempItemID].mPossessions, true, 0);
                 break;
             }
-            else if (mDownButtonObjectID[i] == tempGameObejctID)
+            else if (mDownButtonObjectID[i - (iMax - 2)] == tempGameObejctID)
             {
                 tempItemID = mCoinGameObjectIDList[i];
                 mAttributeCountList[i] = RepeatCount(1, 1, mAttributeCountList[i], CSBaseParam.mItemUserInfo[tempItemID].mPossessions, false, 0);

@@ -336,7 +336,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 				string mapAreaID = CSBaseParam.mMapAreaID.ToString("D4");
 				string mapSpotID = CSBaseParam.mMapSpotID.ToString("D3");
 				string mapSpotMaxID = "-1";
-				string picUserAreaId = "";
+				string picUserAreaId = CSBaseParam.mMapAreaInfo[CSBaseParam.mMapAreaID].mMapAreaBackground;
 				
 				CSBaseParam.mUserConfigInfo[UserConfigType.CHAPTER_AREA_SPOT] = mapAreaID+mapSpotID+mapSpotMaxID+picUserAreaId;			
 			}

@@ -33,6 +33,9 @@ public class EquipListItem : CustomScrollViewItem
 	public void SetEquip(PlayData.EquipData equipData)
 	{
 		m_EquipData = equipData;
+		// アイコン（押すと詳細ウィンドウ）にも渡す
+		EquipIconItem icon = m_IconSprite.GetComponent<EquipIconItem>();
+		if (icon != null) icon.SetEquipData(m_EquipData);
 		if (m_EquipData == null)
 		{
 			m_IconSprite.spriteName = "none_icon";

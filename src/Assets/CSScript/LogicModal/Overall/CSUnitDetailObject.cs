@@ -920,6 +920,8 @@ public class CSUnitDetailObject : CSObject
 			_CSUnit.mUnitUserInfo.mLockFlag = 1;
 		}
 
+		new UnitUserInfo().SaveUnitUserInfo(CSBaseParam.mUnitUserInfo, "DataFile/User/UnitUserInfo_txt.bytes");
+
 		//ロックフラグ切り替えに従ってボタン表示を編集
 		UpdateLockButton();
 		UpdateUnitDeleteButton();

@@ -11,7 +11,7 @@ public class CSBaseParamBase
 	// レイアウト表のIDと一致させること
 	public enum GameObjectID
 	{
-		setEquipCheckBox_1					= 102018,
+		setEquipCheckBox_1					= 102016,
 		playerStatusUserLevel				= 11301003,
 		playerStatusUserLevelValue			= 11301004,
 		playerStatusUserExp					= 11301005,

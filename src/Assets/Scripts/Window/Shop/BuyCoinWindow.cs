@@ -263,6 +263,7 @@ public class BuyCoinWindow : SubWindow
 
             App.Instance.PlayData.ItemIncrease(buyShopItem.ItemID, buyShopItem.Count, true);
             App.Instance.PlayData.AddAccountingCoinCount(buyShopItem.Price, (ulong)buyShopItem.Count);
+            App.Instance.PlayData.SavePlayerData();	// 課金額を保存（年齢ごとの上限の判定に使う）
             Panel.FindPanel<MainHeaderPanel>().Refresh();
 		}
         else

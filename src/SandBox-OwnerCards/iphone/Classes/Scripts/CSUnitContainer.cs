@@ -153,7 +153,7 @@ public class CSTeamSet:CSObject{
         };
         int unitContainerCnt;
         if (teamSetGameObjectIDList == mTeamSetUnitListGameObjectIDList) {
-            unitContainerCnt = 1;
+            unitContainerCnt = (int)MaxUnitDef.num + 8;
         } else if (teamSetGameObjectIDList == mTeamSetDDGameObjectIDList) {
             unitContainerCnt = 9;
         } else {

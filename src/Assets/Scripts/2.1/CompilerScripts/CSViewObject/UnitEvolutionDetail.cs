@@ -175,10 +175,10 @@ public class CSUnitEvolutionDetailObject : CSObject
         int evolutionNumber = 2;
 
         //カードの共通部分が入っているフォルダ指定
-        beforeEvlCardPath.Add(CSSprite.CreateUnitSprite("unit/" + mBaseUID + "/" + mBaseUID + "_2_1"));//Addで追加した順番に対応するカード
-        beforeEvlCardPath.Add(CSSprite.CreateUnitSprite("unit/" + mBaseUID + "/" + mBaseUID + "_2_1"));//Addで追加した順番に対応するカード
+        beforeEvlCardPath.Add(CSSprite.CreateUnitSprite("unit/" + mBaseUID.ToString("D5") + "/" + mBaseUID.ToString("D5") + "_2_1"));//Addで追加した順番に対応するカード
+        beforeEvlCardPath.Add(CSSprite.CreateUnitSprite("unit/" + mBaseUID.ToString("D5") + "/" + mBaseUID.ToString("D5") + "_2_1"));//Addで追加した順番に対応するカード
 
-        Sprite afterEvlCardPath = CSSprite.CreateUnitSprite("unit/" + mEvolutionUID + "/" + mEvolutionUID + "_2_1");
+        Sprite afterEvlCardPath = CSSprite.CreateUnitSprite("unit/" + mEvolutionUID.ToString("D5") + "/" + mEvolutionUID.ToString("D5") + "_2_1");
 
         GameObject evolutionCard = CSGeneralEffects.mGeneralEffectGameObjectList["evolution"].transform.FindChild("evolution_update").FindChild("card").gameObject;
 

@@ -551,7 +551,7 @@ public class CSUnitReinforcementDetailObject : CSObject
         UnitUserInfo unitUserInfo = new UnitUserInfo();
         UnitUserInfo baseUnitUserInfo = unitDetailModalScreen.mUnitObject.mUnitUserInfo;
         unitUserInfo = unitUserInfo.GetUnitInfo(CSBaseParam.mUnitUserInfo, baseUnitUserInfo.mUUID);
-        Sprite mainUnitSprite = CSSprite.CreateUnitSprite(@"unit/" + unitUserInfo.mUID + "/" + unitUserInfo.mUID + "_2_1");
+        Sprite mainUnitSprite = CSSprite.CreateUnitSprite(@"unit/" + unitUserInfo.mUID.ToString("D5") + "/" + unitUserInfo.mUID.ToString("D5") + "_2_1");
         List<Sprite> teamUnitSpriteList = new List<Sprite>();
         int iFellows = 0;
         foreach (var UUID in mTeamInfo.mUUIDList)
@@ -561,7 +561,7 @@ public class CSUnitReinforcementDetailObject : CSObject
                 break;
             }
             unitUserInfo = unitUserInfo.GetUnitInfo(CSBaseParam.mUnitUserInfo, UUID);
-            teamUnitSpriteList.Add(CSSprite.CreateUnitSprite(@"unit/" + unitUserInfo.mUID + "/" + unitUserInfo.mUID + "_2_1"));
+            teamUnitSpriteList.Add(CSSprite.CreateUnitSprite(@"unit/" + unitUserInfo.mUID.ToString("D5") + "/" + unitUserInfo.mUID.ToString("D5") + "_2_1"));
             iFellows++;
         }
         GameObject backGroundCard = CSGeneralEffects.mGeneralEffectGameObjectList["strengthen4"].transform.FindChild("strengthen4_update").FindChild("card").gameObject;

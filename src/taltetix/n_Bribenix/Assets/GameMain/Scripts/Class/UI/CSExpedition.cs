@@ -45,7 +45,7 @@ public class CSExpedition : CSObject
     {
         mExpeditionUserInfo = ExpeditionUserInfo;
 
-        if (mExpeditionUserInfo.mExpeditionState != ExpeditionStateType.able && mExpeditionUserInfo.mExpeditionState != ExpeditionStateType.unknown)
+        if (mExpeditionUserInfo.mExpeditionState != ExpeditionStateType.empty && mExpeditionUserInfo.mExpeditionState != ExpeditionStateType.unknown)
         {
             if (mGameObjectInfoList[0].mGameObject.transform.parent != null)
             {
