@@ -98,10 +98,12 @@ namespace UnityEngine
 
 		byte[] Http(string url, byte[] postData, Dictionary<string, string> headers)
 		{
+			string proxy = Environment.GetEnvironmentVariable("UNITY_HTTP_PROXY");
+			// the proxy (the server stand-in) speaks plain HTTP: an https address is asked of it as http
+			if (!string.IsNullOrEmpty(proxy) && url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) url = "http://" + url.Substring(8);
 			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
 			req.ServicePoint.Expect100Continue = false;
 			req.ServicePoint.ConnectionLimit = 16;
-			string proxy = Environment.GetEnvironmentVariable("UNITY_HTTP_PROXY");
 			req.Proxy = string.IsNullOrEmpty(proxy) ? null : new WebProxy(proxy, true);
 			if (headers != null)
 				foreach (var h in headers)

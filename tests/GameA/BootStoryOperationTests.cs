@@ -7,6 +7,14 @@ using Xunit;
 
 public class BootStoryOperationTests
 {
+	// the commands one by one, the last one's output (Play.Run's Select(..).LastOrDefault() runs only the last command under Mono)
+	static string Run(params string[] commands)
+	{
+		string s = "";
+		foreach (string c in commands) s = Play.Run(c);
+		return s;
+	}
+
 	// a device at the title, once the title's loading (registration, sync) is over
 	static string Title(bool fresh = true)
 	{
@@ -17,18 +25,18 @@ public class BootStoryOperationTests
 			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Play.DataDir);
 			Player.Game.Boot("vocadol");
 		}
-		Play.Run("until Ver 60");
+		Run("until Ver 60");
 		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (!Scene.FindScene<TitleScene>().IsShowed && clock.Elapsed.TotalSeconds < 60) Play.Run("frames 10");
-		return Play.Run("print");
+		while (!Scene.FindScene<TitleScene>().IsShowed && clock.Elapsed.TotalSeconds < 60) Run("frames 10");
+		return Run("print");
 	}
 
 	// a fresh device at the home screen (the first play's story skipped, its result and the home tutorial closed)
 	static PlayData Home()
 	{
 		Title();
-		Play.Run("tap TitleScene.OnTouchScreen", "until StoryScene 60", "tap StoryScene.OnClickSkipButton");
-		Assert.Contains("window OperationResultWindow", Play.Run("until OperationResultWindow 60"));
+		Run("tap TitleScene.OnTouchScreen", "until StoryScene 60", "tap StoryScene.OnClickSkipButton");
+		Assert.Contains("window OperationResultWindow", Run("until OperationResultWindow 60"));
 		Taps("tap OperationResultWindow.OnClickOKButton", "tap TutorialWindow.OnClickCloseButton");
 		return App.Instance.PlayData;
 	}
@@ -44,7 +52,7 @@ public class BootStoryOperationTests
 	// taps with a second between them (a window hidden and shown again within its hide tween stays hidden)
 	static string Taps(params string[] taps)
 	{
-		return Play.Run(taps.SelectMany(t => new[] { t, "seconds 1" }).Concat(new[] { "print" }).ToArray());
+		return Run(taps.SelectMany(t => new[] { t, "seconds 1" }).Concat(new[] { "print" }).ToArray());
 	}
 
 	// home -> operation 1 -> its first open stage (捜査開始: search, 5 stamina) -> the team's start window
@@ -59,13 +67,13 @@ public class BootStoryOperationTests
 	static void WalkThroughBattle()
 	{
 		Assert.Contains("ゲット！", Taps("tap TutorialWindow.OnClickCloseButton", "tap SearchScene.OnClickSearchButton", "seconds 2"));
-		Assert.Contains("物陰から物音がした", Play.Run("tap SearchScene.OnClickSearchButton", "until EventStoryWindow 30"));
+		Assert.Contains("物陰から物音がした", Run("tap SearchScene.OnClickSearchButton", "until 物陰から物音がした 30"));
 		Taps("tap EventStoryWindow.OnTouchScreen", "tap EventStoryWindow.OnTouchScreen", "seconds 3");
 		Taps("tap SearchScene.OnClickSearchButton", "tap TutorialWindow.OnClickCloseButton");
-		Assert.Contains("scene BattleScene", Play.Run("until BattleScene 60"));
+		Assert.Contains("scene BattleScene", Run("until BattleScene 60"));
 		// each round the player ends the formation (the drag) and the units fight
 		string s = "";
-		for (int i = 0; i < 20 && !(s = Play.Run("tap BattleScene.OnPress False", "seconds 5", "print")).Contains("scene SearchScene"); i++) { }
+		for (int i = 0; i < 20 && !(s = Run("tap BattleScene.OnPress False", "seconds 5", "print")).Contains("scene SearchScene"); i++) { }
 		Assert.Contains("scene SearchScene", s);
 	}
 
@@ -107,13 +115,13 @@ public class BootStoryOperationTests
 	public void A3_FirstPlayStartsTheStoryThenTheHome()
 	{
 		Title();
-		string s = Play.Run("tap TitleScene.OnTouchScreen", "until 本部 60");
+		string s = Run("tap TitleScene.OnTouchScreen", "until 本部 60");
 		Assert.Contains("scene StoryScene", s);
 		Assert.DoesNotContain("scene HomeScene", s);
-		Play.Run("tap StoryScene.OnClickSkipButton", "until OperationResultWindow 60");
+		Run("tap StoryScene.OnClickSkipButton", "until OperationResultWindow 60");
 		// the next start on this device: the story is cleared, the home comes
 		Title(false);
-		s = Play.Run("tap TitleScene.OnTouchScreen", "until HomeScene 60");
+		s = Run("tap TitleScene.OnTouchScreen", "until HomeScene 60");
 		Assert.Contains("scene HomeScene", s);
 		Assert.DoesNotContain("scene StoryScene", s);
 	}
@@ -122,18 +130,18 @@ public class BootStoryOperationTests
 	public void A4_HeaderShowsThePlayerAndStaminaComesBackEvery180Seconds()
 	{
 		PlayData p = Home();
-		string s = Play.Run("print");
+		string s = Run("print");
 		Assert.Contains("== MainHeaderPanel\n  1\n  無名のマネージャー\n  5\n  0/50\n  22/22\n", s);
 		p.UsePlayerStamina(10);
 		// 400 s since the last recovery: two points back, the time of recovery saved
 		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(-400);
 		Panel.FindPanel<MainHeaderPanel>().Refresh();
-		Assert.Contains("14/22", Play.Run("seconds 1", "print"));
+		Assert.Contains("14/22", Run("seconds 1", "print"));
 		Assert.Equal(14, Reload().GetPlayerStamina());
 		Assert.InRange((DateTime.Now - Reload().LastStaminaRecoveryDate).TotalSeconds, 0, 60);
 		// a clock set back: nothing is added
 		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(600);
-		Assert.Contains("14/22", Play.Run("seconds 1", "print"));
+		Assert.Contains("14/22", Run("seconds 1", "print"));
 		Assert.Equal(14, Reload().GetPlayerStamina());
 	}
 
@@ -153,7 +161,7 @@ public class BootStoryOperationTests
 		Assert.Equal(2, Reload().GetPlayerStamina());
 		p.AddPlayerStamina(20);
 		Taps("tap StaminaWindow.OnClickNoButton");
-		s = Play.Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
+		s = Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
 		Assert.Contains("scene SearchScene", s);
 		Assert.Contains("捜査開始", s);
 		Assert.Contains("初音ミク", App.Instance.PlayData.CurrentTeam.FirestUnit.BaseUnit.Name);
@@ -165,8 +173,8 @@ public class BootStoryOperationTests
 	public void A16_StoryRunsItsScriptAndSavesClearsUnlocksAndItems()
 	{
 		Title();
-		string s = Play.Run("tap TitleScene.OnTouchScreen", "until 本部 60"), all = s;
-		for (int i = 0; i < 20 && !s.Contains("OperationResultWindow"); i++) all += s = Play.Run("tap StoryScene.OnTouchScreen", "seconds 2", "print");
+		string s = Run("tap TitleScene.OnTouchScreen", "until 本部 60"), all = s;
+		for (int i = 0; i < 20 && !s.Contains("OperationResultWindow"); i++) all += s = Run("tap StoryScene.OnTouchScreen", "seconds 2", "print");
 		Assert.Contains("はじめまして！今日から配属されたミクです", all);
 		Assert.Contains("初めての任務が始まる", all);
 		Assert.Contains("金貨 x5", s);
@@ -184,14 +192,14 @@ public class BootStoryOperationTests
 	{
 		PlayData p = Home();
 		StartWindow();
-		Play.Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
+		Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
 		WalkThroughBattle();
 		Assert.Equal(1, Reload().Info.BattlePlayCount);
 		// retired: home, nothing of the search kept
 		Taps("tap SearchScene.OnClickMenuButton", "tap SearchMenuWindow.OnClickRetireButton", "tap MessageBoxWindow.OnClickYesButton");
-		string s = Play.Run("until HomeScene 60");
+		string s = Run("until HomeScene 60");
 		Assert.DoesNotContain("scene SearchScene", s);
-		Assert.DoesNotContain("OperationResultWindow", Play.Run("seconds 2", "print"));
+		Assert.DoesNotContain("OperationResultWindow", Run("seconds 2", "print"));
 		Assert.Equal(0, Reload().GetItemCount(111) + Reload().GetItemCount(112));
 		Assert.False(Reload().FindScenarioData(1).FindScenarioItem(2).IsClear);
 	}
@@ -201,10 +209,10 @@ public class BootStoryOperationTests
 	{
 		Home();
 		StartWindow();
-		Play.Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
+		Run("tap UnitStartingWindow.OnClickStartButton", "until 探索開始 60");
 		WalkThroughBattle();
 		Assert.Contains("何も見つかりませんでした", Taps("tap SearchScene.OnClickSearchButton", "seconds 2"));
-		string s = Play.Run("tap SearchScene.OnClickSearchButton", "until OperationResultWindow 60");
+		string s = Run("tap SearchScene.OnClickSearchButton", "until OperationResultWindow 60");
 		// the enemies' exp to the player and each unit of the team; the item point's coins and the talk's 2 coins
 		ulong exp = ulong.Parse(System.Text.RegularExpressions.Regex.Match(s, "EXP \\+(\\d+)  Lv").Groups[1].Value);
 		Assert.True(exp > 0);
@@ -238,7 +246,7 @@ public class BootStoryOperationTests
 		Assert.Equal(PlayData.ExpeditionData.STATUS.RECIVE, r.Expeditions.Single(e => e.ID == 1).Status);
 		Assert.Equal(Define.JOB_STATE.EXPEDITION, r.ExpeditionTeams[0].Status);
 		// 5 s later the team is back: reward 101 (10 fire coins), the team free again
-		Assert.Contains("近所の見回り：成功 見回りの成果", Play.Run("until 遠征結果 30"));
+		Assert.Contains("近所の見回り：成功 見回りの成果", Run("until 遠征結果 30"));
 		r = Reload();
 		Assert.Equal(10, r.GetItemCount(111));
 		Assert.Equal(PlayData.ExpeditionData.STATUS.UNRECIVE, r.Expeditions.Single(e => e.ID == 1).Status);

@@ -14,22 +14,21 @@ public class ShopMissionEtcTests
 		Title();
 		string s = "";
 		for (int i = 0; i < 30 && !s.Contains("scene StoryScene") && !s.Contains("scene HomeScene"); i++)
-			s = Play.Run("tap TitleScene.OnTouchScreen", "seconds 1", "print");
-		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Play.Run("tap StoryScene.OnClickSkipButton", "seconds 1", "print");
-		s = Play.Run("until MainHeaderPanel 60");
+			s = Run("tap TitleScene.OnTouchScreen", "seconds 1", "print");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Run("tap StoryScene.OnClickSkipButton", "seconds 1", "print");
+		s = Run("until MainHeaderPanel 60");
 		Assert.True(s.Contains("scene HomeScene"), s);
 		Taps("seconds 1", "tap OperationResultWindow.OnClickOKButton", "tap HomeDialogWindow.OnClickOKButton", "tap TutorialWindow.OnClickCloseButton");
 		return App.Instance.PlayData;
 	}
 
-	// a fresh device at the title, registered at the server
+	// a fresh device at the title, its loading (registration, sync) over
 	static void Title()
 	{
 		Play.Boot("vocadol");
-		string s = Play.Run("until Ver 60");
-		for (int i = 0; i < 300 && !(s.Contains("scene TitleScene") && !string.IsNullOrEmpty(App.Instance.PlayData?.Info.UserID)); i++)
-			s = Play.Run("frames 10", "print");
-		Play.Run("seconds 2");
+		string s = Run("until Ver 60");
+		for (int i = 0; i < 300 && (s.Contains("scene LoadingScene") || !s.Contains("scene TitleScene")); i++) s = Run("frames 10", "print");
+		Run("seconds 1");
 	}
 
 	// the save as a fresh PlayData reads it back from the encrypted files
@@ -40,10 +39,19 @@ public class ShopMissionEtcTests
 		return p;
 	}
 
+	// runs the commands in order, returns what the last one printed (Play.Run's Select(...).LastOrDefault() runs only the last
+	// command under Mono's LINQ, which takes the last element of an array's Select without the others)
+	static string Run(params string[] commands)
+	{
+		string r = "";
+		foreach (string c in commands) r = Play.Run(c);
+		return r;
+	}
+
 	// taps with a second between them (a window hidden and shown again within its 0.15 s hide tween stays hidden)
 	static string Taps(params string[] taps)
 	{
-		return Play.Run(taps.SelectMany(t => new[] { t, "seconds 1" }).Concat(new[] { "print" }).ToArray());
+		return Run(taps.SelectMany(t => new[] { t, "seconds 1" }).Concat(new[] { "print" }).ToArray());
 	}
 
 	static int[] Coins(PlayData p) { return new uint[] { 111, 112, 113, 114, 115, 116 }.Select(p.GetItemCount).ToArray(); }
@@ -61,8 +69,8 @@ public class ShopMissionEtcTests
 		p.ItemIncrease(115, 10);
 		// two swords of Lv 1 (cost row type 1, Lv 1: 5 of coins 111-114 each), one light coin each
 		Taps("tap HomeDialogWindow.OnClickOKButton", "type EquipCreateDetailWindow.m_CountPopupList 2", "tap EquipCreateDetailWindow.OnClickLightCointPlusButton");
-		Assert.Contains("scene EquipCreateScene", Play.Run("tap EquipCreateDetailWindow.OnClickCreateStartButton", "until EquipCreateScene 30"));
-		Assert.Contains("window EquipCreateResultWindow", Play.Run("seconds 2", "tap EquipCreateScene.OnTouchScreen", "until EquipCreateResultWindow 30"));
+		Assert.Contains("scene EquipCreateScene", Run("tap EquipCreateDetailWindow.OnClickCreateStartButton", "until EquipCreateScene 30"));
+		Assert.Contains("window EquipCreateResultWindow", Run("seconds 2", "tap EquipCreateScene.OnTouchScreen", "until EquipCreateResultWindow 30"));
 		PlayData saved = Reload();
 		Assert.Equal(2, saved.Equips.Length);
 		Assert.All(saved.Equips, e => { Assert.Equal(Define.EQUIP_TYPE.SWORD, e.BaseEquip.Type); Assert.Equal(1, e.BaseEquip.Lv); });
@@ -199,7 +207,7 @@ public class ShopMissionEtcTests
 	{
 		Home();
 		Taps("tap HomeScene.OnClickEtcButton", "tap EtcWindow.OnClickUserInfoButton");
-		Assert.Contains("ミクP", Play.Run("type UserInfoWindow.m_UserNameInput ミクP", "print"));
+		Assert.Contains("ミクP", Run("type UserInfoWindow.m_UserNameInput ミクP", "print"));
 		Assert.Equal("ミクP", Reload().Name);
 	}
 
@@ -209,7 +217,7 @@ public class ShopMissionEtcTests
 		Home();
 		Taps("tap HomeScene.OnClickEtcButton", "tap EtcWindow.OnClickSoundButton", "tap SoundWindow.OnClickBGMVolumeDownButton");
 		// down past zero stays at zero
-		for (int i = 0; i < 6; i++) Play.Run("tap SoundWindow.OnClickSEVolumeDownButton");
+		for (int i = 0; i < 6; i++) Run("tap SoundWindow.OnClickSEVolumeDownButton");
 		Taps("tap SoundWindow.OnClickBackButton");
 		SoundManager.BGMVolume = 1f;
 		SoundManager.SEVolume = 1f;
@@ -243,7 +251,7 @@ public class ShopMissionEtcTests
 		// "no" keeps the home
 		Assert.Contains("scene HomeScene", Taps("tap HomeDialogWindow.OnClickNoButton"));
 		string s = Taps("tap EtcWindow.OnClickTitleButton", "tap HomeDialogWindow.OnClickYesButton");
-		s = Play.Run("until TitleScene 30", "seconds 2", "print");
+		s = Run("until TitleScene 30", "seconds 2", "print");
 		Assert.Contains("scene TitleScene", s);
 		Assert.DoesNotContain("scene HomeScene", s);
 	}
@@ -253,7 +261,7 @@ public class ShopMissionEtcTests
 	{
 		Taps("tap HomeScene.OnClickEtcButton", "tap EtcWindow.OnClickChangeTerminalButton");
 		Assert.Contains("サーバーへの保存が完了しました", Taps("tap ChangeTerminalWindow.OnClickChangeTerminalButton"));
-		string s = Play.Run("tap MessageBoxWindow.OnClickOKButton", "until ChangeTerminalCodeWindow 30");
+		string s = Run("tap MessageBoxWindow.OnClickOKButton", "until ChangeTerminalCodeWindow 30");
 		return Regex.Match(s, @"window ChangeTerminalCodeWindow\n  (\d+)").Groups[1].Value;
 	}
 
@@ -266,7 +274,7 @@ public class ShopMissionEtcTests
 		Assert.Contains("機種変更をキャンセルしました", Taps("tap ChangeTerminalCodeWindow.OnClickCancelButton", "seconds 1"));
 		// cancelled: the code no longer takes the save over on a new device
 		Title();
-		Play.Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput " + code);
+		Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput " + code);
 		Assert.Contains("機種変更に失敗しました", Taps("tap DataTakeoverWindow.OnClickSendButton", "seconds 2"));
 	}
 
@@ -281,11 +289,11 @@ public class ShopMissionEtcTests
 		Title();
 		string newUid = App.Instance.PlayData.Info.UserID;
 		// a wrong code
-		Play.Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput 1234");
+		Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput 1234");
 		Assert.Contains("機種変更に失敗しました", Taps("tap DataTakeoverWindow.OnClickSendButton", "seconds 2"));
 		Assert.NotEqual("旧端末P", Reload().Name);
-		Play.Run("tap MessageBoxWindow.OnClickOKButton", "seconds 3", "until Ver 60", "seconds 3");
-		Play.Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput " + code);
+		Run("tap MessageBoxWindow.OnClickOKButton", "seconds 3", "until Ver 60", "seconds 3");
+		Run("tap TitleScene.OnTouchChangeDeviceButton", "seconds 1", "type DataTakeoverWindow.m_CodeInput " + code);
 		Assert.Contains("機種変更が完了しました", Taps("tap DataTakeoverWindow.OnClickSendButton", "seconds 2"));
 		PlayData saved = Reload();
 		Assert.Equal("旧端末P", saved.Name);

@@ -13,10 +13,12 @@ public class UnitGachaEquipTests
 		Play.Boot("vocadol");
 		string s = Play.Run("until Ver 60");
 		for (int i = 0; i < 60 && s.Contains("scene LoadingScene"); i++) s = Play.Run("frames 10", "print");	// the title's loading
-		Play.Run("tap TitleScene.OnTouchScreen", "until StoryScene 60", "tap StoryScene.OnClickSkipButton");
-		s = Play.Run("until OperationResultWindow 60");
-		Assert.True(s.Contains("window OperationResultWindow"), s);
-		Play.Run("tap OperationResultWindow.OnClickOKButton", "seconds 1", "tap TutorialWindow.OnClickCloseButton", "seconds 1");
+		for (int i = 0; i < 60 && !Play.Run("tap TitleScene.OnTouchScreen").StartsWith("tapped"); i++) Play.Run("frames 10");
+		s = Play.Run("until StoryScene 60");
+		Assert.True(s.Contains("scene StoryScene"), s);
+		s = Play.Run("tap StoryScene.OnClickSkipButton", "until HomeScene 60");
+		Assert.True(s.Contains("scene HomeScene"), s);
+		Play.Run("seconds 2", "tap OperationResultWindow.OnClickOKButton", "seconds 1", "tap TutorialWindow.OnClickCloseButton", "seconds 1");
 		return App.Instance.PlayData;
 	}
 
@@ -33,6 +35,8 @@ public class UnitGachaEquipTests
 	public void StaminaIsRefilledForAnItemOrAGoldCoin()
 	{
 		PlayData p = Home();
+		p.ItemIncrease(121, 1 - p.GetItemCount(121));
+		p.ItemIncrease(101, 1);
 		int gold = p.GetItemCount(101), max = p.MaxStamina;
 		p.UsePlayerStamina(max - 2);
 		Assert.Contains("スタミナが足りません", Play.Run("tap HomeScene.OnClickExpeditionButton", "seconds 1", "tap ExpeditionWindow.OnClickStartButton", "print"));
@@ -65,7 +69,7 @@ public class UnitGachaEquipTests
 		Assert.Contains("足りないコインがあります", Play.Run("tap GachaWindow.OnClickPopupYesButton 1 50", "print"));	// no attribute coins yet
 		Play.Run("tap HomeDialogWindow.OnClickOKButton", "seconds 1");
 		foreach (uint c in new uint[] { 111, 112, 113, 114 }) p.ItemIncrease(c, 60);
-		p.ItemIncrease(101, 50);
+		p.ItemIncrease(101, 55 - p.GetItemCount(101));
 		Gacha("OnClickGacharButton", "1", "50", 1);
 		PlayData s = Reload();
 		Assert.Equal(units + 1, s.Units.Length);

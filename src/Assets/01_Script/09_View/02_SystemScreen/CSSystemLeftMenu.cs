@@ -31,6 +31,10 @@ public class CSSystemLeftMenu : CSSystemMenu
         mSystemLeftMenuSet.mSystemLeftMenuObject.
           mGameObjectInfoDic[13003].
           mTapAction = NaviHomeButonTapActiton;
+        //サブメニューボタンタップアクションの設定
+        mSystemLeftMenuSet.mSystemLeftMenuObject.
+          mGameObjectInfoDic[13004].
+          mTapAction = NaviSubMenuButonTapActiton;
 
         //親子関係の構築
         mSystemLeftMenuSet.CreateParentChildRelationship(mGameObjectInfo);
