@@ -113,7 +113,7 @@ namespace Player
 		static readonly string[] ChronicleScene = {
 			"Main Camera:Camera,CSCommunication,CachingLoad,CSFenvono,CSVocadol", "Frame Camera:Camera", "DD Camera:Camera",
 			"BackgroundQuad", "BackgroundQuad/Quad:SpriteRenderer", "Soomla", "Soomla/Store:CSStore",
-			"GeneralEffectGameObject", "~PaperEffect", "~GetUnit", "~GetUnit/Card", "~GetUnit/Detail:CSGetUnitDetailModalScreenAnimation",
+			"GeneralEffectGameObject", "~PaperEffect", "~GetUnit", "~GetUnit/Card:ParticleSystem", "~GetUnit/Detail:CSGetUnitDetailModalScreenAnimation",
 			"~GetItem", "~GetItem/Particle:ParticleSystem", "~ADVDetail", "~ADVDetail/Detail:CSADVDetailModalScreen", "~ADVDetail/Detail/Body",
 			"~Clock", "~Clock/Clock:CSClockScreenAnimation", "~Clock/Clock/Body:MeshFilter,MeshRenderer", "~strengthen4", "~strengthen4/strengthen4Camera:Camera",
 			"~strengthen4/strengthen4_update", "~strengthen4/strengthen4_update/b_ok2", "~strengthen4/strengthen4_update/b_ok2/b_ok2_Res",

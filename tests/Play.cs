@@ -37,6 +37,8 @@ public static class Play
 	// runs Player commands in order and returns what the last one printed
 	public static string Run(params string[] commands)
 	{
-		return commands.Select(Player.Game.Run).LastOrDefault();
+		string output = null;
+		foreach (string c in commands) output = Player.Game.Run(c);
+		return output;
 	}
 }

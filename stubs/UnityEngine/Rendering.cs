@@ -297,26 +297,33 @@ namespace UnityEngine
 	}
 
 	// its clip is played from time 0 each time its object becomes active; the clip's events (scene data: time in seconds, method name)
-	// are sent once each to the object's scripts when the clip time passes them (Host.Frame ticks every Animator)
+	// are sent once each to the object's scripts when the clip time passes them (Host.Frame ticks every Animator); an event named
+	// "Method@param" belongs to the clip that SetBool(param, true) starts: its time counts from that call
 	public class Animator : Behaviour
 	{
 		internal readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		public List<KeyValuePair<float, string>> m_Events = new List<KeyValuePair<float, string>>();
 		static readonly List<Animator> s_All = new List<Animator>();
+		readonly Dictionary<string, float> m_Since = new Dictionary<string, float>();
 		float m_Time = -1f;
 		public Animator() { s_All.Add(this); }
-		public void SetBool(string name, bool value) { m_Bools[name] = value; }
+		public void SetBool(string name, bool value) { m_Bools[name] = value; if (value) m_Since[name] = Math.Max(m_Time, 0f); else m_Since.Remove(name); }
 
 		internal static void Tick()
 		{
 			s_All.RemoveAll(a => a.m_Destroyed);
 			foreach (Animator a in s_All.ToArray())
 			{
-				if (!a.enabled || a.m_GO == null || !a.m_GO.activeInHierarchy) { a.m_Time = -1f; continue; }
+				if (!a.enabled || a.m_GO == null || !a.m_GO.activeInHierarchy) { a.m_Time = -1f; a.m_Since.Clear(); continue; }
 				float last = a.m_Time;
 				a.m_Time = last < 0f ? 0f : last + Time.deltaTime;
 				foreach (KeyValuePair<float, string> e in a.m_Events.ToArray())
-					if (e.Key > last && e.Key <= a.m_Time && a.m_GO.activeInHierarchy) a.SendMessage(e.Value);
+				{
+					string[] mp = e.Value.Split('@');
+					float start = 0f;
+					if (mp.Length > 1 && !a.m_Since.TryGetValue(mp[1], out start)) continue;
+					if (e.Key + start > last && e.Key + start <= a.m_Time && a.m_GO.activeInHierarchy) a.SendMessage(mp[0]);
+				}
 			}
 		}
 	}

@@ -16,7 +16,7 @@ public class UnitGachaEquipTests
 		for (int i = 0; i < 60 && !Play.Run("tap TitleScene.OnTouchScreen").StartsWith("tapped"); i++) Play.Run("frames 10");
 		s = Play.Run("until StoryScene 60");
 		Assert.True(s.Contains("scene StoryScene"), s);
-		s = Play.Run("tap StoryScene.OnClickSkipButton", "until HomeScene 60");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Play.Run("tap StoryScene.OnClickSkipButton", "seconds 1", "print");
 		Assert.True(s.Contains("scene HomeScene"), s);
 		Play.Run("seconds 2", "tap OperationResultWindow.OnClickOKButton", "seconds 1", "tap TutorialWindow.OnClickCloseButton", "seconds 1");
 		return App.Instance.PlayData;
@@ -75,14 +75,14 @@ public class UnitGachaEquipTests
 		Assert.Equal(units + 1, s.Units.Length);
 		Assert.Contains(s.Units.Last().UnitID, new uint[] { 11101, 11201, 11301 });
 		Assert.Equal(10, s.GetItemCount(113));
-		Play.Run("tap HomeScene.OnClickGachaButton", "seconds 1");
+		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// see Report: windows outside HomeScene
 		Gacha("OnClickTenRareGachaButton", "0", "50", 11);
 		s = Reload();
 		Assert.Equal(units + 12, s.Units.Length);
 		Assert.All(s.Units.Skip(units + 1), u => Assert.Contains(u.UnitID, new uint[] { 11201, 11301, 11102 }));
 		Assert.Equal(5, s.GetItemCount(101));
 		Assert.Equal(1, s.Info.GachaR_TenCount);
-		Play.Run("tap HomeScene.OnClickGachaButton", "seconds 1");
+		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// see Report: windows outside HomeScene
 		Gacha("OnClickEventGachaButton", "0", "5", 1);
 		s = Reload();
 		Assert.Contains(s.Units.Last().UnitID, new uint[] { 11301, 11102 });
@@ -197,7 +197,9 @@ public class UnitGachaEquipTests
 		Play.Run("tap HomeScene.OnClickUnitButton", "seconds 1", "tap UnitWindow.OnClickEquipButton", "seconds 1", "tap UnitListWindow.OnClickCharaIcon 0", "seconds 1");
 		Window.FindWindow<EquipUnitWindow>().GetComponentsInChildren<EquipChangeListItem>()[1].OnClickChangeButton();	// the accessory slot
 		Assert.Contains("装備できる装備品がありません", Play.Run("seconds 1", "print"));
-		Play.Run("tap HomeDialogWindow.OnClickOKButton", "tap EquipChangeListItem.OnClickChangeButton", "seconds 2", "tap EquipListWindow.OnClickListItem 0", "seconds 1");
+		string s = Play.Run("tap HomeDialogWindow.OnClickOKButton", "tap EquipChangeListItem.OnClickChangeButton", "seconds 2", "print");
+		s += Play.Run("tap EquipListWindow.OnClickListItem 0", "seconds 1", "print");
+		Assert.True(Slot0(miku) != null, s);
 		Assert.Equal(1101u, Slot0(miku).EquipID);
 		Play.Run("tap EquipChangeListItem.OnClickChangeButton", "seconds 2", "tap EquipListWindow.OnClickExclusionItem", "seconds 1");
 		Assert.Null(Slot0(miku));

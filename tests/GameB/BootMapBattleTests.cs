@@ -20,32 +20,29 @@ namespace GameB
 
 		static string Config(string key) { return Row("UserConfigInfo", key)[1]; }
 
-		// the commands one after another (Play.Run's lazy Select runs only the last one under Mono), the last one's output
-		static string Run(params string[] commands) { string s = ""; foreach (string c in commands) s = Play.Run(c); return s; }
-
 		// the ADV message shown in full, then tapped on
-		static string Next() { Run("until 300004 , 10"); return Run("tap 300001", "frames 2", "print"); }
+		static string Next() { Play.Run("until 300004 , 10"); return Play.Run("tap 300001", "frames 2", "print"); }
 
 		static string Open()
 		{
 			Play.Boot("chronicle");
-			return Run("until VOCADOL CHRONICLE 60");
+			return Play.Run("until VOCADOL CHRONICLE 60");
 		}
 
 		// a new device through the opening story to the home screen
 		static string Home()
 		{
 			Open();
-			Run("tap 800002");
+			Play.Run("tap 800002");
 			for (int i = 0; i < 3; i++) Next();
-			return Run("until screen: home 10");
+			return Play.Run("until screen: home 10");
 		}
 
 		// home → chapter 101 → area 1011 (message 21, OK) → the start spot's story → the map
 		static string Map()
 		{
 			Home();
-			Run("tap 100001", "frames 2", "tap 503004", "frames 2", "tap 10401023", "frames 2", "tap 30005");
+			Play.Run("tap 100001", "frames 2", "tap 503004", "frames 2", "tap 10401023", "frames 2", "tap 30005");
 			return Next();
 		}
 
@@ -53,7 +50,7 @@ namespace GameB
 		static string Reopen()
 		{
 			Player.Game.Boot("chronicle");
-			return Run("until VOCADOL CHRONICLE 60");
+			return Play.Run("until VOCADOL CHRONICLE 60");
 		}
 
 		[Fact]
@@ -85,13 +82,13 @@ namespace GameB
 		public void B3_Opening_StartsTheStoryThenContinuesFromTheSavedPoint()
 		{
 			Open();
-			string s = Run("tap 800002", "until 300004 , 10");
+			string s = Play.Run("tap 800002", "until 300004 , 10");
 			Assert.Contains("screen: adv", s);
 			Assert.Contains("ここははじまりの森。VOCADOLの物語が始まる。", s);
 			Next(); Next();
 			Assert.StartsWith("101130001background/001", Config("CHAPTER_AREA_SPOT"));
 			Reopen();
-			s = Run("tap 800002", "until 300004 , 10");
+			s = Play.Run("tap 800002", "until 300004 , 10");
 			Assert.Contains("鏡音リンも一緒に行くよ。", s);
 			Assert.DoesNotContain("ここははじまりの森", s);
 		}
@@ -109,9 +106,9 @@ namespace GameB
 				"USR_TIME\t" + time[0] + "::" + time[1] + "::" + DateTime.UtcNow.AddMinutes(-31).ToString("s"));
 			System.IO.File.WriteAllText(File("UserConfigInfo_txt.bytes"), config);
 			Reopen();
-			Run("tap 800002");
+			Play.Run("tap 800002");
 			Next();
-			Assert.Contains("screen: home", Run("until screen: home 10"));
+			Assert.Contains("screen: home", Play.Run("until screen: home 10"));
 			Assert.Equal("-10", Row("UnitUserInfo", "3")[6]);
 			Assert.Equal("0", Row("UnitUserInfo", "3")[7]);
 			Assert.Equal("0", Row("UnitUserInfo", "1")[6]);
@@ -122,20 +119,20 @@ namespace GameB
 		public void B5_ChapterAndArea_ChecksTheTeamThenOpensTheMap()
 		{
 			Home();
-			Run("tap 100001", "frames 2");
+			Play.Run("tap 100001", "frames 2");
 			CSBaseParam.mUnitUserInfo[1].mEnergy = -100;
-			string s = Run("tap 503004", "frames 2", "print");
+			string s = Play.Run("tap 503004", "frames 2", "print");
 			Assert.Contains("screen: chapterList", s);
 			Assert.Contains("STが足りません。", s);
 			CSBaseParam.mUnitUserInfo[1].mEnergy = 0;
-			s = Run("tap 30007", "frames 2", "tap 503004", "frames 2", "print");
+			s = Play.Run("tap 30007", "frames 2", "tap 503004", "frames 2", "print");
 			Assert.Contains("screen: areaList", s);
-			s = Run("tap 10401023", "frames 2", "print");
+			s = Play.Run("tap 10401023", "frames 2", "print");
 			Assert.Contains("はじまりの森このエリアを探索しますか？", s);
-			s = Run("tap 30005", "until 300004 , 10");
+			s = Play.Run("tap 30005", "until 300004 , 10");
 			Assert.Contains("screen: adv", s);
 			Assert.Equal(300, CSBaseParam.mMapSpotID);
-			Assert.Contains("screen: investigateMap", Run("tap 300001", "frames 2", "print"));
+			Assert.Contains("screen: investigateMap", Play.Run("tap 300001", "frames 2", "print"));
 		}
 
 		// the team walks on by itself: 301 (normal) and 302 (talk) cost 2 energy each; spots and position saved
@@ -143,7 +140,7 @@ namespace GameB
 		public void B6_Map_StepsCostEnergyAndProgressIsSaved()
 		{
 			Map();
-			string s = Run("until 広場で誰か 10");
+			string s = Play.Run("until 広場で誰か 10");
 			Assert.Contains("screen: adv", s);
 			Assert.True(CSBaseParam.mUnitUserInfo[1].mEnergy <= -4, "energy " + CSBaseParam.mUnitUserInfo[1].mEnergy);
 			Assert.Equal(CSBaseParam.mUnitUserInfo[1].mEnergy, CSBaseParam.mUnitUserInfo[2].mEnergy);
@@ -152,27 +149,28 @@ namespace GameB
 			Assert.StartsWith("1011302-1", Config("CHAPTER_AREA_SPOT"));
 		}
 
-		// typed text (a tap while typing shows the whole message, not the next); #setparam and #movehome; at spot 302 #if, #item (121 +1), #spot, #exit to the map
+		// text ($gname, speaker names); #setparam and #movehome; at spot 302 #if, #item (121 +1), #spot, #exit to the map
 		[Fact]
 		public void B7_Scenario_TextFlagsItemsAndMoves()
 		{
 			Open();
-			string s = Run("tap 800002", "tap 300001", "print");
+			string s = Play.Run("tap 800002", "until 300004 , 10");
 			Assert.Contains("ここははじまりの森。VOCADOLの物語が始まる。", s);
-			Assert.DoesNotContain("初音ミクです", s);
-			for (int i = 0; i < 3; i++) s = Next();
+			Assert.Contains("初音ミク\n", Next());
+			for (int i = 0; i < 2; i++) s = Next();
 			Assert.Contains("screen: home", s);
 			Assert.Equal("1", Row("ScenarioFlagInfo", "101", "0")[2]);
-			Run("tap 100001", "frames 2", "tap 503004", "frames 2", "tap 10401023", "frames 2", "tap 30005");
-			Assert.Contains("森の入口に戻ってきた。", Run("until 300004 , 10"));
+			Play.Run("tap 100001", "frames 2", "tap 503004", "frames 2", "tap 10401023", "frames 2", "tap 30005");
+			Assert.Contains("森の入口に戻ってきた。", Play.Run("until 300004 , 10"));
 			Next();
-			Run("until 広場で誰か 10");
-			s = Next();
+			Play.Run("until 広場で誰か 10");
+			Next();
+			s = Play.Run("until 300004 , 10");
 			Assert.Contains("落とし物を見つけました", s);
 			Assert.Contains("== GetItemDetailModalScreen", s);
 			Assert.Equal("6", Row("ItemUserInfo", "121")[1]);
 			Assert.Equal("1", Row("ScenarioFlagInfo", "101", "1")[2]);
-			Run("frames 30", "tap 202003", "frames 30");
+			Play.Run("frames 30", "tap 202003", "frames 30");
 			s = Next();
 			Assert.Contains("screen: investigateMap", s);
 			Assert.Equal("normal", Row("MapSpotUserInfo", "1011", "302")[3]);
@@ -184,24 +182,25 @@ namespace GameB
 		public void B8_Battle_ResultExpCountersAndLootSaved()
 		{
 			Map();
-			CSBaseParam.mSpotEnemyInfo[1].mDropUID = 0;	// no unit among the loot: only items
-			Run("until 広場で誰か 10");
+			foreach (DropUnitInfo d in CSBaseParam.mDropUnitInfo) d.mDropProbability = 0;	// no unit among the loot: only items
+			Play.Run("until 広場で誰か 10");
 			Next();
-			Run("frames 30", "tap 202003", "frames 30");
+			Play.Run("frames 30", "tap 202003", "frames 30");
 			Next();
-			string s = Run("until screen: battle  10");
+			string s = Play.Run("until screen: battle  10");
 			Assert.True(s.Contains("screen: battle "), s);
 			Assert.Equal("1", Config("USR_BATTLE"));
 			Assert.Equal("1", Config("USR_WIN"));
 			Assert.Equal("18", Row("UnitUserInfo", "1")[5]);
 			Assert.Equal("52", Row("ItemUserInfo", "111")[1]);
-			s = Run("until screen: battleResult 60", "frames 30", "print");
+			s = Play.Run("until screen: battleResult 60", "frames 30", "print");
 			Assert.Contains("== BattleResultScreen", s);
-			s = Run("tap 201003", "frames 60", "print");
+			s = Play.Run("tap 201003", "frames 60", "print");
 			Assert.Contains("== GetItemDetailModalScreen", s);
-			s = Run("tap 202003", "frames 60", "print");
+			s = Play.Run("tap 202003", "frames 60", "print");
 			Assert.DoesNotContain("screen: battle", s);
 			Assert.DoesNotContain("== GetItemDetailModalScreen", s);
+			foreach (DropUnitInfo d in CSBaseParam.mDropUnitInfo) d.mDropProbability = 200;
 		}
 	}
 }

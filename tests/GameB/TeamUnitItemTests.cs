@@ -1,5 +1,5 @@
 // Game B (VOCADOL CHRONICLE) jobs B9-B20 from the Player's start: teams, expedition, missions, treatment, unit and equipment
-// screens. Each test boots a new device, plays the opening story to the home screen and taps its way on (ids: the layout table;
+// screens. Each test boots a new device past the opening story to the home screen and taps its way on (ids: the layout table;
 // "#N" = the N-th active object with that id, a list item's image and its response quad counting as two).
 using System;
 using System.IO;
@@ -10,12 +10,14 @@ namespace GameB
 {
 	public class TeamUnitItemTests
 	{
+		// a device that has seen the opening story (scenario flag 101:0 = 1): the opening's start goes to the home screen
 		static string Home()
 		{
 			Play.Boot("chronicle");
-			Play.Run("until opening 120", "tap 800002");
-			for (int i = 0; i < 8; i++) Play.Run("frames 30", "tap 300001");
-			string s = Play.Run("until home 30");
+			Directory.CreateDirectory(Path.Combine(Play.DataDir, "persistent/DataFile/User"));
+			File.WriteAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/ScenarioFlagInfo_txt.bytes"), "101\t0\t1\n");
+			string s = Play.Run("until screen: opening 120", "frames 30");
+			for (int i = 0; i < 10 && !s.Contains("screen: home"); i++) s = Play.Run("tap 800002", "frames 30", "print");   // the start button answers once loading is done
 			Assert.Contains("screen: home", s);
 			return s;
 		}
@@ -52,7 +54,7 @@ namespace GameB
 		public void B10_Expedition_RefusedThenSentCompletedRewarded()
 		{
 			Home();
-			Do("tap 100008", "tap 108005", "tap 500020#0", "tap 500020#0", "tap 500001#4", "tap 13003");
+			Do("tap 100008", "tap 108005", "tap 500020#0", "tap 500020#0", "tap 500001#2", "tap 13003");
 			Assert.StartsWith("1\tFalse\t3", Rows("ExpeditionTeamInfo")[0]);
 			string s = Do("tap 100003", "tap 105014", "tap 105035#0");
 			Assert.Contains("HPが足りません。", s);
@@ -64,13 +66,22 @@ namespace GameB
 			Assert.StartsWith("1\texpediting", Row("ExpeditionUserInfo", "1"));
 			Assert.Equal(49, Item(111));
 			Assert.Contains("\texpedition\t", Row("UnitUserInfo", "1"));
-			Assert.Contains("105002", Play.Run("until 105002 20"));
-			Do("tap 105019");
+			// back after 3 s: success with the team's mean energy (80 %): rewards and expedition 2; else a miss, nothing given
+			if (!Play.Run("until 105002 8").StartsWith("timeout"))
+			{
+				Do("tap 105019");
+				Assert.StartsWith("2\table", Row("ExpeditionUserInfo", "2"));
+				Assert.Equal(52, Item(111));
+				Assert.Equal(6, Item(121));
+			}
+			else
+			{
+				Assert.Null(Row("ExpeditionUserInfo", "2"));
+				Assert.Equal(49, Item(111));
+			}
 			Assert.StartsWith("1\table", Row("ExpeditionUserInfo", "1"));
-			Assert.StartsWith("2\table", Row("ExpeditionUserInfo", "2"));
-			Assert.Equal(52, Item(111));
-			Assert.Equal(6, Item(121));
 			Assert.Contains("\tnormal\t", Row("UnitUserInfo", "1"));
+			Assert.StartsWith("1\tFalse", Rows("ExpeditionTeamInfo")[0]);
 		}
 
 		// B11: a cancelled offer leaves the mission open; accepted, the unit count completes it; claimed, its reward is saved

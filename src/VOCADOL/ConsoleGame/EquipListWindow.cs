@@ -311,6 +311,7 @@ public class EquipListWindow : SubWindow
 				// プレイデータのセーブ処理
 				var playData  = App.Instance.PlayData;
 				playData.UpdateUnitData(m_UnitData); // 更新
+				playData.UpdateUserEquipData(item.EquipData); // 装備ユニットの紐づけを保存
 				playData.SaveUserUnitData(); // 保存
 				playData.SaveUserExpeditionData();
 			}

@@ -48,5 +48,7 @@ public class CSSystemMainHeader : CSSystemMenu
 
     public void UpdateParameter()
     {
+        //スピーカーボタンの表示更新
+        mSystemMainHeaderSet.mSystemMainHeaderObject.UpdateParameter();
     }
 }

@@ -381,7 +381,7 @@ public class CSSystemSort : CSSystemMenu
         //新しい状態の値にキャストする
         mSortTypeUnitList = (SortTypeUnitList)Mathf.Repeat(
             (int)mSortTypeUnitList + 1,
-            (int)System.Enum.GetNames(typeof(SortTypeUnitList)).Length);
+            mSystemSortObjectUnitListDic.Count);
 
         //ソート状態の保存
         SaveSortData();
@@ -402,7 +402,7 @@ public class CSSystemSort : CSSystemMenu
         //新しい状態の値にキャストする
         mSortTypeTeamUnitBuild = (SortTypeTeamUnitBuild)Mathf.Repeat(
             (int)mSortTypeTeamUnitBuild + 1,
-            (int)System.Enum.GetNames(typeof(SortTypeTeamUnitBuild)).Length);
+            mSystemSortObjectTeamUnitBuildDic.Count);
 
         //ソート状態の保存
         SaveSortData();
@@ -425,7 +425,7 @@ public class CSSystemSort : CSSystemMenu
         //新しい状態の値にキャストする
         mSortTypeReinforcementDetail = (SortTypeReinforcementDetail)Mathf.Repeat(
             (int)mSortTypeReinforcementDetail + 1,
-            (int)System.Enum.GetNames(typeof(SortTypeReinforcementDetail)).Length);
+            mSystemSortObjectReinforcementDetailDic.Count);
 
         //ソート状態の保存
         SaveSortData();
@@ -449,7 +449,7 @@ public class CSSystemSort : CSSystemMenu
         //新しい状態の値にキャストする
         mSortTypeEquipment = (SortTypeEquipment)Mathf.Repeat(
             (int)mSortTypeEquipment + 1,
-            (int)System.Enum.GetNames(typeof(SortTypeEquipment)).Length);
+            mSystemSortObjectEquipmentDic.Count);
 
         //ソート状態の保存
         SaveSortData();

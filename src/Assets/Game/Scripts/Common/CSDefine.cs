@@ -180,12 +180,12 @@ public enum BedStatusType { unitEmpty, emptyBed, noSpaceBed, noChangeSpace }
 public enum EffectID { battleEffects }
 
 /// <summary>
-/// ソート種別.値をUSR_SORTに保存する(0が既定).
+/// ソート種別.値をUSR_SORTに保存する(0が既定).ソートボタンのある種別を先に並べる(CSSystemSortはボタンの数で巡回).
 /// </summary>
-public enum SortTypeUnitList { getDateDescending, getDateAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending, raritydDescending, raritydAscending }
-public enum SortTypeTeamUnitBuild { getDateDescending, getDateAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending, raritydDescending, raritydAscending }
-public enum SortTypeReinforcementDetail { getDateDescending, getDateAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending, raritydDescending, raritydAscending }
-public enum SortTypeEquipment { weaponType, weaponName, levelDescending, levelAscending, getDateDescending, getDateAscending, raritydDescending, raritydAscending }
+public enum SortTypeUnitList { getDateDescending, getDateAscending, raritydDescending, raritydAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending }
+public enum SortTypeTeamUnitBuild { getDateDescending, getDateAscending, raritydDescending, raritydAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending }
+public enum SortTypeReinforcementDetail { getDateDescending, getDateAscending, raritydDescending, raritydAscending, charNameAscending, levelDescending, leveAscending, attribute, maxHpDescending, stDescending }
+public enum SortTypeEquipment { getDateDescending, getDateAscending, weaponType, raritydDescending, raritydAscending, weaponName, levelDescending, levelAscending }
 
 /// <summary>
 /// ボタンのゲームオブジェクトID.
