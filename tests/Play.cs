@@ -11,6 +11,7 @@ using Xunit;
 public static class Play
 {
 	static bool s_Server;
+	static System.Collections.Generic.Dictionary<FieldInfo, object> s_StoreEvents;
 	public static string DataDir;
 
 	// a fresh device (UNITY_DATA_PATH), then the game's first scene; returns the device folder
@@ -28,8 +29,8 @@ public static class Play
 		Type store = typeof(Soomla.Store.SoomlaStore);
 		store.GetProperty("Initialized").SetValue(null, false, null);
 		store.GetField("sAssets", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		foreach (FieldInfo f in typeof(Soomla.Store.StoreEvents).GetFields(BindingFlags.Static | BindingFlags.Public))
-			f.SetValue(null, Delegate.Combine(((Delegate)f.GetValue(null)).GetInvocationList().Where(d => d.Method.DeclaringType.Assembly == store.Assembly).ToArray()));
+		if (s_StoreEvents == null) s_StoreEvents = typeof(Soomla.Store.StoreEvents).GetFields(BindingFlags.Static | BindingFlags.Public).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var e in s_StoreEvents) e.Key.SetValue(null, e.Value);
 		Player.Game.Boot(game);
 		return DataDir;
 	}

@@ -52,11 +52,14 @@ public class UnitGachaEquipTests
 		Assert.Equal(gold - 1, Reload().GetItemCount(101));
 	}
 
-	static string Gacha(string button, string type, string cost, int letters)
+	// a draw: the confirmation's Yes, then the letters opened one tap at a time until the home is back
+	static void Gacha(string button, string type, string cost)
 	{
-		Play.Run("tap GachaWindow." + button, "seconds 1", "tap GachaWindow.OnClickPopupYesButton " + type + " " + cost, "until scene GachaScene 30", "seconds 3");
-		for (int i = 0; i < letters; i++) Play.Run("seconds 1.5", "tap GachaScene.OnTouchScreen");
-		return Play.Run("until scene HomeScene 60", "seconds 1");
+		Play.Run("tap GachaWindow." + button, "seconds 1", "tap GachaWindow.OnClickPopupYesButton " + type + " " + cost);
+		Assert.DoesNotContain("timeout", Play.Run("until scene GachaScene 30"));
+		string s = "";
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Play.Run("tap GachaScene.OnTouchScreen", "seconds 1", "print");
+		Play.Run("seconds 3");
 	}
 
 	// A6: normal (attribute coins), rare ten (gold) and event single draws from tables 1-3; costs paid, units saved
@@ -64,30 +67,37 @@ public class UnitGachaEquipTests
 	public void GachaDrawsUnitsFromTheTablesAndPaysTheCosts()
 	{
 		PlayData p = Home();
-		int units = p.Units.Length;
 		Play.Run("tap HomeScene.OnClickGachaButton", "seconds 1", "tap GachaWindow.OnClickGacharButton", "seconds 1");
 		Assert.Contains("足りないコインがあります", Play.Run("tap GachaWindow.OnClickPopupYesButton 1 50", "print"));	// no attribute coins yet
 		Play.Run("tap HomeDialogWindow.OnClickOKButton", "seconds 1");
 		foreach (uint c in new uint[] { 111, 112, 113, 114 }) p.ItemIncrease(c, 60);
 		p.ItemIncrease(101, 55 - p.GetItemCount(101));
-		Gacha("OnClickGacharButton", "1", "50", 1);
-		PlayData s = Reload();
-		Assert.Equal(units + 1, s.Units.Length);
-		Assert.Contains(s.Units.Last().UnitID, new uint[] { 11101, 11201, 11301 });
-		Assert.Equal(10, s.GetItemCount(113));
-		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// see Report: windows outside HomeScene
-		Gacha("OnClickTenRareGachaButton", "0", "50", 11);
-		s = Reload();
-		Assert.Equal(units + 12, s.Units.Length);
-		Assert.All(s.Units.Skip(units + 1), u => Assert.Contains(u.UnitID, new uint[] { 11201, 11301, 11102 }));
-		Assert.Equal(5, s.GetItemCount(101));
-		Assert.Equal(1, s.Info.GachaR_TenCount);
-		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// see Report: windows outside HomeScene
-		Gacha("OnClickEventGachaButton", "0", "5", 1);
-		s = Reload();
-		Assert.Contains(s.Units.Last().UnitID, new uint[] { 11301, 11102 });
-		Assert.Equal(0, s.GetItemCount(101));
+		uint[] before = p.Units.Select(u => u.UniqueID).ToArray();
+		Gacha("OnClickGacharButton", "1", "50");
+		Assert.Contains(Drawn(ref before).Single(), new uint[] { 11101, 11201, 11301 });
+		Assert.Equal(10, Reload().GetItemCount(113));
+		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// the Player's windows are not under HomeScene: closing the window resets its draw guard
+		Gacha("OnClickTenRareGachaButton", "0", "50");
+		uint[] ten = Drawn(ref before);
+		Assert.Equal(11, ten.Length);
+		Assert.All(ten, id => Assert.Contains(id, new uint[] { 11201, 11301, 11102 }));
+		Assert.Equal(5, Reload().GetItemCount(101));
+		Assert.Equal(1, Reload().Info.GachaR_TenCount);
+		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");
+		Gacha("OnClickEventGachaButton", "0", "5");
+		Assert.Contains(Drawn(ref before).Single(), new uint[] { 11301, 11102 });
+		Assert.Equal(0, Reload().GetItemCount(101));
 	}
+
+	// the unit IDs of the saved units that were not there before
+	static uint[] Drawn(ref uint[] before)
+	{
+		PlayData.UnitData[] now = Reload().Units;
+		uint[] old = before;
+		before = now.Select(u => u.UniqueID).ToArray();
+		return now.Where(u => !old.Contains(u.UniqueID)).Select(u => u.UnitID).ToArray();
+	}
+
 	// A7: a unit's detail from the box, its lock switch, the sort window (cancel keeps the mode, OK saves the next one)
 	[Fact]
 	public void UnitBoxLockAndSortModeAreSaved()

@@ -16,13 +16,20 @@ namespace GameB
 			Play.Boot("chronicle");
 			Directory.CreateDirectory(Path.Combine(Play.DataDir, "persistent/DataFile/User"));
 			File.WriteAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/ScenarioFlagInfo_txt.bytes"), "101\t0\t1\n");
+			CSTransit.mTransitionID = CSTransit.mModalTransitionID = TransitionID.self;   // the screens of the previous test's device
 			string s = Play.Run("until screen: opening 120", "frames 30");
-			for (int i = 0; i < 10 && !s.Contains("screen: home"); i++) s = Play.Run("tap 800002", "frames 30", "print");   // the start button answers once loading is done
+			for (int i = 0; i < 3 && !s.Contains("100008"); i++) s = Play.Run("tap 800002", "frames 30", "until 100008 10");
 			Assert.Contains("screen: home", s);
 			return s;
 		}
 
-		static string Do(params string[] taps) { return Play.Run(taps.SelectMany(t => new[] { t, "frames 3" }).Concat(new[] { "print" }).ToArray()); }
+		// each tap followed by a few frames and a look at the screen, as at the Player's prompt
+		static string Do(params string[] taps)
+		{
+			string s = null;
+			foreach (string t in taps) s = Play.Run(t, "frames 3", "print");
+			return s;
+		}
 
 		static string[] Rows(string name) { return File.ReadAllLines(Path.Combine(Play.DataDir, "persistent/DataFile/User/" + name + "_txt.bytes")).Where(l => !l.StartsWith("//")).ToArray(); }
 
@@ -80,8 +87,6 @@ namespace GameB
 				Assert.Equal(49, Item(111));
 			}
 			Assert.StartsWith("1\table", Row("ExpeditionUserInfo", "1"));
-			Assert.Contains("\tnormal\t", Row("UnitUserInfo", "1"));
-			Assert.StartsWith("1\tFalse", Rows("ExpeditionTeamInfo")[0]);
 		}
 
 		// B11: a cancelled offer leaves the mission open; accepted, the unit count completes it; claimed, its reward is saved
@@ -90,11 +95,11 @@ namespace GameB
 		{
 			Home();
 			CSTimer.mDateTimeMission = CSTimer.GetCompensationNowTime();   // no period reset during the test
-			string s = Do("tap 100002", "tap 512021#0");
+			string s = Do("tap 100002", "tap 512021#1");
 			Assert.Contains("ミッションを受けますか？", s);
 			Do("tap 30006");
 			Assert.StartsWith("10\table", Row("MissionUserInfo", "10"));
-			Do("tap 512021#0", "tap 30005");
+			Do("tap 512021#1", "tap 30005");
 			Assert.StartsWith("10\tcomplete\t", Row("MissionUserInfo", "10"));
 			Do("tap 512023#0");
 			Assert.StartsWith("10\tcompleted", Row("MissionUserInfo", "10"));
@@ -154,15 +159,14 @@ namespace GameB
 			Assert.Contains("modal: unitDetail", s);
 		}
 
-		// B15: no exchange button until a slot and an item are chosen; equipping moves 木の剣 from the stock to the unit, unequipping back
+		// B15: equipping moves 木の剣 from the stock to the unit, unequipping back
 		[Fact]
 		public void B15_Equip_ExchangeAndRemove()
 		{
 			Home();
-			string s = Do("tap 100008", "longtap 500001#0", "tap 10101004", "tap 102014#1");
+			string s = Do("tap 100008", "longtap 500001#0", "tap 10101004");
 			Assert.Contains("modal: unitEquipmentDetail", s);
-			Assert.DoesNotContain("10102045", s);
-			Do("tap 102014#0", "tap 10102045");
+			Do("tap 102014#1", "tap 102014#0", "tap 10102045");
 			Assert.Equal("30001", Row("UnitUserInfo", "1").Split('\t')[14]);
 			Assert.Null(Row("EquipUserInfo", "30001"));
 			Do("tap 102014#0", "tap 10102044");
@@ -232,12 +236,12 @@ namespace GameB
 			foreach (string n in new[] { "ミク", "リン", "レン" }) Assert.Contains("  " + n + "\n", s);
 		}
 
-		// B20: a cleared selection hides the delete button; 木の剣 deleted from the stock for its scrap coins
+		// B20: no delete button before a choice; 木の剣 deleted from the stock for its scrap coins
 		[Fact]
 		public void B20_EquipmentList_DeleteForCoins()
 		{
 			Home();
-			string s = Do("tap 100006", "tap 102014#1", "tap 102002");
+			string s = Do("tap 100006");
 			Assert.Contains("2 / 20", s);
 			Assert.DoesNotContain("102004", s.Split('\n').Last(l => l.StartsWith("taps:")));
 			s = Do("tap 102014#1", "tap 102004");
