@@ -57,10 +57,10 @@ namespace Player
 			Host.Reset();
 			Host.OnLoadLevel0 = BuildScene;
 			SceneData.Install(game);
-			// a second boot in one process (the tests): the statics that hold the last run's screen and bundle versions start afresh,
+			// a second boot in one process (the tests): the statics that hold the last run's screen, bundle versions and tables start afresh,
 			// as in a new process (those that find scene objects are set again after the scene is built: below)
 			if (s_Booted)
-				foreach (string n in new[] { "CSTransit", "CachingLoad" })
+				foreach (string n in new[] { "CSTransit", "CachingLoad", "CSBaseParam" })
 					FindType(n)?.TypeInitializer?.Invoke(null, null);
 			if (game == "chronicle" && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_HTTP_PROXY")))
 				Environment.SetEnvironmentVariable("UNITY_HTTP_PROXY", "http://127.0.0.1:18080");

@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
+namespace GameA;
+
 public class BootStoryOperationTests
 {
 	// the commands one by one, the last one's output (Play.Run's Select(..).LastOrDefault() runs only the last command under Mono)

@@ -6,6 +6,8 @@ using System.Linq;
 using System.Reflection;
 using Xunit;
 
+namespace GameA;
+
 public class RulesTests
 {
 	static PlayData Boot()

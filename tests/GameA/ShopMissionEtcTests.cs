@@ -5,6 +5,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
+namespace GameA;
+
 public class ShopMissionEtcTests
 {
 	// a fresh device at the home screen (once the title's loading is over; the first play's story skipped, its result,

@@ -5,6 +5,8 @@ using System;
 using System.Linq;
 using Xunit;
 
+namespace GameA;
+
 public class UnitGachaEquipTests
 {
 	// a new device: title, the first story skipped, the home screen

@@ -341,7 +341,7 @@ namespace GameB
 				try
 				{
 					new UnitUserInfo().SaveUnitUserInfo(units, UnitFile);
-					Assert.Equal(encrypted, !System.IO.File.ReadAllText(UnityEngine.Application.persistentDataPath + "/" + UnitFile).Contains("\t"));
+					Assert.Equal(encrypted, !System.IO.File.ReadAllText(UnityEngine.Application.persistentDataPath + "/" + UnitFile).Contains("\ttreatment\t"));   // unit 2 in plain text
 					var loaded = new Dictionary<int, UnitUserInfo>();
 					new UnitUserInfo().CreateUnitUserInfo(loaded, CSBaseParam.mUnitBaseInfo, UnitFile, (int)CreateUnitFlag.user).MoveNext();
 					Assert.Equal(units.Values.Select(row).OrderBy(s => s), loaded.Values.Select(row).OrderBy(s => s));
