@@ -15,7 +15,7 @@ namespace GameB
 			Play.Boot("chronicle");
 			Directory.CreateDirectory(Path.Combine(Play.DataDir, "persistent/DataFile/User"));
 			File.WriteAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/ScenarioFlagInfo_txt.bytes"), "101\t0\t1\n");
-			Play.Run("until opening 120", "tap 800002");
+			Play.Run("until 800002 120", "tap 800002");
 			Assert.Contains("screen: home", Play.Run("until home 30"));
 		}
 

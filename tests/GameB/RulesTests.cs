@@ -12,7 +12,7 @@ namespace GameB
 		public ChronicleBoot()
 		{
 			Play.Boot("chronicle");
-			Assert.Contains("screen: opening", Play.Run("until opening 60"));
+			Assert.Contains("screen: opening", Play.Run("until 800002 60"));   // the opening screen shown (its start button), not only named
 		}
 	}
 
