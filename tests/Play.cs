@@ -31,15 +31,30 @@ public static class Play
 		store.GetField("sAssets", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		if (s_StoreEvents == null) s_StoreEvents = typeof(Soomla.Store.StoreEvents).GetFields(BindingFlags.Static | BindingFlags.Public).ToDictionary(f => f, f => f.GetValue(null));
 		foreach (var e in s_StoreEvents) e.Key.SetValue(null, e.Value);
+		UnityEngine.Host.Exceptions.Clear();
 		Player.Game.Boot(game);
 		return DataDir;
 	}
 
-	// runs Player commands in order and returns what the last one printed
+	// runs Player commands in order and returns what the last one printed; a command that answers "error:", or an exception
+	// logged by the game since the last check, fails the test
 	public static string Run(params string[] commands)
 	{
 		string output = null;
-		foreach (string c in commands) output = Player.Game.Run(c);
+		foreach (string c in commands)
+		{
+			output = Player.Game.Run(c);
+			if (output.StartsWith("error:")) throw new Xunit.Sdk.XunitException(c + " answered " + output);
+			if (UnityEngine.Host.Exceptions.Count > 0)
+			{
+				string e = string.Join("; ", UnityEngine.Host.Exceptions);
+				UnityEngine.Host.Exceptions.Clear();
+				throw new Xunit.Sdk.XunitException(c + ": exception logged: " + e);
+			}
+		}
 		return output;
 	}
+
+	// a command whose "error:" answer a test expects (a button that is hidden): its answer, unchecked
+	public static string Try(string command) { return Player.Game.Run(command); }
 }

@@ -222,7 +222,7 @@ namespace UnityEngine
 		static bool Quiet { get { return Environment.GetEnvironmentVariable("UNITY_LOG") == "0"; } }
 		public static void Log(object message) { if (!Quiet) Console.Error.WriteLine("[Log] " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("[Error] " + message); }
-		internal static void LogException(Exception e) { Console.Error.WriteLine("[Exception] " + e); }
+		internal static void LogException(Exception e) { Host.Exceptions.Add(e.GetType().Name + ": " + e.Message); Console.Error.WriteLine("[Exception] " + e); }
 	}
 
 	public static class Screen

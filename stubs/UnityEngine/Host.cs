@@ -19,6 +19,8 @@ namespace UnityEngine
 		// WWW requests in flight (the Player lets frames wait for them)
 		public static int PendingRequests { get { return s_Requests; } }
 		internal static int s_Requests;
+		// the exceptions logged since the start (Debug.LogException), for the tests
+		public static readonly List<string> Exceptions = new List<string>();
 
 		// the index-th GUI.TextArea of the next OnGUI pass returns text (typing into IMGUI)
 		public static void TypeText(int index, string text) { GUI.s_Typed[index] = text; }
@@ -141,6 +143,7 @@ namespace UnityEngine
 
 		// ---- components and their life
 		[ThreadStatic] static int s_FillDepth;
+		static readonly List<MonoBehaviour> s_Waking = new List<MonoBehaviour>();
 		internal static Component AddComponent(GameObject g, Type type, bool asScript)
 		{
 			if (asScript)
@@ -153,8 +156,17 @@ namespace UnityEngine
 			if (b != null) s_Behaviours.Add(b);
 			if (asScript)
 			{
+				// the objects that a scene field refers to wake after the one that holds it (a parent's Awake before its children are enabled)
+				int at = s_Waking.Count;
 				if (s_FillDepth < 3) { s_FillDepth++; try { FillSceneFields(c); } finally { s_FillDepth--; } }
-				if (b != null) Refresh(b);
+				if (s_FillDepth > 0) { if (b != null) s_Waking.Insert(at, b); }
+				else
+				{
+					if (b != null) Refresh(b);
+					MonoBehaviour[] later = s_Waking.ToArray();
+					s_Waking.Clear();
+					foreach (MonoBehaviour x in later) Refresh(x);
+				}
 			}
 			return c;
 		}
@@ -164,6 +176,7 @@ namespace UnityEngine
 		static void FillSceneFields(Component c)
 		{
 			Type own = c.GetType();
+			var typed = new HashSet<Type>();
 			InitSerialized(c, 0);
 			foreach (FieldInfo f in Cloner.Fields(own))
 			{
@@ -173,9 +186,11 @@ namespace UnityEngine
 				if (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.IsAssignableFrom(own)) continue;
 				if (ft == typeof(Transform)) { f.SetValue(c, Child(c, f.Name)); continue; }
 				Component found = null;
-				if (ft.Assembly != typeof(Object).Assembly && !ft.Assembly.GetName().Name.StartsWith("Plugins"))
+				// two fields of one type (a player's and an enemy's team) were two objects in the scene: each gets its own
+				if (ft.Assembly != typeof(Object).Assembly && !ft.Assembly.GetName().Name.StartsWith("Plugins") && !typed.Contains(ft))
 					foreach (MonoBehaviour m in s_Behaviours)
 						if (m.GetType() == ft && !m.m_Destroyed && m.gameObject.activeInHierarchy) { found = m; break; }
+				typed.Add(ft);
 				try { f.SetValue(c, found ?? AddComponent(Child(c, f.Name).gameObject, ft, true)); }
 				catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
 			}
@@ -291,7 +306,7 @@ namespace UnityEngine
 			c.m_Frame = s_Frame;
 			bool more;
 			try { more = c.m_Routine.MoveNext(); }
-			catch (Exception e) { Debug.LogException(e); more = false; }
+			catch (Exception e) { Debug.LogException(e); more = false; c.m_Failed = true; }
 			if (c.m_Done) return;
 			if (!more) { c.m_Done = true; return; }
 			object y = c.m_Routine.Current;
@@ -305,7 +320,7 @@ namespace UnityEngine
 			object w = c.m_Wait;
 			if (w is WaitForSeconds) return Time.time >= c.m_Until;
 			if (w is WaitForEndOfFrame) return false;
-			if (w is Coroutine ch) return ch.m_Done;
+			if (w is Coroutine ch) return ch.m_Done && !ch.m_Failed;
 			if (w is YieldInstruction y) return !y.KeepWaiting;
 			return c.m_Frame != s_Frame;
 		}

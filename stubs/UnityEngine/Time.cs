@@ -42,6 +42,8 @@ namespace UnityEngine
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
 		internal bool m_Done;
+		// it ended in an exception: a coroutine waiting on it is never resumed, as in Unity
+		internal bool m_Failed;
 		internal object m_Wait;
 		internal int m_Frame;
 		internal float m_Until;

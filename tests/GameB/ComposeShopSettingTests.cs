@@ -147,7 +147,7 @@ namespace GameB
 			Home();
 			Do("tap 10005");
 			Assert.Equal("0.00", Value("UserConfigInfo", "USR_SOUND"));
-			Assert.StartsWith("error", Play.Run("tap 10005"));
+			Assert.StartsWith("error", Play.Try("tap 10005"));
 			Do("tap 10006");
 			Assert.Equal("1.00", Value("UserConfigInfo", "USR_SOUND"));
 		}
@@ -162,7 +162,7 @@ namespace GameB
 			s = Do("tap 15203");
 			Assert.Equal("0:0:0:3", Value("UserConfigInfo", "USR_SORT"));
 			Assert.True(s.IndexOf("木の剣") < s.IndexOf("お守り"));
-			Assert.StartsWith("error", Play.Run("tap 15203"));
+			Assert.StartsWith("error", Play.Try("tap 15203"));
 			Do("tap 15204", "tap 15205", "tap 15201", "tap 15202");
 			Assert.Equal("0:0:0:2", Value("UserConfigInfo", "USR_SORT"));
 		}
