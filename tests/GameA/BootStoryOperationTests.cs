@@ -75,7 +75,7 @@ public class BootStoryOperationTests
 		Assert.Contains("scene BattleScene", Run("until BattleScene 60"));
 		// each round the player ends the formation (the drag) and the units fight
 		string s = "";
-		for (int i = 0; i < 20 && !(s = Run("tap BattleScene.OnPress False", "seconds 5", "print")).Contains("scene SearchScene"); i++) { }
+		for (int i = 0; i < 20 && Play.Try("tap BattleScene.OnPress False") != null && !(s = Run("seconds 5", "print")).Contains("scene SearchScene"); i++) { }
 		Assert.Contains("scene SearchScene", s);
 	}
 
@@ -176,7 +176,7 @@ public class BootStoryOperationTests
 	{
 		Title();
 		string s = Run("tap TitleScene.OnTouchScreen", "until 本部 60"), all = s;
-		for (int i = 0; i < 20 && !s.Contains("OperationResultWindow"); i++) all += s = Run("tap StoryScene.OnTouchScreen", "seconds 2", "print");
+		for (int i = 0; i < 20 && !s.Contains("OperationResultWindow"); i++) { Play.Try("tap StoryScene.OnTouchScreen"); all += s = Run("seconds 2", "print"); }
 		Assert.Contains("はじめまして！今日から配属されたミクです", all);
 		Assert.Contains("初めての任務が始まる", all);
 		Assert.Contains("金貨 x5", s);

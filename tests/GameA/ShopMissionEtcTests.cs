@@ -17,7 +17,7 @@ public class ShopMissionEtcTests
 		string s = "";
 		for (int i = 0; i < 30 && !s.Contains("scene StoryScene") && !s.Contains("scene HomeScene"); i++)
 			s = Run("tap TitleScene.OnTouchScreen", "seconds 1", "print");
-		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Run("tap StoryScene.OnClickSkipButton", "seconds 1", "print");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) { Play.Try("tap StoryScene.OnClickSkipButton"); s = Run("seconds 1", "print"); }
 		s = Run("until MainHeaderPanel 60");
 		Assert.True(s.Contains("scene HomeScene"), s);
 		Taps("seconds 1", "tap OperationResultWindow.OnClickOKButton", "tap HomeDialogWindow.OnClickOKButton", "tap TutorialWindow.OnClickCloseButton");

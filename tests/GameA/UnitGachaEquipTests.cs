@@ -15,10 +15,10 @@ public class UnitGachaEquipTests
 		Play.Boot("vocadol");
 		string s = Play.Run("until Ver 60");
 		for (int i = 0; i < 60 && s.Contains("scene LoadingScene"); i++) s = Play.Run("frames 10", "print");	// the title's loading
-		for (int i = 0; i < 60 && !Play.Run("tap TitleScene.OnTouchScreen").StartsWith("tapped"); i++) Play.Run("frames 10");
+		for (int i = 0; i < 60 && !Play.Try("tap TitleScene.OnTouchScreen").StartsWith("tapped"); i++) Play.Run("frames 10");
 		s = Play.Run("until StoryScene 60");
 		Assert.True(s.Contains("scene StoryScene"), s);
-		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Play.Run("tap StoryScene.OnClickSkipButton", "seconds 1", "print");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) { Play.Try("tap StoryScene.OnClickSkipButton"); s = Play.Run("seconds 1", "print"); }
 		Assert.True(s.Contains("scene HomeScene"), s);
 		Play.Run("seconds 2", "tap OperationResultWindow.OnClickOKButton", "seconds 1", "tap TutorialWindow.OnClickCloseButton", "seconds 1");
 		return App.Instance.PlayData;
@@ -60,7 +60,7 @@ public class UnitGachaEquipTests
 		Play.Run("tap GachaWindow." + button, "seconds 1", "tap GachaWindow.OnClickPopupYesButton " + type + " " + cost);
 		Assert.DoesNotContain("timeout", Play.Run("until scene GachaScene 30"));
 		string s = "";
-		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) s = Play.Run("tap GachaScene.OnTouchScreen", "seconds 1", "print");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) { Play.Try("tap GachaScene.OnTouchScreen"); s = Play.Run("seconds 1", "print"); }
 		Play.Run("seconds 3");
 	}
 
