@@ -314,11 +314,11 @@ public class TeamSettingWindow : SubWindow
             m_ActiveTeamObject.SetActive(false);
         }
 
-        if (m_Mode == MODE.EDIT || m_Mode == MODE.OPERATION)
+        if (m_TeamType == Define.TEAM_TYPE.OPERATION)
         {
             m_NameInput.text = App.Instance.PlayData.Team[m_SelectTeamIndex].Name;
         }
-        else if (m_Mode == MODE.EXPEDITION || m_Mode == MODE.EDIT_EXPEDITION)
+        else if (m_TeamType == Define.TEAM_TYPE.EXPEDITION)
         {
             m_NameInput.text = App.Instance.PlayData.ExpeditionTeams[m_SelectTeamIndex].Name;
 
@@ -369,11 +369,11 @@ public class TeamSettingWindow : SubWindow
         }
 
 
-        if (m_Mode == MODE.EDIT || m_Mode == MODE.OPERATION)
+        if (m_TeamType == Define.TEAM_TYPE.OPERATION)
         {
             m_NameInput.text = App.Instance.PlayData.Team[m_SelectTeamIndex].Name;
         }
-        else if (m_Mode == MODE.EXPEDITION || m_Mode == MODE.EDIT_EXPEDITION)
+        else if (m_TeamType == Define.TEAM_TYPE.EXPEDITION)
         {
             m_NameInput.text = App.Instance.PlayData.ExpeditionTeams[m_SelectTeamIndex].Name;
 
@@ -616,12 +616,12 @@ public class TeamSettingWindow : SubWindow
 
     public void OnChangeTeamName()
     {
-        if (m_Mode == MODE.EDIT || m_Mode == MODE.OPERATION)
+        if (m_TeamType == Define.TEAM_TYPE.OPERATION)
         {
             App.Instance.PlayData.Team[m_SelectTeamIndex].Name = m_NameInput.text;
             App.Instance.PlayData.SaveUserTeamData();
         }
-        else if (m_Mode == MODE.EDIT_EXPEDITION || m_Mode == MODE.EXPEDITION)
+        else if (m_TeamType == Define.TEAM_TYPE.EXPEDITION)
         {
             App.Instance.PlayData.ExpeditionTeams[m_SelectTeamIndex].Name = m_NameInput.text;
             App.Instance.PlayData.SaveUserExpeditionTeamData();
