@@ -236,10 +236,14 @@ public class ShopMissionEtcTests
 		Assert.Contains("1/2", Taps("tap HelpWindow.OnClickHomeHelpButton"));
 		Assert.Contains("2/2", Taps("tap TutorialWindow.OnClickNextButton"));
 		Assert.Contains("window HelpWindow", Taps("tap TutorialWindow.OnClickNextButton"));
+		// each other tutorial shows its page (the shop's is checked on its first visit below)
+		foreach (string b in new[] { "OnClickMission", "OnClickExpedition", "OnClickUnit", "OnClickUnitPowerUp", "OnClickUnitEvolution", "OnClickUnitEquip",
+			"OnClickEquipCreate", "OnClickInvestigation", "OnClickSearch", "OnClicBattle" })
+		{ Assert.Contains("1/1", Taps("tap HelpWindow." + b + "HelpButton")); Taps("tap TutorialWindow.OnClickNextButton"); }
 		Assert.True(Reload().TutorialData.FindTutorialListData(TutorialData.TUTORIAL_ID.HOME).isWatch);
 		// the shop's tutorial comes on the first visit only
 		Assert.False(Reload().TutorialData.FindTutorialListData(TutorialData.TUTORIAL_ID.SHOP).isWatch);
-		Assert.Contains("window TutorialWindow", Taps("tap HelpWindow.OnClickBackButton", "tap EtcWindow.OnClickBackButton", "tap HomeScene.OnClickShopButton"));
+		Assert.Contains("1/1", Taps("tap HelpWindow.OnClickBackButton", "tap EtcWindow.OnClickBackButton", "tap HomeScene.OnClickShopButton"));
 		Taps("tap TutorialWindow.OnClickCloseButton");
 		Assert.True(Reload().TutorialData.FindTutorialListData(TutorialData.TUTORIAL_ID.SHOP).isWatch);
 		Assert.DoesNotContain("TutorialWindow", Taps("tap ShopWindow.OnClickBackButton", "tap HomeScene.OnClickShopButton"));

@@ -69,7 +69,8 @@ public class UnitGachaEquipTests
 	public void GachaDrawsUnitsFromTheTablesAndPaysTheCosts()
 	{
 		PlayData p = Home();
-		Play.Run("tap HomeScene.OnClickGachaButton", "seconds 1", "tap GachaWindow.OnClickGacharButton", "seconds 1");
+		Assert.Contains("属性コイン各50枚で1回", Play.Run("tap HomeScene.OnClickGachaButton", "seconds 1", "print"));	// the normal scout's cost
+		Assert.Contains("0 枚", Play.Run("tap GachaWindow.OnClickGacharButton", "seconds 1", "print"));		// the attribute coins held
 		Assert.Contains("足りないコインがあります", Play.Run("tap GachaWindow.OnClickPopupYesButton 1 50", "print"));	// no attribute coins yet
 		Play.Run("tap HomeDialogWindow.OnClickOKButton", "seconds 1");
 		foreach (uint c in new uint[] { 111, 112, 113, 114 }) p.ItemIncrease(c, 60);
@@ -121,7 +122,7 @@ public class UnitGachaEquipTests
 		Assert.Equal(Define.UnitSortMode.EXP, Reload().UnitSortMode);
 	}
 
-	// A8: power-up without materials is refused; with one material it is used up and the base unit gains its exp
+	// A8: power-up without materials is refused; with one material it is used up and the base unit gains its exp; the result skipped
 	[Fact]
 	public void PowerUpUsesTheMaterialsAndRaisesTheBaseUnit()
 	{
@@ -133,7 +134,8 @@ public class UnitGachaEquipTests
 		Play.Run("tap HomeDialogWindow.OnClickOKButton", "tap UnitPowerUpWindow.OnClickMaterialButton", "seconds 1",
 			"tap UnitListWindow.OnClickCharaIcon 0", "tap UnitListWindow.OnClickOKButtonEvent", "seconds 1");
 		Assert.DoesNotContain("timeout", Play.Run("tap UnitPowerUpWindow.OnClickPowerUpButton", "until scene PowerUpScene 30"));
-		Assert.Contains("window UnitPoweUpResultWindow", Play.Run("until scene HomeScene 60", "seconds 2", "print"));
+		Assert.Contains("window UnitPoweUpResultWindow", Play.Run("until スキップ 60", "print"));
+		Assert.DoesNotContain("スキップ", Play.Run("tap UnitPoweUpResultWindow.OnClickOKButton", "print"));	// Skip: the result at once, the button OK
 		PlayData s = Reload();
 		Assert.Single(s.Units);
 		PlayData.UnitData u = s.FindUnitData(miku);
@@ -179,7 +181,7 @@ public class UnitGachaEquipTests
 		Assert.Equal(3, s.GetItemCount(114));
 	}
 
-	// A11: a unit put in the operation team (a member already there cannot be picked again), the team renamed, an expedition team set
+	// A11: a unit put in the operation team (a member already there cannot be picked again), the team renamed, an expedition team set and renamed
 	[Fact]
 	public void TeamsAndTeamNamesAreSaved()
 	{
@@ -192,8 +194,11 @@ public class UnitGachaEquipTests
 		PlayData s = Reload();
 		Assert.Equal(new uint[] { 11101, 11301 }, s.Team[0].Units.Where(u => u != null).Select(u => u.UnitID).ToArray());
 		Assert.Equal("AlphaTeam", s.Team[0].Name);
-		Play.Run("tap TeamSettingWindow.OnClickSwitchButton", "seconds 2", "tap UnitTeamPanel.OnClickUnitIcon 0", "seconds 1", "tap UnitListWindow.OnClickCharaIcon 2", "seconds 2");
-		Assert.Equal(11201u, Reload().ExpeditionTeams[0].Units.Where(u => u != null).Single().UnitID);
+		Play.Run("tap TeamSettingWindow.OnClickSwitchButton", "seconds 2", "type TeamSettingWindow.m_NameInput BetaTeam", "seconds 1",
+			"tap UnitTeamPanel.OnClickUnitIcon 0", "seconds 1", "tap UnitListWindow.OnClickCharaIcon 2", "seconds 2");
+		s = Reload();
+		Assert.Equal(11201u, s.ExpeditionTeams[0].Units.Where(u => u != null).Single().UnitID);
+		Assert.Equal(new[] { "AlphaTeam", "BetaTeam" }, new[] { s.Team[0].Name, s.ExpeditionTeams[0].Name });	// the name goes to the team shown
 	}
 	static PlayData.EquipData Slot0(uint uniqueId) { return Reload().FindUnitData(uniqueId).Equips[0]; }
 
