@@ -32,7 +32,7 @@ namespace GameB
 		{
 			Home();
 			Assert.Contains("screen: composeEquipmentConfirm", Do("tap 100007", "tap 112041"));
-			Assert.Contains("no active object with GameObjectInfo id 11201031", Play.Run("tap 11201031"));
+			Assert.Contains("no active object with GameObjectInfo id 11201031", Play.Try("tap 11201031"));
 			int equips = Rows("EquipUserInfo").Length;
 			string s = Do("tap 11201032", "tap 112026", "tap 112026", "tap 112026", "tap 112039", "tap 11201031", "tap 30005");
 			Assert.Contains("EquipmentDetailModalScreen", s);
