@@ -37,8 +37,8 @@ namespace GameB
 
 		static int Item(int id) { return int.Parse(Row("ItemUserInfo", id.ToString()).Split('\t')[1]); }
 
-		// team 1 = ミク(1), リン(2); team 2 = レン(3). ミク leaves team 1 for レン (then in no team)
-		static string FreeMiku() { return Do("tap 100008", "tap 500001#0", "tap 500001#0", "tap 500001#4"); }
+		// on team build: team 1 = ミク(1), リン(2); team 2 = レン(3). ミク leaves team 1 for レン (then in no team)
+		static string FreeMiku() { return Do("tap 500001#0", "tap 500001#0", "tap 500001#4"); }
 
 		// B9: the chosen investigation team comes first and is saved; a unit picked without a slot changes nothing until a slot is tapped
 		[Fact]
@@ -179,6 +179,7 @@ namespace GameB
 		public void B16_Reinforce_MaterialUsedStatsRaised()
 		{
 			Home();
+			Do("tap 100008");
 			FreeMiku();
 			string s = Do("longtap 500001#1", "tap 10101005");
 			Assert.Contains("modal: unitReinforcementDetail", s);
@@ -190,7 +191,8 @@ namespace GameB
 			for (int i = 0; i < 6; i++) Assert.InRange(gain[i], 0, Math.Min(compose[i], cap[i]));
 		}
 
-		// B17: a team member is refused (msg 4); out of the teams ミク evolves into ミク・改 for 10 of each coin
+		// B17: a team member is refused (msg 4); out of the teams, short of coins the evolution modal has no enter button; with
+		// them ミク evolves into ミク・改 for 10 of each coin
 		[Fact]
 		public void B17_Evolve_CoinsPaidUnitEvolved()
 		{
@@ -199,7 +201,12 @@ namespace GameB
 			Assert.Contains("素材を選んでください。", s);
 			Do("tap 30008", "tap 10199003");
 			FreeMiku();
-			s = Do("longtap 500001#4", "tap 10101006", "tap 10104061", "tap 30005");
+			CSBaseParam.mItemUserInfo[111].mPossessions = 9;
+			s = Do("longtap 500001#4", "tap 10101006");
+			Assert.Contains("modal: unitEvolutionDetail", s);
+			Assert.DoesNotContain("10104061", s.Split('\n').Last(l => l.StartsWith("taps:")));
+			CSBaseParam.mItemUserInfo[111].mPossessions = 50;
+			s = Do("tap 10199003", "tap 10101006", "tap 10104061", "tap 30005");
 			Assert.Contains("ミク・改", s);
 			Assert.Null(Row("UnitUserInfo", "1"));
 			Assert.Equal("4", Row("UnitUserInfo", "4").Split('\t')[1]);
