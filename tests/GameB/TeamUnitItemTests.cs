@@ -106,14 +106,17 @@ namespace GameB
 			Assert.Equal(11, Item(101));
 		}
 
-		// B12: the treatment screen, reached through the shop from team build, after a bed bought for gold coins; a cancelled
-		// start changes nothing; a started one puts the wounded unit in the bed; its HP item releases it from the bed
+		// B12: the treatment screen, reached through the shop from team build, after a bed bought for gold coins, draws its empty
+		// and locked beds; a cancelled start changes nothing; a started one puts the wounded unit in the bed; its HP item
+		// releases it from the bed; the locked bed offers the shop (msg 9)
 		[Fact]
 		public void B12_Treatment_BedBoughtUnitTreatedAndReleased()
 		{
 			Home();
 			string s = Do("tap 100008", "tap 108017#0", "tap 110003", "tap 110013#0", "tap 30005");
 			Assert.Contains("screen: treatment", s);
+			Assert.Contains(" 500021 ", s);
+			Assert.Contains(" 500023 ", s);
 			Assert.Equal(5, Item(101));
 			Assert.Contains("USR_BED\t3", File.ReadAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/UserConfigInfo_txt.bytes")));
 			Do("tap 500001#0", "tap 30006");
@@ -125,6 +128,8 @@ namespace GameB
 			Play.Run("until NEVER 3");
 			Assert.StartsWith("1\t0\t0\t0\t1\t0\t0", Rows("TreatmentSpaceInfo")[0]);
 			Assert.Contains("\tnormal\t", Row("UnitUserInfo", "3"));
+			Assert.Contains("ショップへ移動しますか？", Do("tap 500023"));
+			Assert.Contains("screen: shop", Do("tap 30005"));
 		}
 
 		// B13: from a unit's detail, the treatment modal: cancel spends nothing; an HP item heals レン fully, an ST item restores energy

@@ -172,7 +172,7 @@ public enum ResizeFlag { invalid, stop }
 /// <summary>
 /// ベッドの状態.
 /// </summary>
-public enum BedStatusType { unitEmpty, emptyBed, noSpaceBed, noChangeSpace }
+public enum BedStatusType { unitEmpty = 0, emptyBed = -1, noSpaceBed = -2, noChangeSpace = -99 }
 
 /// <summary>
 /// エフェクトID.
