@@ -177,11 +177,15 @@ namespace GameB
 		}
 
 		// spot 303: the fight is computed, replayed (Transit's animation events), won; counters, exp (2 × 10 × 1.5 × 1.2 / 2) and the
-		// sure drop (coin 111 × 2) saved; the result, then the loot, then back to the map and on
+		// sure drop (coin 111 × 2) saved; the result, then the loot, then back to the map and on. ミク below half HP shows her
+		// hurt face on the map and fights on
 		[Fact]
 		public void B8_Battle_ResultExpCountersAndLootSaved()
 		{
-			Map();
+			Home();
+			CSBaseParam.mUnitUserInfo[1].mHp = -55;
+			Play.Run("tap 100001", "frames 2", "tap 503004", "frames 2", "tap 10401023", "frames 2", "tap 30005");
+			Assert.Contains("unit/00001/00001_2_2", Next());
 			foreach (DropUnitInfo d in CSBaseParam.mDropUnitInfo) d.mDropProbability = 0;	// no unit among the loot: only items
 			Play.Run("until 広場で誰か 10");
 			Next();
