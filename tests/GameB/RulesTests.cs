@@ -84,10 +84,6 @@ namespace GameB
 				.mTeamContainerSetUnitList.mTeamSetList[0].mUnitContainerList[0].mUnitObject;
 			detail.mUnitObject.mUnitUserInfo = target;
 			reinforce.mTeamInfo.mUUIDList = materials.Concat(Enumerable.Repeat(0, 4 - materials.Length)).ToList();
-			// the shipped layout has the status value rows of both reinforcement modals (1010300x, 1010400x) as "general", without
-			// the text meshes the code writes into
-			foreach (UnityEngine.GameObject g in UnityEngine.Host.AllGameObjects())
-				if (g.GetComponent<CSGeneralObject>() != null && g.GetComponent<UnityEngine.TextMesh>() == null) g.AddComponent<UnityEngine.TextMesh>();
 			reinforce.UpdateStatusValue();
 			return reinforce;
 		}
@@ -109,10 +105,8 @@ namespace GameB
 		}
 
 		// catches: gains not among the fixed factors (1, 0.7, 0.5, 0), gains beyond the cap row, stats already at the cap raised,
-		// materials not used up. Blocked by the shipped data/scene, not by the rule: unit UIDs must be 5-digit (10001-19999) for
-		// CSSprite.CreateUnitSprite("unit/<uid>/<uid>_2_1"), with their unit-pack textures, and the Player must build
-		// GeneralEffectGameObject/strengthen4/strengthen4_update/card/{main_card,card1..card4 (each with a child)} as SpriteRenderers.
-		[Fact(Skip = "needs 5-digit unit UIDs with unit-pack textures in the shipped data and strengthen4/.../card objects in the Player scene")]
+		// materials not used up
+		[Fact]
 		public void Reinforce_EnterAppliesFactorsWithinCapsAndUsesUpMaterials()
 		{
 			UnitUserInfo target = Fresh(1);
