@@ -37,8 +37,8 @@ namespace GameB
 
 		static int Item(int id) { return int.Parse(Row("ItemUserInfo", id.ToString()).Split('\t')[1]); }
 
-		// team 1 = ミク(1), リン(2); team 2 = レン(3). ミク leaves team 1 for レン (then in no team)
-		static string FreeMiku() { return Do("tap 100008", "tap 500001#0", "tap 500001#0", "tap 500001#4"); }
+		// on team build: team 1 = ミク(1), リン(2); team 2 = レン(3). ミク leaves team 1 for レン (then in no team)
+		static string FreeMiku() { return Do("tap 500001#0", "tap 500001#0", "tap 500001#4"); }
 
 		// B9: the chosen investigation team comes first and is saved; a unit picked without a slot changes nothing until a slot is tapped
 		[Fact]
@@ -106,14 +106,17 @@ namespace GameB
 			Assert.Equal(11, Item(101));
 		}
 
-		// B12: the treatment screen, reached through the shop from team build, after a bed bought for gold coins; a cancelled
-		// start changes nothing; a started one puts the wounded unit in the bed; its HP item releases it from the bed
+		// B12: the treatment screen, reached through the shop from team build, after a bed bought for gold coins, draws its empty
+		// and locked beds; a cancelled start changes nothing; a started one puts the wounded unit in the bed; its HP item
+		// releases it from the bed; the locked bed offers the shop (msg 9)
 		[Fact]
 		public void B12_Treatment_BedBoughtUnitTreatedAndReleased()
 		{
 			Home();
 			string s = Do("tap 100008", "tap 108017#0", "tap 110003", "tap 110013#0", "tap 30005");
 			Assert.Contains("screen: treatment", s);
+			Assert.Contains(" 500021 ", s);
+			Assert.Contains(" 500023 ", s);
 			Assert.Equal(5, Item(101));
 			Assert.Contains("USR_BED\t3", File.ReadAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/UserConfigInfo_txt.bytes")));
 			Do("tap 500001#0", "tap 30006");
@@ -125,6 +128,8 @@ namespace GameB
 			Play.Run("until NEVER 3");
 			Assert.StartsWith("1\t0\t0\t0\t1\t0\t0", Rows("TreatmentSpaceInfo")[0]);
 			Assert.Contains("\tnormal\t", Row("UnitUserInfo", "3"));
+			Assert.Contains("ショップへ移動しますか？", Do("tap 500023"));
+			Assert.Contains("screen: shop", Do("tap 30005"));
 		}
 
 		// B13: from a unit's detail, the treatment modal: cancel spends nothing; an HP item heals レン fully, an ST item restores energy
@@ -179,6 +184,7 @@ namespace GameB
 		public void B16_Reinforce_MaterialUsedStatsRaised()
 		{
 			Home();
+			Do("tap 100008");
 			FreeMiku();
 			string s = Do("longtap 500001#1", "tap 10101005");
 			Assert.Contains("modal: unitReinforcementDetail", s);
@@ -190,7 +196,8 @@ namespace GameB
 			for (int i = 0; i < 6; i++) Assert.InRange(gain[i], 0, Math.Min(compose[i], cap[i]));
 		}
 
-		// B17: a team member is refused (msg 4); out of the teams ミク evolves into ミク・改 for 10 of each coin
+		// B17: a team member is refused (msg 4); out of the teams, short of coins the evolution modal has no enter button; with
+		// them ミク evolves into ミク・改 for 10 of each coin
 		[Fact]
 		public void B17_Evolve_CoinsPaidUnitEvolved()
 		{
@@ -199,7 +206,12 @@ namespace GameB
 			Assert.Contains("素材を選んでください。", s);
 			Do("tap 30008", "tap 10199003");
 			FreeMiku();
-			s = Do("longtap 500001#4", "tap 10101006", "tap 10104061", "tap 30005");
+			CSBaseParam.mItemUserInfo[111].mPossessions = 9;
+			s = Do("longtap 500001#4", "tap 10101006");
+			Assert.Contains("modal: unitEvolutionDetail", s);
+			Assert.DoesNotContain("10104061", s.Split('\n').Last(l => l.StartsWith("taps:")));
+			CSBaseParam.mItemUserInfo[111].mPossessions = 50;
+			s = Do("tap 10199003", "tap 10101006", "tap 10104061", "tap 30005");
 			Assert.Contains("ミク・改", s);
 			Assert.Null(Row("UnitUserInfo", "1"));
 			Assert.Equal("4", Row("UnitUserInfo", "4").Split('\t')[1]);
