@@ -34,6 +34,7 @@ namespace UnityEngine
 			GameObject g = new GameObject { name = levelName };
 			if (t != null) g.AddComponent(t);
 			else Debug.LogError("Scene '" + levelName + "' has no class of that name");
+			Host.OnLoadLevel?.Invoke(g);
 			return new AsyncOperation();
 		}
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }

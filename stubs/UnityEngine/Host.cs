@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static bool QuitRequested;
 		public static event Action OnQuit;
 		public static Action OnLoadLevel0;
+		// a level loaded by name (Application.LoadLevelAdditiveAsync): the Player adds the objects that the level held beside its scene's object
+		public static Action<GameObject> OnLoadLevel;
 		public static Vector3 MousePosition;
 		public static bool MouseButton;
 		// WWW requests in flight (the Player lets frames wait for them)
@@ -158,7 +160,7 @@ namespace UnityEngine
 			{
 				// the objects that a scene field refers to wake after the one that holds it (a parent's Awake before its children are enabled)
 				int at = s_Waking.Count;
-				if (s_FillDepth < 3) { s_FillDepth++; try { FillSceneFields(c); } finally { s_FillDepth--; } }
+				if (s_FillDepth < 4) { s_FillDepth++; try { FillSceneFields(c); } finally { s_FillDepth--; } }
 				if (s_FillDepth > 0) { if (b != null) s_Waking.Insert(at, b); }
 				else
 				{
