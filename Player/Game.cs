@@ -89,18 +89,27 @@ namespace Player
 
 		// game A's scene 0: the singletons first, App last (its Start shows DownloadingScene)
 		static readonly string[] VocadolFirst = { "VOCADOL.GameSettings", "SceneManager", "WebAPI", "NetworkProcessor", "AssetBundlesManager",
-			"SoundManager", "Fade", "OpLockPanel", "LoadingScene", "DownloadingScene", "MessageBoxWindow", "HomeDialogWindow", "LoadingWindow", "MainHeaderPanel" };
+			"SoundManager", "Fade", "OpLockPanel", "LoadingScene", "DownloadingScene", "MessageBoxWindow", "HomeDialogWindow", "LoadingWindow" };
+		// with the dialogs, the windows that the other scenes find (title, story, search, battle); the rest of the windows and the header sat in
+		// the HomeScene level (Application.LoadLevelAdditiveAsync("HomeScene")), under HomeScene: a scene change disables them, a release ends them
+		static readonly string[] VocadolShared = { "AppLockWindow", "ChangeTerminalCodeWindow", "DataTakeoverWindow", "ImageViewWindow", "TutorialWindow",
+			"SearchMenuWindow", "SEARecoveryMenuWindow", "SearchItemGetPerformanceWindow", "EventStoryWindow", "BattleMenuWindow", "BattleContinueWindow" };
 
 		static void BuildVocadol()
 		{
-			foreach (string n in VocadolFirst)
+			foreach (string n in VocadolFirst.Concat(VocadolShared))
 				if (n != "OpLockPanel" || IsBehaviour(FindType(n))) NewObject(n, null, true, n);
-			// the windows that the home pages hold: every concrete Window (SubWindow too) not made above
-			Type window = FindType("Window");
-			if (window != null)
-				foreach (Type t in GameAssembly.GetTypes().Where(t => window.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
-					.OrderBy(t => t.FullName, StringComparer.Ordinal))
-					if (!VocadolFirst.Contains(t.FullName)) NewObject(t.Name, null, true, t.FullName);
+			Host.OnLoadLevel = level =>
+			{
+				if (level.name != "HomeScene") return;
+				NewObject("MainHeaderPanel", level.transform, true, "MainHeaderPanel");
+				// the windows that the home pages hold: every concrete Window (SubWindow too) not made above
+				Type window = FindType("Window");
+				if (window != null)
+					foreach (Type t in GameAssembly.GetTypes().Where(t => window.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
+						.OrderBy(t => t.FullName, StringComparer.Ordinal))
+						if (!VocadolFirst.Contains(t.FullName) && !VocadolShared.Contains(t.FullName)) NewObject(t.Name, level.transform, true, t.FullName);
+			};
 			NewObject("App", null, true, "App");
 		}
 

@@ -73,10 +73,18 @@ public class BootStoryOperationTests
 		Taps("tap EventStoryWindow.OnTouchScreen", "tap EventStoryWindow.OnTouchScreen", "seconds 3");
 		Taps("tap SearchScene.OnClickSearchButton", "tap TutorialWindow.OnClickCloseButton");
 		Assert.Contains("scene BattleScene", Run("until BattleScene 60"));
-		// each round the player ends the formation (the drag) and the units fight
-		string s = "";
-		for (int i = 0; i < 20 && Play.Try("tap BattleScene.OnPress False") != null && !(s = Run("seconds 5", "print")).Contains("scene SearchScene"); i++) { }
+		// each round the player ends the formation (the drag) and the units fight; a lost fight is continued for a gold coin
+		string s = "", battle = "";
+		for (int i = 0; i < 60 && !s.Contains("scene SearchScene"); i++)
+		{
+			if (s.Contains("window BattleContinueWindow")) Run("tap BattleContinueWindow.OnClickYesButton");
+			else Play.Try("tap BattleScene.OnPress False");
+			battle += s = Run("seconds 2", "print");
+		}
 		Assert.Contains("scene SearchScene", s);
+		// the player's unit (120 HP) beside both enemies (Lv1 60, Lv2 90); the enemies' side ends at 0, the player's does not
+		Assert.Contains("  120/120\n  60/60\n  90/90\n  120/120\n  150/150\n", battle);
+		Assert.Matches("  [1-9]\\d*/120\n  0/150\n", battle);
 	}
 
 	[Fact]
@@ -133,7 +141,7 @@ public class BootStoryOperationTests
 	{
 		PlayData p = Home();
 		string s = Run("print");
-		Assert.Contains("== MainHeaderPanel\n  1\n  無名のマネージャー\n  5\n  0/50\n  22/22\n", s);
+		Assert.Contains("  1\n  無名のマネージャー\n  5\n  0/50\n  22/22\n", s);
 		p.UsePlayerStamina(10);
 		// 400 s since the last recovery: two points back, the time of recovery saved
 		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(-400);
@@ -217,7 +225,7 @@ public class BootStoryOperationTests
 		string s = Run("tap SearchScene.OnClickSearchButton", "until OperationResultWindow 60");
 		// the enemies' exp to the player and each unit of the team; the item point's coins and the talk's 2 coins
 		ulong exp = ulong.Parse(System.Text.RegularExpressions.Regex.Match(s, "EXP \\+(\\d+)  Lv").Groups[1].Value);
-		Assert.True(exp > 0);
+		Assert.Equal(10ul + 20ul, exp);
 		PlayData p = Reload();
 		Assert.Equal(exp, p.Exp);
 		Assert.Equal(exp, p.Units.Single().Exp);

@@ -19,6 +19,17 @@ public class RulesTests
 		return App.Instance.PlayData;
 	}
 
+	// the home (the first story skipped), whose level holds the windows and the header
+	static PlayData Home()
+	{
+		Boot();
+		string s = Play.Run("tap TitleScene.OnTouchScreen", "until StoryScene 60");
+		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) { Play.Try("tap StoryScene.OnClickSkipButton"); s = Play.Run("seconds 1", "print"); }
+		Play.Run("seconds 2", "tap OperationResultWindow.OnClickOKButton", "seconds 1");
+		App.Instance.PlayData.ItemIncrease(101, -App.Instance.PlayData.GetItemCount(101));	// the story's gold coins: none, as at the title
+		return App.Instance.PlayData;
+	}
+
 	// the save as a fresh PlayData reads it back from the encrypted files
 	static PlayData Reload()
 	{
@@ -51,7 +62,7 @@ public class RulesTests
 	[Fact]
 	public void GachaCostsArePaidOrTheDrawIsRefused()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		GachaWindow win = Window.FindWindow<GachaWindow>();
 		int units = p.Units.Length;
 		foreach (uint c in new uint[] { 101, 111, 112, 113 }) p.ItemIncrease(c, c == 101 ? 4 : 50);
@@ -99,7 +110,7 @@ public class RulesTests
 	[Fact]
 	public void PowerUpStrengtheningStopsAtTheTableCap()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		UnitPowerUpWindow win = Window.FindWindow<UnitPowerUpWindow>();
 		PlayData.UnitData baseUnit = p.Units[0];
 		Func<PlayData.UnitData[]> materials = () => Enumerable.Range(0, 5).Select(i => { var m = new PlayData.UnitData(App.Instance.FindUnit(11102)); p.AddUnitData(m); return m; }).ToArray();
@@ -128,7 +139,7 @@ public class RulesTests
 	[Fact]
 	public void DestructionRefundsAndEvolutionCosts()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		var rin = new PlayData.UnitData(App.Instance.FindUnit(11201));	// sale 0:2:0:0:0:0
 		var luka = new PlayData.UnitData(App.Instance.FindUnit(11301));	// sale 0:0:0:3:0:0
 		p.AddUnitData(rin); p.AddUnitData(luka);
@@ -196,7 +207,7 @@ public class RulesTests
 	[Fact]
 	public void StaminaRegeneratesAndOverflowIsSpentFirst()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		Assert.Equal(22, p.MaxStamina);
 		p.SetPlayerStamina(10);
 		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(-7 * 60);	// two whole periods of 180 s
@@ -266,7 +277,7 @@ public class RulesTests
 	[Fact]
 	public void CoinPurchasesAreCappedByAgeAndGrantedOnlyWhenPaid()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		// the store stand-in is static: a game B boot earlier in this process left its catalogue and handlers there
 		typeof(Soomla.Store.SoomlaStore).GetProperty("Initialized").SetValue(null, false);
 		Soomla.Store.StoreEvents.OnMarketPurchase = delegate { };
@@ -314,7 +325,7 @@ public class RulesTests
 	[Fact]
 	public void ExpeditionsReturnOnTimeAndScoreTheTeam()
 	{
-		PlayData p = Boot();
+		PlayData p = Home();
 		Expedition patrol = App.Instance.FindExpedition(2);	// needs 2 units, total Lv2, characters 1 and 2
 		PlayData.UnitData miku = p.Units[0];
 		var rin = new PlayData.UnitData(App.Instance.FindUnit(11201)); p.AddUnitData(rin);

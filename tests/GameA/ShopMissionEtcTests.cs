@@ -18,9 +18,11 @@ public class ShopMissionEtcTests
 		for (int i = 0; i < 30 && !s.Contains("scene StoryScene") && !s.Contains("scene HomeScene"); i++)
 			s = Run("tap TitleScene.OnTouchScreen", "seconds 1", "print");
 		for (int i = 0; i < 60 && !s.Contains("scene HomeScene"); i++) { Play.Try("tap StoryScene.OnClickSkipButton"); s = Run("seconds 1", "print"); }
-		s = Run("until MainHeaderPanel 60");
+		s = Run("until 無名のマネージャー 60");
 		Assert.True(s.Contains("scene HomeScene"), s);
-		Taps("seconds 1", "tap OperationResultWindow.OnClickOKButton", "tap HomeDialogWindow.OnClickOKButton", "tap TutorialWindow.OnClickCloseButton");
+		Taps("seconds 1", "tap OperationResultWindow.OnClickOKButton");
+		Play.Try("tap HomeDialogWindow.OnClickOKButton");	// the present notice, when the server has presents
+		Taps("seconds 1", "tap TutorialWindow.OnClickCloseButton");
 		return App.Instance.PlayData;
 	}
 
@@ -256,6 +258,9 @@ public class ShopMissionEtcTests
 		s = Run("until TitleScene 30", "seconds 2", "print");
 		Assert.Contains("scene TitleScene", s);
 		Assert.DoesNotContain("scene HomeScene", s);
+		// the home's windows and header went with the home
+		Assert.DoesNotContain("window", s);
+		Assert.DoesNotContain("無名のマネージャー", s);
 	}
 
 	// the old device uploads its save and shows the code; returns the code
@@ -264,6 +269,9 @@ public class ShopMissionEtcTests
 		Taps("tap HomeScene.OnClickEtcButton", "tap EtcWindow.OnClickChangeTerminalButton");
 		Assert.Contains("サーバーへの保存が完了しました", Taps("tap ChangeTerminalWindow.OnClickChangeTerminalButton"));
 		string s = Run("tap MessageBoxWindow.OnClickOKButton", "until ChangeTerminalCodeWindow 30");
+		// the title with its code window only: the home's windows and header went with the home
+		Assert.DoesNotContain("window EtcWindow", s);
+		Assert.DoesNotContain("無名のマネージャー", Run("seconds 1", "print"));
 		return Regex.Match(s, @"window ChangeTerminalCodeWindow\n  (\d+)").Groups[1].Value;
 	}
 

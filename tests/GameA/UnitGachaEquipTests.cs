@@ -78,8 +78,7 @@ public class UnitGachaEquipTests
 		Gacha("OnClickGacharButton", "1", "50");
 		Assert.Contains(Drawn(ref before).Single(), new uint[] { 11101, 11201, 11301 });
 		Assert.Equal(10, Reload().GetItemCount(113));
-		Play.Run("tap HomeScene.OnClickHomeButton", "seconds 1", "tap HomeScene.OnClickGachaButton", "seconds 1");	// the Player's windows are not under HomeScene: closing the window resets its draw guard
-		Gacha("OnClickTenRareGachaButton", "0", "50");
+		Gacha("OnClickTenRareGachaButton", "0", "50");	// the gacha window is still open: its draw guard was reset when the scene changed
 		uint[] ten = Drawn(ref before);
 		Assert.Equal(11, ten.Length);
 		Assert.All(ten, id => Assert.Contains(id, new uint[] { 11201, 11301, 11102 }));
