@@ -1,5 +1,6 @@
 // The start (Player): does the host's part that Unity's first scene did for the two games, then runs frames and typed commands.
-//   mono Player.exe vocadol      game A: builds the first scene's singletons, scenes, dialogs and windows; App starts DownloadingScene
+//   mono Player.exe vocadol      game A: builds the first scene's singletons, scenes, dialogs and shared windows (the home's windows come
+//                                with the HomeScene level, under it); App starts DownloadingScene
 //   mono Player.exe chronicle    game B: builds the objects CSGameObject / CSGeneralEffects find; CSVocadol.Start boots
 // Commands (standard input, one a line; Game.Run(command) returns the same text for tests):
 //   frames N | seconds S          run N frames / S seconds of game time
