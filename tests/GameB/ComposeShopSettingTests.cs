@@ -10,18 +10,11 @@ namespace GameB
 {
 	public class ComposeShopSettingTests
 	{
-		static void Home()
-		{
-			Play.Boot("chronicle");
-			Directory.CreateDirectory(Path.Combine(Play.DataDir, "persistent/DataFile/User"));
-			File.WriteAllText(Path.Combine(Play.DataDir, "persistent/DataFile/User/ScenarioFlagInfo_txt.bytes"), "101\t0\t1\n");
-			Play.Run("until 800002 120", "tap 800002");
-			Assert.Contains("screen: home", Play.Run("until home 30"));
-		}
+		static string Home() { return TeamUnitItemTests.Home(); }
 
 		static string Do(params string[] taps) { return Play.Run(taps.SelectMany(t => new[] { t, "frames 3" }).Concat(new[] { "print" }).ToArray()); }
 
-		static string[] Rows(string name) { return File.ReadAllLines(Path.Combine(Play.DataDir, "persistent/DataFile/User/" + name + "_txt.bytes")).Where(l => !l.StartsWith("//")).ToArray(); }
+		static string[] Rows(string name) { return TeamUnitItemTests.Rows(name); }
 
 		static string Value(string name, string key) { return Rows(name).First(l => l.Split('\t')[0] == key).Split('\t')[1]; }
 

@@ -11,7 +11,7 @@ namespace GameB
 	public class TeamUnitItemTests
 	{
 		// a device that has seen the opening story (scenario flag 101:0 = 1): the opening's start goes to the home screen
-		static string Home()
+		internal static string Home()
 		{
 			Play.Boot("chronicle");
 			Directory.CreateDirectory(Path.Combine(Play.DataDir, "persistent/DataFile/User"));
@@ -31,7 +31,7 @@ namespace GameB
 			return s;
 		}
 
-		static string[] Rows(string name) { return File.ReadAllLines(Path.Combine(Play.DataDir, "persistent/DataFile/User/" + name + "_txt.bytes")).Where(l => !l.StartsWith("//")).ToArray(); }
+		internal static string[] Rows(string name) { return File.ReadAllLines(Path.Combine(Play.DataDir, "persistent/DataFile/User/" + name + "_txt.bytes")).Where(l => !l.StartsWith("//")).ToArray(); }
 
 		static string Row(string name, string key) { return Rows(name).FirstOrDefault(l => l.Split('\t')[0] == key); }
 
