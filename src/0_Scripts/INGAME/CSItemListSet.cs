@@ -76,7 +76,8 @@ public class CSItemListSet : CSObject
 			// アイコンコンテナの座標をDB上の座標へ移動
 			GameObjectInfo childInfo;
 			Vector3 translateVector;
-			if( mItemListSetGameObjectPosList[itemListSetGameObjectIDList[0]].Count > 0) {
+			if( mItemListSetGameObjectPosList.ContainsKey( itemListSetGameObjectIDList[0]) &&
+			    mItemListSetGameObjectPosList[itemListSetGameObjectIDList[0]].Count > 0) {
 				childInfo = GameObjectInfo.GetGameObjectInfo( mItemListSetGameObjectPosList[itemListSetGameObjectIDList[0]][i]);
 				translateVector = new Vector3( childInfo.mPosX,
 											   childInfo.mPosY,
