@@ -105,6 +105,11 @@ public class UnitPoweUpResultWindow : SubWindow
     private int m_StockLUC;
     private ulong m_StockExp;
 
+    // 実行中のコルーチン.
+    private Coroutine m_LoopCoroutine;
+    private Coroutine m_PowerUpCoroutine;
+    private Coroutine m_ExpCoroutine;
+
     // ---------------------------------------
     // Public.
 
@@ -255,7 +260,7 @@ public class UnitPoweUpResultWindow : SubWindow
             SoundManager.PlaySE("ガチャHRSRゲット");
         }
 
-        StartCoroutine(Loop());
+        m_LoopCoroutine = StartCoroutine(Loop());
     }
 
     protected override void OnDisable()
@@ -313,8 +318,8 @@ public class UnitPoweUpResultWindow : SubWindow
 
         yield return new WaitForSeconds(1.5f);
 
-        Coroutine powerup = StartCoroutine(LoopPowerUp());
-        Coroutine exp = StartCoroutine(LoopExp());
+        Coroutine powerup = m_PowerUpCoroutine = StartCoroutine(LoopPowerUp());
+        Coroutine exp = m_ExpCoroutine = StartCoroutine(LoopExp());
 
         yield return powerup;
         yield return exp;
@@ -562,9 +567,9 @@ public class UnitPoweUpResultWindow : SubWindow
     // スキップ.
     private void Skip()
     {
-        StopCoroutine("Loop");
-        StopCoroutine("LoopPowerUp");
-        StopCoroutine("LoopExp");
+        if (m_LoopCoroutine != null) StopCoroutine(m_LoopCoroutine);
+        if (m_PowerUpCoroutine != null) StopCoroutine(m_PowerUpCoroutine);
+        if (m_ExpCoroutine != null) StopCoroutine(m_ExpCoroutine);
 
         int hp  = m_NowHP + m_StockHP;
         int def = m_NowDEF + m_StockDEF;
