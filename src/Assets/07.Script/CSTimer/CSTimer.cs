@@ -69,11 +69,13 @@ public class CSTimer
             //通信処理
             udpClient.Send(ntpRequestData, ntpRequestData.Length, mNtpServer[mNtpServerIndex], NTP_PORT);
             receivedData = udpClient.Receive(ref ipEndPoint);
+            udpClient.Close();
 
         }
         //タイムアウトエラーハンドリング
         catch (Exception e)
         {
+            udpClient.Close();
             if (mNtpServerIndex > mNtpServer.Count)
             {
                 if (CSTransit.mTransitionID == TransitionID.self)
@@ -139,10 +141,11 @@ public class CSTimer
     public static bool UpdateCompensationNowTime()
     {
         DateTime dtLocal = DateTime.UtcNow;
-        if (GetNowTime().CompareTo(new DateTime(1900, 1, 1)) == 0) return false; //通信できていなければ更新しない
+        DateTime dtNtp = GetNowTime();
+        if (dtNtp.CompareTo(new DateTime(1900, 1, 1)) == 0) return false; //通信できていなければ更新しない
 
         //GMTの更新
-        mDateTimeGMT = GetNowTime();
+        mDateTimeGMT = dtNtp;
 
         //だんだんずれていくので、よほどズレてない限りは更新しないようにした。　３０秒以上のずれならば更新　
         if (Math.Abs((dtLocal - mDateTimeGMT).TotalSeconds) > 30)
