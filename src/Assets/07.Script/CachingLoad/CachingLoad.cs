@@ -159,7 +159,8 @@ public class CachingLoad : MonoBehaviour
 
 				if (bundle != null)
 				{
-					if (callBack == new Func<AssetBundle, string, int>(CallbackFontLoadRequest)) bundle.Unload(false);
+					if (callBack == new Func<AssetBundle, string, int>(CallbackFontLoadRequest) ||
+						callBack == new Func<AssetBundle, string, int>(CallbackGameObjectDataLoadRequest)) bundle.Unload(false);
 					else bundle.Unload(true);
 				}
 			}
