@@ -1,4 +1,4 @@
-// Stand-in for iTween (Bob Berkebile's tweening library): ValueTo only, as src/ calls it.
+// Stand-in for iTween (Bob Berkebile's tweening library): ValueTo (and the tween's "name", _name) only, as src/ calls it.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -6,6 +6,8 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { easeOutCubic, easeOutExpo }
+
+	public string _name;
 
 	float mFrom, mTo, mTime = 1f, mDelay, mRunning, mPercent;
 	EaseType mEase = EaseType.easeOutExpo;
@@ -23,6 +25,7 @@ public class iTween : MonoBehaviour
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		var t = target.AddComponent<iTween>();
+		t._name = args["name"] as string;
 		t.mFrom = Convert.ToSingle(args["from"]);
 		t.mTo = Convert.ToSingle(args["to"]);
 		if (args.Contains("time")) t.mTime = Convert.ToSingle(args["time"]);

@@ -18,6 +18,7 @@ public class ADVCharacterPanel : MonoBehaviour
 	[SerializeField] private UISprite	m_CharacterSprite;
 
 	private bool m_IsRemove;
+	private bool m_IsHiding;
 
 	public Color Color
 	{
@@ -46,8 +47,10 @@ public class ADVCharacterPanel : MonoBehaviour
 
 	public void Show()
 	{
-		if (gameObject.activeSelf == false)
+		if (gameObject.activeSelf == false || m_IsHiding)
 		{
+			m_IsHiding = false;
+			m_IsRemove = false;
 			gameObject.SetActive(true);
 			m_CharacterSprite.alpha = 0.0f;
 			StartTween("OnUpdateFadeTween", "OnCompleteShowTween", 0.0f, 1.0f);
@@ -59,6 +62,7 @@ public class ADVCharacterPanel : MonoBehaviour
 		m_IsRemove = false;
 		if (gameObject.activeSelf == true)
 		{
+			m_IsHiding = true;
 			StartTween("OnUpdateFadeTween", "OnCompleteHideTween", 1.0f, 0.0f);
 		}
 	}
@@ -97,9 +101,12 @@ public class ADVCharacterPanel : MonoBehaviour
 		iTween[] components = GetComponents<iTween>();
 		for (int i = 0; i < components.Length; ++i)
 		{
-			Destroy(components[i]);
+			if (components[i]._name == update)
+			{
+				Destroy(components[i]);
+			}
 		}
-		iTween.ValueTo(gameObject, iTween.Hash("from", from, "to", to, "time", 0.2f, "onupdate", update, "oncomplete", complete, "easetype", iTween.EaseType.easeOutCubic));
+		iTween.ValueTo(gameObject, iTween.Hash("name", update, "from", from, "to", to, "time", 0.2f, "onupdate", update, "oncomplete", complete, "easetype", iTween.EaseType.easeOutCubic));
 	}
 
 	private void OnUpdateFadeTween(float value)
@@ -113,6 +120,7 @@ public class ADVCharacterPanel : MonoBehaviour
 	private void OnCompleteHideTween()
 	{
 		m_CharacterSprite.alpha = 0.0f;
+		m_IsHiding = false;
 		gameObject.SetActive(false);
 		if (m_IsRemove)
 		{
