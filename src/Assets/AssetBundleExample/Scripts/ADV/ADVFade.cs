@@ -42,7 +42,7 @@ public class ADVFade : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (s_Instance != null)
+		if (s_Instance == this)
 		{
 			s_Instance = null;
 		}
