@@ -11,6 +11,7 @@ public class ADVMessagePanel : MonoBehaviour
 	protected TypewriterLabel m_TypewriterLabel;
 
 	private Vector3 m_TargetPos;
+	private bool m_IsHiding;
 
 	public virtual string MessageText
 	{
@@ -35,8 +36,13 @@ public class ADVMessagePanel : MonoBehaviour
 
 	public virtual void Show(float sec = 0.1f)
 	{
-		if (gameObject.activeSelf == false)
+		if (gameObject.activeSelf == false || m_IsHiding)
 		{
+			if (m_IsHiding)
+			{
+				transform.localPosition = m_TargetPos;
+			}
+			m_IsHiding = false;
 			gameObject.SetActive(true);
 			GetComponent<UIPanel>().alpha = 0.0f;
 
@@ -71,6 +77,7 @@ public class ADVMessagePanel : MonoBehaviour
 				Destroy(components[i]);
 			}
 			m_TargetPos = transform.localPosition;
+			m_IsHiding = true;
 			iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1, "time", sec, "onupdate", "OnUpdateHideTween", "oncomplete", "OnCompleteHideTween", "easetype", iTween.EaseType.easeOutCubic));
 			
 		}
@@ -85,6 +92,7 @@ public class ADVMessagePanel : MonoBehaviour
 	{
 		transform.localPosition = m_TargetPos;
 		GetComponent<UIPanel>().alpha = 0.0f;
+		m_IsHiding = false;
 		gameObject.SetActive(false);
 	}
 }
