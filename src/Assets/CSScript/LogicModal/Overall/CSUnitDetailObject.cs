@@ -790,7 +790,7 @@ public class CSUnitDetailObject : CSObject
 
 		int _ExpTotal = 0;
 
-		for(int i = 0, iMax = (_CSUnit.mUnitUserInfo.mLv); i < iMax; i++){
+		for(int i = (_CSUnit.mUnitUserInfo.mLv - 1), iMax = (_CSUnit.mUnitUserInfo.mLv); i < iMax; i++){
 			_ExpTotal += CSBaseParam.mNextExp[i];
 		}
 
