@@ -61,9 +61,9 @@ public abstract class CSAbstractInterface : MonoBehaviour {
 		if(mGameObjectInfo.mResponseType != GT.button) {
 			if(mAccFlag) {
 				mFlickDistance = new Vector3(mFlickDistance.x / 1.1f, mFlickDistance.y / 1.1f, mFlickDistance.z);
-				if(Mathf.Abs(mFlickDistance.y) < 0.1f) {
+				if(Mathf.Abs(mFlickDistance.y) < 0.1f && Mathf.Abs(mFlickDistance.x) < 0.1f) {
 					mAccFlag = false;
-				} else if(Mathf.Abs(mFlickDistance.x) < 0.1f) {
+				} else if(Mathf.Abs(mFlickDistance.x) < 0.1f && Mathf.Abs(mFlickDistance.y) < 0.1f) {
 					mAccFlag = false;
 				}
 				if(mDDFlag) {
