@@ -71,18 +71,19 @@ public class AssetBundlesManager : MonoBehaviour
       CheckUpdateDelegate onProcess = null,
       CheckUpdateDelegate onComplete = null, ErrorDelegete onError = null)
     {
-        m_Version = version;
-        m_Revision = revision;
         if (m_IsProcess == true)
         {
             if (onError != null)
             {
                 onError("すでにアップデートが起動しています");
             }
-            m_IsProcess = true;
+            return;
         }
+        m_Version = version;
+        m_Revision = revision;
         if (VOCADOL.GameSettings.Instance.IsUseResources == false)
         {
+            m_IsProcess = true;
             StartCoroutine(DownloadAndCacheAllAssetBundles(onStart, onProcess, onComplete, onError));
         }
         else
@@ -499,6 +500,16 @@ public class AssetBundlesManager : MonoBehaviour
                         }
                     }
                     catch { }
+
+                    if (assetRefs[i] != null && assetRefs[i].bundle == null)
+                    {
+                        assetRefs[i].refCount--;
+                        if (onError != null)
+                        {
+                            onError("could not load assetbundle " + bundleNames[i]);
+                        }
+                        yield break;
+                    }
                 }
             }
             else
