@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 class Node
 {
@@ -336,7 +337,7 @@ class Node
                 }
                 else
                 {
-                    leftExpression = scenarioFlagInfo.GetScenarioFlag(CSBaseParam.mScenarioFlagInfo, mLeft.mExpression).ToString();
+                    leftExpression = Convert.ToString(scenarioFlagInfo.GetScenarioFlag(CSBaseParam.mScenarioFlagInfo, mLeft.mExpression), CultureInfo.InvariantCulture);
                 }
             }
             else
@@ -347,7 +348,7 @@ class Node
             string rightExpression;
             if (mRight.mExpression.IndexOf(":") > 0)
             {
-                rightExpression = scenarioFlagInfo.GetScenarioFlag(CSBaseParam.mScenarioFlagInfo, mRight.mExpression).ToString();
+                rightExpression = Convert.ToString(scenarioFlagInfo.GetScenarioFlag(CSBaseParam.mScenarioFlagInfo, mRight.mExpression), CultureInfo.InvariantCulture);
             }
             else
             {
@@ -357,16 +358,16 @@ class Node
             switch (mExpression.ToLowerInvariant())
             {
                 case "+":
-                    return (double.Parse(leftExpression) + double.Parse(rightExpression)).ToString();
+                    return (double.Parse(leftExpression, CultureInfo.InvariantCulture) + double.Parse(rightExpression, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 case "-":
-                    return (double.Parse(leftExpression) - double.Parse(rightExpression)).ToString();
+                    return (double.Parse(leftExpression, CultureInfo.InvariantCulture) - double.Parse(rightExpression, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 case "*":
-                    return (double.Parse(leftExpression) * double.Parse(rightExpression)).ToString();
+                    return (double.Parse(leftExpression, CultureInfo.InvariantCulture) * double.Parse(rightExpression, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 case "/":
-                    return (double.Parse(leftExpression) / double.Parse(rightExpression)).ToString();
+                    return (double.Parse(leftExpression, CultureInfo.InvariantCulture) / double.Parse(rightExpression, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
 
                 case "||":
                     return (bool.Parse(leftExpression) || bool.Parse(rightExpression)).ToString();
@@ -376,27 +377,27 @@ class Node
 
                 //--gotoのみ
                 case ">":
-                    return ((double.Parse(leftExpression) > double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) > double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case "<":
-                    return ((double.Parse(leftExpression) < double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) < double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case ">=":
-                    return ((double.Parse(leftExpression) >= double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) >= double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case "<=":
-                    return ((double.Parse(leftExpression) <= double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) <= double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case "==":
-                    return ((double.Parse(leftExpression) == double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) == double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case "!=":
-                    return ((double.Parse(leftExpression) != double.Parse(rightExpression)) ? true : false).ToString();
+                    return ((double.Parse(leftExpression, CultureInfo.InvariantCulture) != double.Parse(rightExpression, CultureInfo.InvariantCulture)) ? true : false).ToString();
 
                 //--gotoのみ
                 case "and":
