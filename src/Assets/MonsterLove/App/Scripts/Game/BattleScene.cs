@@ -583,7 +583,7 @@ public class BattleScene : GameScene
 				return a.SPD - b.SPD;
 			});
 
-			allUnits.Sort(delegate(BattleUnit a, BattleUnit b){
+			attackUnits.Sort(delegate(BattleUnit a, BattleUnit b){
 				return a.SPD - b.SPD;
 			});
 			
