@@ -622,7 +622,7 @@ public class BattleUnit : MonoBehaviour
 		if( prod )
 		{
 			missRate = 0.05f;
-			if( 4.0f * offenceDex < defenceDex  && defenceDex < 4.0f * offenceDex )
+			if( offenceDex < 4.0f * defenceDex  && defenceDex < 4.0f * offenceDex )
 			{
 				missRate = 0.2f * ( 1.0f - ( offenceDex - defenceDex ) / offenceDex );
 			}
