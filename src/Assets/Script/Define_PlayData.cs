@@ -4388,7 +4388,7 @@ public class PlayData
 					App.Instance.PlayData.SetScenarioUnlock((int)unlocks[i], -1, true);
 				}
 
-				unlocks = large.BaseScenario.ExclusionCharaIDs;
+				unlocks = large.BaseScenario.UnlockExIDs;
 				for(int i = 0; i < unlocks.Length; i++)
 				{
 					App.Instance.PlayData.SetScenarioUnlock(largeNo, (int)unlocks[i], true);
@@ -8321,8 +8321,8 @@ public class PlayData
 					PlayData.UnitTeam[] keysExpedition = playData.ExpeditionTeams;
 					for (int i = 0; i < keysExpedition.Length; i++) 
 					{
-						PlayData.UnitData[] exUnits = keysExpedition[i].Units;
-						for (int j = 0; j < exUnits.Length; j++) 
+						List<PlayData.UnitData> exUnits = keysExpedition[i].m_Units;
+						for (int j = 0; j < exUnits.Count; j++) 
 						{
 							if (exUnits[j] == data)
 							{
@@ -8367,8 +8367,8 @@ public class PlayData
 					PlayData.UnitTeam[] keysExpedition = playData.ExpeditionTeams;
 					for (int i = 0; i < keysExpedition.Length; i++) 
 					{
-						PlayData.UnitData[] exUnits = keysExpedition[i].Units;
-						for (int j = 0; j < exUnits.Length; j++) 
+						List<PlayData.UnitData> exUnits = keysExpedition[i].m_Units;
+						for (int j = 0; j < exUnits.Count; j++) 
 						{
 							if (exUnits[j] == data)
 							{
@@ -8380,8 +8380,8 @@ public class PlayData
 					PlayData.UnitTeam[] keysSearch = playData.Team;
 					for (int j = 0; j < keysSearch.Length; j++) 
 					{
-						PlayData.UnitData[] exUnits = keysSearch[j].Units;
-						for (int i = 0; i < exUnits.Length; i++) 
+						List<PlayData.UnitData> exUnits = keysSearch[j].m_Units;
+						for (int i = 0; i < exUnits.Count; i++) 
 						{
 							if (exUnits[i] == data)
 							{
