@@ -132,9 +132,11 @@ public class UnitCharacterPanel : UnityEngine.MonoBehaviour {
 		
 		// リソースを読み込む
 		if (m_Unit.CharaAtlas == null) {
-			StartCoroutine(m_Unit.LoadResourceCoroutine(Unit.LOADATLAS.CHARA));
-			while (m_Unit.CharaAtlas == null)
-				yield return null;
+			yield return StartCoroutine(m_Unit.LoadResourceCoroutine(Unit.LOADATLAS.CHARA));
+			if (m_Unit.CharaAtlas == null) {
+				m_IsLoading = false;
+				yield break;
+			}
 		}
 		
 		if (m_BodySprite != null) {
