@@ -372,10 +372,10 @@ public class CSBattleInfo {
 		int	mTempDxB = battleInfo.mAttackerUnit.mDexBase + battleInfo.mAttackerUnit.mDex;
 		int mTempTDxB = battleInfo.mDefenderUnit[battleInfo.mDefenderUnitIndex].mDexBase + battleInfo.mDefenderUnit[battleInfo.mDefenderUnitIndex].mDex;
 
-		if ( mTempTDxB <= 4 * mTempDxB ) {
+		if ( 4 * mTempTDxB <= mTempDxB ) {
 			missProb = 0.05f;
-		} else if ( mTempTDxB > 4 * mTempDxB && mTempTDxB < 4 * mTempDxB ) {
-			missProb = 0.2f * ( 1 - ( mTempDxB - mTempTDxB ) / mTempDxB );
+		} else if ( 4 * mTempTDxB > mTempDxB && mTempTDxB < 4 * mTempDxB ) {
+			missProb = 0.2f * ( 1 - (float)( mTempDxB - mTempTDxB ) / mTempDxB );
 		} else {
 			missProb = 0.9f;
 		}
@@ -393,7 +393,7 @@ public class CSBattleInfo {
 		int	mTempTLuc = battleInfo.mDefenderUnit[battleInfo.mDefenderUnitIndex].mLucBase + battleInfo.mDefenderUnit[battleInfo.mDefenderUnitIndex].mLuc;
 
 		if ( mTempTLuc < 2 * mTempLuc ) {
-			criticalProb = 0.3f * ( 1 - ( mTempLuc - mTempTLuc ) / mTempLuc );
+			criticalProb = 0.3f * ( 1 - (float)( mTempLuc - mTempTLuc ) / mTempLuc );
 		} else {
 			criticalProb = 0.0f;
 		}
