@@ -158,7 +158,8 @@ public class CSComposeEquipmentConfirmScreen : CSCommonScreen
                 EquipUserInfo tempGetEquipmentUserInfo = tempEquipUserInfo.GetNewEquipment(CSBaseParam.mEquipBaseInfo, CSBaseParam.mEquipUserInfo, tempEquipmentBaseInfo);
                 if (tempGetEquipmentUserInfo == null)
                 {
-                    return;
+                    commonScreen.mGetComposeEquipmentList.Add(-1);
+                    break;
                 }
 
                 EquipBaseInfo tempEquipmentBaseInfoClass = new EquipBaseInfo();
