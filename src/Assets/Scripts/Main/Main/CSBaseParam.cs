@@ -119,7 +119,7 @@ public class CSBaseParam : CSBaseParamBase
 
 	const string SYSTEM_DIR	= "DataFile/System/";
 	const string USER_DIR	= "DataFile/User/";
-	const string USER_REGIST_URL = "http://user.example/usr/aiOp.php";
+	const string USER_REGIST_URL = "https://user.example/usr/aiOp.php";
 
 	/// <summary>
 	/// マスターデータ・ユーザーデータの読み込み
