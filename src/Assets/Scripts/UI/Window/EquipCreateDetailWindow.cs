@@ -340,14 +340,14 @@ public class EquipCreateDetailWindow : SubWindow
 
         if (selval == selValues[0])
         {
-            SetCurrentCost(FindCost(m_EquipType , 1));
+            SetCurrentCost(FindCost(m_EquipType , 1), m_CreateCount);
             m_MinLv = 1;
             //装備の最低・最大レベルを選択したレベルに合わせる
             m_MaxLv = 1;
         }
         else if (selval == selValues[1])
         {
-            SetCurrentCost(FindCost(m_EquipType , 20));
+            SetCurrentCost(FindCost(m_EquipType , 20), m_CreateCount);
             m_MinLv = 10;
             //装備の最低・最大レベルを選択したレベルに合わせる
             m_MaxLv = 20;
@@ -355,14 +355,14 @@ public class EquipCreateDetailWindow : SubWindow
         }
         else if (selval == selValues[2])
         {
-            SetCurrentCost(FindCost(m_EquipType , 30));
+            SetCurrentCost(FindCost(m_EquipType , 30), m_CreateCount);
             m_MinLv = 20;
             //装備の最低・最大レベルを選択したレベルに合わせる
             m_MaxLv = 30;
         }
         else if (selval == selValues[3])
         {
-            SetCurrentCost(FindCost(m_EquipType, 40));
+            SetCurrentCost(FindCost(m_EquipType, 40), m_CreateCount);
             m_MinLv = 30;
             //装備の最低・最大レベルを選択したレベルに合わせる
             m_MaxLv = 40;
@@ -496,6 +496,10 @@ public class EquipCreateDetailWindow : SubWindow
             var e = CreateEquip(coins[4] / n,
                 coins[5] / n,
                 m_MinLv, m_MaxLv, m_EquipType);
+            if (e == null)
+            {
+                e = equipArray[UnityEngine.Random.Range(0, equipArray.Length)];
+            }
             PlayData.EquipData equip = new PlayData.EquipData(e);
             equip.GetDate = DateTime.Now;
 
