@@ -90,7 +90,18 @@ public class OperationSubsectiosWindow : Window
 		m_SubScenarioDatas = temp;
 
 		//内容がない場合はここで処理を止める
-		if(m_SubScenarioDatas == null || m_SubScenarioDatas.Length == 0) return;
+		if(m_SubScenarioDatas == null || m_SubScenarioDatas.Length == 0)
+		{
+			var oldChildren = m_Grid.GetChildList().ToArray();
+			foreach (var child in oldChildren)
+			{
+				child.parent = null;
+				Destroy(child.gameObject);
+				m_Grid.RemoveChild(child);
+			}
+			m_Grid.Reposition();
+			return;
+		}
 
 		//モードの設定
 		if (m_SubScenarioDatas[0].BaseSubScenario.Scenario.Category == Scenario.LARGE_CATEGORY.SPECIAL) 
