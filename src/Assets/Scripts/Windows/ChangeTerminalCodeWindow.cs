@@ -35,6 +35,8 @@ public class ChangeTerminalCodeWindow : Window
         {
             MessageBoxWindow.Show("サーバーとの通信に失敗しました。", MessageBoxWindow.Buttons.OK, null, string.Empty);
             LoadingWindow.Hide();
+            m_CancelButton.enabled = true;
+            StartCoroutine(CheckChangeTerminalCoroutine());
             yield break;
         }
 
@@ -45,6 +47,8 @@ public class ChangeTerminalCodeWindow : Window
             {
                 MessageBoxWindow.Show("サーバーとの通信に失敗しました。", MessageBoxWindow.Buttons.OK, null, string.Empty);
                 LoadingWindow.Hide();
+                m_CancelButton.enabled = true;
+                StartCoroutine(CheckChangeTerminalCoroutine());
                 yield break;
             }
             MessageBoxWindow.Show("機種変更をキャンセルしました", MessageBoxWindow.Buttons.OK, null, string.Empty);
@@ -64,6 +68,11 @@ public class ChangeTerminalCodeWindow : Window
             }
             LoadingWindow.Hide();
             Application.LoadLevel(0);
+        }
+        else
+        {
+            m_CancelButton.enabled = true;
+            StartCoroutine(CheckChangeTerminalCoroutine());
         }
         LoadingWindow.Hide();
     }
