@@ -140,7 +140,7 @@ public class CSObject
 
 		gameObjectInfo.mGameObject.transform.position = new Vector3 (vector3.x, vector3.y, vector3.z);
 		if (gameObjectInfo.mResponseGameObject != null) {
-			gameObjectInfo.mResponseGameObject.transform.position = new Vector3 (vector3.x, vector3.y, vector3.z - (gameObjectInfo.mResponseGameObject.transform.position.z - beforeZ));
+			gameObjectInfo.mResponseGameObject.transform.position = new Vector3 (vector3.x, vector3.y, vector3.z + (gameObjectInfo.mResponseGameObject.transform.position.z - beforeZ));
 		}
 	}
 
@@ -151,11 +151,11 @@ public class CSObject
 	//			新しい位置
 	public void UpdateLocalPosition (GameObjectInfo gameObjectInfo, Vector3 vector3)
 	{
-		float beforeZ = gameObjectInfo.mGameObject.transform.position.z;
+		float beforeZ = gameObjectInfo.mGameObject.transform.localPosition.z;
 
 		gameObjectInfo.mGameObject.transform.localPosition = new Vector3 (vector3.x, vector3.y, vector3.z);
 		if (gameObjectInfo.mResponseGameObject != null) {
-			gameObjectInfo.mResponseGameObject.transform.localPosition = new Vector3 (vector3.x, vector3.y, vector3.z - (gameObjectInfo.mResponseGameObject.transform.position.z - beforeZ));
+			gameObjectInfo.mResponseGameObject.transform.localPosition = new Vector3 (vector3.x, vector3.y, vector3.z + (gameObjectInfo.mResponseGameObject.transform.localPosition.z - beforeZ));
 		}
 	}
 
