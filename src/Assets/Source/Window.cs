@@ -249,7 +249,7 @@ public abstract class Window : MonoBehaviour
     /// </summary>
     public virtual void Show()
     {
-        if (gameObject.activeSelf) { return; }
+        if (gameObject.activeSelf && m_IsShowed) { return; }
 
         iTween[] tweens = GetComponentsInChildren<iTween>();
         for (int i = 0; i < tweens.Length; i++)
@@ -257,8 +257,8 @@ public abstract class Window : MonoBehaviour
             Destroy(tweens[i]);
         }
 
+        if (!gameObject.activeSelf) { m_WindowPanel.alpha = 0.001f; }
         gameObject.SetActive(true);
-        m_WindowPanel.alpha = 0.001f;
 
         OpLockPanel.Process();
 
