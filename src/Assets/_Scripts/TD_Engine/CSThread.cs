@@ -57,6 +57,10 @@ public class CSThread : MonoBehaviour
                     {
                         mJobList.Remove(job);
                         job = null;
+                        if (mJobList.Count == 0)
+                        {
+                            break;
+                        }
                     }
                 }
             }
