@@ -329,6 +329,7 @@ public class Define
 		if ( str == "fa" ) return Define.SKILL_TARGET.TEAM;
 		if ( str == "es" ) return Define.SKILL_TARGET.ENEMY;
 		if ( str == "ea" ) return Define.SKILL_TARGET.ENEMY_TEAM;
+		if ( str == "a" ) return Define.SKILL_TARGET.ALL;
 		return Define.SKILL_TARGET.SELF;
 	}
 	
