@@ -39,7 +39,7 @@ public class Profile
 			m_Name = values[cou++];
 			m_NameRuby = values[cou++];
 			m_NicName = values[cou++];
-			if(cou + 1 < values.Length)
+			if(cou < values.Length)
 			{//テキストが空の物があってここではまる
 				m_ProfileText = values[cou++].Replace("\\n", "\r\n");
 			}
