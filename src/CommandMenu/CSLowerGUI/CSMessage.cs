@@ -125,7 +125,7 @@ public class CSMessage {
         }else {
             while (mMessageIndex < mMessageIndexCount) {
                 mMessageIndex++;
-                if (mMessage[mMessageIndex].StartsWith("#")) {
+                if (mMessageIndex < mMessageIndexCount && mMessage[mMessageIndex].StartsWith("#")) {
                     ScenarioCommand scenarioCommand = new ScenarioCommand(this);
                 }else {
                     break;
