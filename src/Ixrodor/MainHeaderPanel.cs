@@ -158,6 +158,7 @@ public class MainHeaderPanel : Panel
             else
             {
                 this.m_IsShowCountDown = false;
+                this.m_StaminaCroutine = null;
                 this.m_StaminaRecoveryTimeLabel.gameObject.SetActive(false);
                 break;
             }
