@@ -520,7 +520,7 @@ public class ScenarioCommand
 				//主人公マーク存在しません
 				CSBaseParam.mScenarioMessage.mSpeaker = string.Empty;
 			}
-			else if(id > 0 && CSBaseParam.mTeamUserUUID.Count > id)
+			else if(id > 0 && CSBaseParam.mTeamUserUUID.Count >= id)
 			{
 				UnitUserInfo unit = new UnitUserInfo();
 				unit = unit.GetUnitInfo( CSBaseParam.mUnitUserInfo, CSBaseParam.mTeamUserUUID[id - 1]);
@@ -585,7 +585,7 @@ public class ScenarioCommand
 				//主人公マーク存在しません
 				((CSADVScreen)CSCommonScreen.mCommonScreenDic[TransitionID.adv]).mCharacterUID[setPlace] = -1;
 			}
-			else if(id > 0 && CSBaseParam.mTeamUserUUID.Count > id)
+			else if(id > 0 && CSBaseParam.mTeamUserUUID.Count >= id)
 			{
 				UnitUserInfo unit = new UnitUserInfo();
 				unit = unit.GetUnitInfo( CSBaseParam.mUnitUserInfo, CSBaseParam.mTeamUserUUID[id - 1]);
