@@ -227,6 +227,8 @@ public class EquipUserInfo :
 				equipUserInfo[euid].mEUID = -1000;
 				equipUserInfo.Remove( euid );
 				mEmptyEUIDList.Add( euid );
+			}else{
+				unitUserInfo.mEquip1	= 0;
 			}
 			return;
 		case 1:
@@ -252,6 +254,8 @@ public class EquipUserInfo :
 				equipUserInfo[euid].mEUID = -1001;
 				equipUserInfo.Remove( euid );
 				mEmptyEUIDList.Add( euid );
+			}else{
+				unitUserInfo.mEquip2	= 0;
 			}
 			return;
 		case 2:
@@ -277,6 +281,8 @@ public class EquipUserInfo :
 				equipUserInfo[euid].mEUID = -1002;
 				equipUserInfo.Remove( euid );
 				mEmptyEUIDList.Add( euid );
+			}else{
+				unitUserInfo.mEquip3	= 0;
 			}
 			return;
 		case 3:
@@ -302,6 +308,8 @@ public class EquipUserInfo :
 				equipUserInfo[euid].mEUID = -1003;
 				equipUserInfo.Remove( euid );
 				mEmptyEUIDList.Add( euid );
+			}else{
+				unitUserInfo.mEquip4	= 0;
 			}
 			return;
 		default:
@@ -359,7 +367,7 @@ public class EquipUserInfo :
 		if( equipSet != -1)
 		{
 			this.SetEquip( equipBaseInfo, equipUserInfo, unitUserInfo, euid, equipSet );
-			return true;
+			return !equipUserInfo.ContainsKey( euid );
 		}
 		return false;
 	}
