@@ -542,6 +542,10 @@ public class CSUnit : CSObject {
         if(mUnitUserInfo.mHp + mUnitUserInfo.mHpBase + mUnitUserInfo.mMHp <= 0) {
             mEnemyExp = 0;
         }
+        // 情報が存在しない場合
+        if(CSBaseParam.mNextExp.Count <= mUnitUserInfo.mLv - 1) {
+            return;
+        }
         int nextExp = CSBaseParam.mNextExp[mUnitUserInfo.mLv - 1];
         Vector3 initLocalScale = mGameObjectInfoDic[201040].mGameObject.transform.localScale;
         Vector3 initLocalPosition = mGameObjectInfoDic[201040].mGameObject.transform.localPosition;
@@ -564,7 +568,7 @@ public class CSUnit : CSObject {
         float afterExpBarXScale;
         Action<GameObject> afterAction;
         // 次のために必要なEXPに到達する場合
-        if(currentExp + mEnemyExp >= nextExp) {
+        if(mUnitUserInfo.mLv < 60 && currentExp + mEnemyExp >= nextExp) {
             afterExpBarXScale = initLocalScale.x;
             mEnemyExp = mEnemyExp + currentExp - nextExp;
             currentExp = 0;
