@@ -44,6 +44,7 @@ public class SpriteNumbers : MonoBehaviour {
 
                     GameObject obj = Object.Instantiate( m_BaseNumber.gameObject ) as GameObject;
                     obj.transform.SetParent( m_BaseNumber.transform.parent, false );
+                    obj.SetActive( true );
                     m_Numbers.Add( obj.GetComponent<UISprite>( ) );
                 }
 
