@@ -73,6 +73,11 @@ public class CSGameObject
 				GameObject.Destroy(CSBaseParam.mGameObjectInfoBase[i].mGameObject);
 				CSBaseParam.mGameObjectInfoBase[i].mGameObject = null;
 			}
+			if(CSBaseParam.mGameObjectInfoBase[i].mResponseGameObject != null)
+			{
+				GameObject.Destroy(CSBaseParam.mGameObjectInfoBase[i].mResponseGameObject);
+				CSBaseParam.mGameObjectInfoBase[i].mResponseGameObject = null;
+			}
 		}
 
 		// 使用されていないアセットを削除
@@ -138,17 +143,18 @@ public class CSGameObject
 		}
 		else if(!GOI.mColor.HasValue)
 		{
-			propBlock.AddColor("_Color", GPI.mColor);
-			GOI.mColor = GPI.mColor;
+			propBlock.AddColor("_Color", CSBaseParam.mGimmickParamInfo[GOI.mType].mColor);
+			GOI.mColor = CSBaseParam.mGimmickParamInfo[GOI.mType].mColor;
 		}
 		else
 		{
 			Debug.Log(GOI.mColor.Value.r);
+			propBlock.AddColor("_Color", GOI.mColor.Value);
 		}
 
-		if(GOI.mColor.Value.r != 1 &&
-		   GOI.mColor.Value.g != 1 &&
-		   GOI.mColor.Value.b != 1 &&
+		if(GOI.mColor.Value.r != 1 ||
+		   GOI.mColor.Value.g != 1 ||
+		   GOI.mColor.Value.b != 1 ||
 		   GOI.mColor.Value.a != 1)
 		{
 			GOI.mGameObject.GetComponent<Renderer>().SetPropertyBlock (propBlock);
@@ -441,12 +447,12 @@ public class CSGameObject
 		}
 		else if(!gameObjectInfo.mColor.HasValue)
 		{
-			propBlock.AddColor("_Color", GPI.mColor);
-			gameObjectInfo.mColor = GPI.mColor;
+			propBlock.AddColor("_Color", CSBaseParam.mGimmickParamInfo[gameObjectInfo.mType].mColor);
+			gameObjectInfo.mColor = CSBaseParam.mGimmickParamInfo[gameObjectInfo.mType].mColor;
 		}
-		if(gameObjectInfo.mColor.Value.r != 1 &&
-		   gameObjectInfo.mColor.Value.g != 1 &&
-		   gameObjectInfo.mColor.Value.b != 1 &&
+		if(gameObjectInfo.mColor.Value.r != 1 ||
+		   gameObjectInfo.mColor.Value.g != 1 ||
+		   gameObjectInfo.mColor.Value.b != 1 ||
 		   gameObjectInfo.mColor.Value.a != 1)
 		{
 			gameObjectInfo.mGameObject.GetComponent<Renderer>().SetPropertyBlock (propBlock);
