@@ -24,7 +24,13 @@ public class CSSprite
 		// Pivot値を0.5,0.5に指定
 		Vector2 size = new Vector2(0.5f, 0.5f);
 
-		sprite = Sprite.Create(atlas.mAtlasTexture, atlas.mUVS[textureInfo.mAtlasIndex], size);
+		Rect uv = atlas.mUVS[textureInfo.mAtlasIndex];
+		sprite = Sprite.Create(atlas.mAtlasTexture,
+							   new Rect(uv.x * atlas.mAtlasTexture.width,
+										uv.y * atlas.mAtlasTexture.height,
+										uv.width * atlas.mAtlasTexture.width,
+										uv.height * atlas.mAtlasTexture.height),
+							   size);
 
 		// 追加
 		return sprite;
