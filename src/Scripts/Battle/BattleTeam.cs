@@ -429,7 +429,7 @@ public class BattleTeam : MonoBehaviour {
 				//　入替対象を処理.
 				m_UnitLayout[fromPos] = null;
 				for (int i=fromPos; i>toPos; i--) {
-					if (m_UnitLayout[fromPos] == null) {
+					if (m_UnitLayout[i] == null) {
 						fromPos = i;
 					}
 				}
@@ -444,7 +444,7 @@ public class BattleTeam : MonoBehaviour {
 				//　入替対象を処理.
 				m_UnitLayout[fromPos] = null;
 				for (int i=fromPos; i<toPos-1; i++) {
-					if (m_UnitLayout[fromPos] == null) {
+					if (m_UnitLayout[i] == null) {
 						fromPos = i;
 					}
 				}
