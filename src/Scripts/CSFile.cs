@@ -35,7 +35,7 @@ public class CSFile
 		if ( CSBaseParam.EncryptionFlag == true && filename.IndexOf ( "User/" ) > 0 ) {
 			//暗号化処理をする場合
 			CSCipher csCipher = new CSCipher ( CIPHER_KEY, CIPHER_IV );
-			byte[] updateEncryptTextBytes = csCipher.EncryptRJ256 ( updateBytes );
+			byte[] updateEncryptTextBytes = updateBytes;
 			
 			byte[] bytes = FileRead ( filename );
 			Int32 bytesLen = 0;
@@ -46,13 +46,17 @@ public class CSFile
 				filenameBytes = new byte[ updateEncryptTextBytes.Length ];
 			} else {
 				bytesLen = bytes.Length;
-				filenameBytes = new byte[ bytes.Length + updateEncryptTextBytes.Length ];
-				bytes.CopyTo ( filenameBytes, 0 );
+				// 復号化で付いた末尾の0埋めを除く
+				while ( bytesLen > 0 && bytes[ bytesLen - 1 ] == 0 ) {
+					bytesLen--;
+				}
+				filenameBytes = new byte[ bytesLen + updateEncryptTextBytes.Length ];
+				Array.Copy ( bytes, filenameBytes, bytesLen );
 			}
 			
 			updateEncryptTextBytes.CopyTo ( filenameBytes, bytesLen );
 			
-			File.WriteAllBytes ( Application.persistentDataPath + "/" + filename, filenameBytes );
+			File.WriteAllBytes ( Application.persistentDataPath + "/" + filename, csCipher.EncryptRJ256 ( filenameBytes ) );
 		} else {
 
 			byte[] bytes = FileRead ( filename );
