@@ -146,7 +146,7 @@ public class ScoutInfo
 	//! @return true 成功 false 失敗
 	private bool Comparison(List<int> value, int[,] range)
 	{
-		int comparisonObjectSize = range.GetLength(1);
+		int comparisonObjectSize = range.GetLength(0);
 
 		for (int j = 0; j < comparisonObjectSize; ++j)
 		{
