@@ -73,7 +73,7 @@ public class TreatmentSpaceInfo : TeamInfo
 			{
 				str		+= uuid + "\t";
 			}
-			foreach(System.DateTime date in tInfo.mTimeList)
+			foreach(System.DateTime date in tInfo.mTimeList ?? new List<System.DateTime>())
 			{
 				str		+= date.ToString("s") + "\t";
 			}
@@ -93,7 +93,7 @@ public class TreatmentSpaceInfo : TeamInfo
 		destination.mListID					= source.mListID;
 		destination.mAvailableFlagList		= new List<int>(source.mAvailableFlagList);
 		destination.mUUIDList				= new List<int>(source.mUUIDList);
-		destination.mTimeList				= new List<System.DateTime>(source.mTimeList);
+		destination.mTimeList				= source.mTimeList != null ? new List<System.DateTime>(source.mTimeList) : null;
 	}
 
 	//! 治療室情報を取得
