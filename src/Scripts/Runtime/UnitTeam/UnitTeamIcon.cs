@@ -134,6 +134,7 @@ public class UnitTeamIcon : UnitListItem  {
 
     protected override void OnDisable()
     {
+        StopLoadIcon();
         ReleaseAtlas();
         base.OnDisable();
     }
