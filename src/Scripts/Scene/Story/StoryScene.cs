@@ -121,6 +121,9 @@ public class StoryScene : GameScene
         //スキップフラグをオフ
         m_Skip = false;
 
+        //一時報酬を初期化
+        m_TemporarilyDropItemDatas = new List<DropItemData>();
+
         //速度変更フラグを代入
         m_TypewriteSpeedUp = App.Instance.PlayData.Info.TypeWriterSpeed;
     }
