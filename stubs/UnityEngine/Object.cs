@@ -129,7 +129,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Plane = 4 }
+	public enum PrimitiveType { Plane = 4, Quad = 5 }
 
 	public class Component : Object
 	{

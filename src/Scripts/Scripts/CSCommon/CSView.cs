@@ -34,7 +34,7 @@ public class CSView
         wallpaperInfo.mWaitingAction = GameObjectInfo.NullAction;
         wallpaperInfo.mResponseType = GT.general;
 
-        wallpaperInfo.mGameObject = GameObject.CreatePrimitive(PrimitiveType.Plane);
+        wallpaperInfo.mGameObject = GameObject.CreatePrimitive(PrimitiveType.Quad);
         wallpaperInfo.mGameObject.name = "Wallpaper";
         wallpaperInfo.mGameObject.transform.position = new Vector3(0.0f, 0.0f, 50.0f);
         wallpaperInfo.mGameObject.transform.localScale = new Vector3(19.2f, 10.8f, 1.0f);
