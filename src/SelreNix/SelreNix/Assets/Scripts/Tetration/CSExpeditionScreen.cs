@@ -527,7 +527,7 @@ public class CSExpeditionScreen : CSCommonScreen
 				if(successFlag == true)
 				{
 					info.mExpeditionState = ExpeditionStateType.complete;
-					string[] releaseArray = info.mReleaseID.Replace(" ", string.Empty).Replace("\r", string.Empty).Split(':');
+					string[] releaseArray = info.mReleaseID.Replace(" ", string.Empty).Replace("\r", string.Empty).Split(new char[]{':'}, StringSplitOptions.RemoveEmptyEntries);
 					releaseList.AddRange(releaseArray);
 					info.mCompleteCount++;
 					MissionEvent.MissionEventAction00014(info);
