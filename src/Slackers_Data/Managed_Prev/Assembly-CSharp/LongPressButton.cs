@@ -63,7 +63,7 @@ public class LongPressButton : MonoBehaviour
 			return;
 		}
 
-		SetPressed(true);
+		m_PressTime = 0;
 
 		if(m_SendEvent && m_IsSingleSend){
 			return;
