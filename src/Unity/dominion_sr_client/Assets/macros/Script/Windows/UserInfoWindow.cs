@@ -54,7 +54,8 @@ public class UserInfoWindow : SubWindow {
     protected override void OnEnable()
     {
     	base.OnEnable();
-        Unit unit = App.Instance.PlayData.CurrentTeam.FirestUnit.BaseUnit;
+        PlayData.UnitData firstUnit = App.Instance.PlayData.CurrentTeam.FirestUnit;
+        Unit unit = firstUnit != null ? firstUnit.BaseUnit : null;
 
         if (unit != null) 
         {
@@ -71,12 +72,18 @@ public class UserInfoWindow : SubWindow {
 
     private IEnumerator SetUserDatas()
     {
-        StartCoroutine(m_Unit.LoadResourceCoroutine(Unit.LOADATLAS.ALL, null));
-        while (m_Unit.Atlas == null) { yield return null; }
+        if (m_Unit != null)
+        {
+            StartCoroutine(m_Unit.LoadResourceCoroutine(Unit.LOADATLAS.ALL, null));
+            while (m_Unit.Atlas == null) { yield return null; }
+        }
         App.Instance.PlayData.LoadPlayerData();
 
-        LeaderUnitSprite.atlas = m_Unit.Atlas;
-        LeaderUnitSprite.spriteName = m_Unit.ID + "_20";
+        if (m_Unit != null)
+        {
+            LeaderUnitSprite.atlas = m_Unit.Atlas;
+            LeaderUnitSprite.spriteName = m_Unit.ID + "_20";
+        }
             
         m_UserNameInput.text = App.Instance.PlayData.Name;
         UserNameLabel.text = App.Instance.PlayData.Name;
