@@ -110,9 +110,9 @@ public class CSTreatmentListScreen : CSListView
 				MaterialPropertyBlock block = new MaterialPropertyBlock();
 				if(!mTeamContainerSetUnitList.mTeamSetList[0].mUnitContainerList[iii].mUnitObject.mGameObjectInfoDic[500001].mColor.HasValue)
 				{
-					block.AddColor("_Color",gimmickParamInfo.mColor);
 					mTeamContainerSetUnitList.mTeamSetList[0].mUnitContainerList[iii].mUnitObject.mGameObjectInfoDic[500001].mColor = gimmickParamInfo.mColor;
 				}
+				block.AddColor("_Color",mTeamContainerSetUnitList.mTeamSetList[0].mUnitContainerList[iii].mUnitObject.mGameObjectInfoDic[500001].mColor.Value);
 				mTeamContainerSetUnitList.mTeamSetList[0].mUnitContainerList[iii].mUnitObject.mGameObjectInfoDic[500001].mGameObject.GetComponent<Renderer>().SetPropertyBlock(block);
 
 			}
