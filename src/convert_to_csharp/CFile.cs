@@ -12,7 +12,7 @@ public class CFile
 		CSCipher cipher = new CSCipher(GameSettings.Instance.CipherKey, GameSettings.Instance.CipherIV);
 		
 		string text = Encoding.UTF8.GetString((byte[])cipher.DecryptRJ256(binaryReadBuff));
-		return text;
+		return text.TrimEnd('\0');
 	}
 	
 	public static String[] ReadAllLine(string path)
@@ -20,7 +20,7 @@ public class CFile
 		byte[] binaryReadBuff = File.ReadAllBytes(path);
 		CSCipher cipher = new CSCipher(GameSettings.Instance.CipherKey, GameSettings.Instance.CipherIV);
 		
-		String text = Encoding.UTF8.GetString((byte[])cipher.DecryptRJ256(binaryReadBuff));
+		String text = Encoding.UTF8.GetString((byte[])cipher.DecryptRJ256(binaryReadBuff)).TrimEnd('\0');
 		
 		string[] split = text.Split("\n".ToCharArray());
 		for ( int i = 0; i < split.Length; ++i )
