@@ -17,13 +17,15 @@ public class CSDotNetZip
 	
 	public static void UnZipFile(String zipFileName, String exportDirectoryName)
 	{
-		ZipFile zip = new ZipFile(zipFileName, System.Text.Encoding.GetEncoding("utf-8"));
+		using (ZipFile zip = new ZipFile(zipFileName, System.Text.Encoding.GetEncoding("utf-8")))
+		{
 		zip.ZipErrorAction = Ionic.Zip.ZipErrorAction.Skip;
 		
 		foreach (ZipEntry entry in zip)
 		{
 			entry.ExtractExistingFile = Ionic.Zip.ExtractExistingFileAction.OverwriteSilently;
 			entry.Extract(exportDirectoryName);
+		}
 		}
 	}
 	
