@@ -694,13 +694,13 @@ public class SearchScene : GameScene
 					m_TemporarilyDropItemDatas.Add (DropItemData.Create (uint.Parse (ec [2]), count));
 				} else {
                     for (int i = 0; i < m_TemporarilyDropItemDatas.Count; i++) {
-                        if (101 <= uint.Parse(ec[0]) && uint.Parse(ec[0]) < 1000) {
+                        if (101 <= uint.Parse(ec[2]) && uint.Parse(ec[2]) < 1000) {
                             if (m_TemporarilyDropItemDatas[i].BaseItem.ID == App.Instance.FindItem(uint.Parse(ec[2])).ID) {
                                 m_TemporarilyDropItemDatas[i].Count += count;
                                 isNewItem = false;
                                 break;
                             }
-                        } else if (10001 <= uint.Parse(ec[0]) && uint.Parse(ec[0]) < 20000) {
+                        } else if (10001 <= uint.Parse(ec[2]) && uint.Parse(ec[2]) < 20000) {
                             if (m_TemporarilyDropItemDatas[i].BaseUnit.ID == App.Instance.FindUnit(uint.Parse(ec[2])).ID) {
                                 m_TemporarilyDropItemDatas[i].Count += count;
                                 isNewItem = false;
@@ -715,7 +715,7 @@ public class SearchScene : GameScene
 					}
 				}
 
-                Item item2 = App.Instance.FindItem(uint.Parse(ec[0]));
+                Item item2 = App.Instance.FindItem(uint.Parse(ec[2]));
                 if (item2 != null)
                 {
                     if (101 <= item2.ID && item2.ID < 1000)
@@ -778,7 +778,7 @@ public class SearchScene : GameScene
 			} else {
 				m_BattleSceneParam = new BattleSceneParameter ();
 				if (ec.Length > 3 && ec.Length < 5) {
-					m_BattleSceneParam.BattleSceneFile = ec [4];
+					m_BattleSceneParam.BattleSceneFile = ec [3];
 				} else {
 					m_BattleSceneParam.BattleSceneFile = m_RandomBattles [UnityEngine.Random.Range (0, m_RandomBattles.Length)];
 				}
@@ -956,6 +956,9 @@ public class SearchScene : GameScene
         }
         catch(Exception e)
         {
+            m_SearchButton.gameObject.SetActive(true);
+            m_MenuButton.gameObject.SetActive(true);
+            m_RecoveryBtnInvalidSprite.gameObject.SetActive(false);
             OnError(e.Message);
         }
     }
