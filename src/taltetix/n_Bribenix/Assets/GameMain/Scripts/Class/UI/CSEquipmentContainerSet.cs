@@ -16,7 +16,7 @@ public class CSEquipmentContainerSet : CSObject {
 
         GameObjectInfo gameObjectInfo;
         Vector3 pos;
-        if (mEquipmentContainerSetGameObjectPosList[equipmentContainerSetGameObjectIDList[0]].Count > 0)
+        if (mEquipmentContainerSetGameObjectPosList.ContainsKey(equipmentContainerSetGameObjectIDList[0]) && mEquipmentContainerSetGameObjectPosList[equipmentContainerSetGameObjectIDList[0]].Count > 0)
         {
             gameObjectInfo = GameObjectInfo.GetGameObjectInfo(mEquipmentContainerSetGameObjectPosList[equipmentContainerSetGameObjectIDList[0]][0]);
             pos = new Vector3(gameObjectInfo.mPosX, gameObjectInfo.mPosY, gameObjectInfo.mPosZ);
