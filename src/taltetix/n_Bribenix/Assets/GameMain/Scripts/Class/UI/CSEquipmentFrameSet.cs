@@ -28,7 +28,7 @@ public class CSEquipmentFrameSet : CSObject {
 
             GameObjectInfo gameObjectInfo;
             Vector3 pos;
-            if (mEquipmentFrameSetGameObjectPosList[equipmentFrameSetListGameObjectIDList[0]].Count > 0)
+            if (mEquipmentFrameSetGameObjectPosList.ContainsKey(equipmentFrameSetListGameObjectIDList[0]) && mEquipmentFrameSetGameObjectPosList[equipmentFrameSetListGameObjectIDList[0]].Count > 0)
             {
                 gameObjectInfo = GameObjectInfo.GetGameObjectInfo(mEquipmentFrameSetGameObjectPosList[equipmentFrameSetListGameObjectIDList[0]][0]);
                 pos = new Vector3(gameObjectInfo.mPosX, gameObjectInfo.mPosY, gameObjectInfo.mPosZ);
