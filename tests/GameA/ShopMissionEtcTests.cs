@@ -73,6 +73,8 @@ public class ShopMissionEtcTests
 		p.ItemIncrease(115, 10);
 		// two swords of Lv 1 (cost row type 1, Lv 1: 5 of coins 111-114 each), one light coin each
 		Taps("tap HomeDialogWindow.OnClickOKButton", "type EquipCreateDetailWindow.m_CountPopupList 2", "tap EquipCreateDetailWindow.OnClickLightCointPlusButton");
+		// the level picked again after the count: the costs stay those of two
+		Taps("type EquipCreateDetailWindow.m_LvPopupList 10～20", "type EquipCreateDetailWindow.m_LvPopupList 1");
 		Assert.Contains("scene EquipCreateScene", Run("tap EquipCreateDetailWindow.OnClickCreateStartButton", "until EquipCreateScene 30"));
 		Assert.Contains("window EquipCreateResultWindow", Run("seconds 2", "tap EquipCreateScene.OnTouchScreen", "until EquipCreateResultWindow 30"));
 		PlayData saved = Reload();
