@@ -198,6 +198,11 @@ public class UnitGachaEquipTests
 		s = Reload();
 		Assert.Equal(11201u, s.ExpeditionTeams[0].Units.Where(u => u != null).Single().UnitID);
 		Assert.Equal(new[] { "AlphaTeam", "BetaTeam" }, new[] { s.Team[0].Name, s.ExpeditionTeams[0].Name });	// the name goes to the team shown
+		// a member of the operation team put in the expedition team leaves the operation team
+		PlayData p2 = App.Instance.PlayData;
+		p2.SetExpeditionTeamUnit(0, 1, p2.Team[0].Units.First(u => u != null && u.UnitID == 11301));
+		Assert.Equal(new uint[] { 11101 }, p2.Team[0].Units.Where(u => u != null).Select(u => u.UnitID).ToArray());
+		Assert.Equal(new uint[] { 11201, 11301 }, Reload().ExpeditionTeams[0].Units.Where(u => u != null).Select(u => u.UnitID).ToArray());
 	}
 	static PlayData.EquipData Slot0(uint uniqueId) { return Reload().FindUnitData(uniqueId).Equips[0]; }
 
