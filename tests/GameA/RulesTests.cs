@@ -106,6 +106,23 @@ public class RulesTests
 		Assert.Equal(99, unit.Lv);				// the level cap
 	}
 
+	// catches a miss chance that stays at 5% between a quarter and four times the attacker's dexterity (equal: 20%)
+	[Fact]
+	public void BattleMissChanceScalesWithDexterity()
+	{
+		Boot();
+		FieldInfo data = typeof(BattleUnit).GetField("m_UnitData", BindingFlags.NonPublic | BindingFlags.Instance);
+		var units = new BattleUnit[2];
+		for (int i = 0; i < 2; i++)
+		{
+			units[i] = new UnityEngine.GameObject("unit" + i).AddComponent<BattleUnit>();
+			data.SetValue(units[i], new PlayData.UnitData(App.Instance.FindUnit(11101)));
+		}
+		Assert.True(units[0].DEX > 0);
+		int misses = Enumerable.Range(0, 4000).Count(i => BattleUnit.CalcDamage(units[0], units[1], true).isMiss);
+		Assert.InRange(misses, 650, 950);
+	}
+
 	// catches strengthening that passes the strengthening table's value for the unit's level, or ignores the level's row
 	[Fact]
 	public void PowerUpStrengtheningStopsAtTheTableCap()
