@@ -220,7 +220,7 @@ public class RulesTests
 		Assert.Equal(presents + 1, saved.Presents.Length);
 	}
 
-	// catches stamina that does not come back (+1 per 180 s), passes the maximum, is not saved, or spends the overflow last
+	// catches stamina that does not come back (+1 per 180 s), passes the maximum, is not saved, spends the overflow last, or a header counter that never starts again
 	[Fact]
 	public void StaminaRegeneratesAndOverflowIsSpentFirst()
 	{
@@ -245,6 +245,15 @@ public class RulesTests
 		p.UsePlayerStamina(30);
 		Assert.Equal(14, p.GetPlayerStamina());
 		Assert.Equal(0, p.OverStamina);
+
+		// the counter, stopped at the maximum, runs again once stamina is spent and the header refreshed
+		p.SetPlayerStamina(p.MaxStamina);
+		Play.Run("frames 10");
+		p.UsePlayerStamina(12);
+		header.Refresh();
+		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(-7 * 60);
+		Play.Run("frames 5");
+		Assert.Equal(12, p.GetPlayerStamina());
 	}
 
 	// catches a save that loses or shifts a column, files written in plain text, and a cipher that does not read back its own output
