@@ -149,14 +149,20 @@ namespace GameB
 			Assert.Equal("0", Row("UnitUserInfo", "3").Split('\t')[6]);
 		}
 
-		// B14: the detail of a team member; its lock is saved; evolving a team member is refused (msg 4)
+		// B14: the detail of a team member (its exp bar: the exp within its level over that level's next exp); its lock is saved;
+		// evolving a team member is refused (msg 4)
 		[Fact]
 		public void B14_UnitDetail_LockSaved()
 		{
 			Home();
+			CSBaseParam.mUnitUserInfo[1].mLv = 2;
+			CSBaseParam.mUnitUserInfo[1].mExp = CSBaseParam.mNextExp[1] / 2;
 			string s = Do("tap 100008", "longtap 500001#0");
 			Assert.Contains("modal: unitDetail", s);
 			Assert.Contains("初音ミク", s);
+			var detail = ((CSUnitDetailModalScreen)CSModalScreen.mModalScreenDic[TransitionID.unitDetail]).mUnitDetailSet.mUnitDetailObject;
+			Assert.Equal(detail.mGameObjectInfoDic[10101029].mGameObject.transform.localScale.x / 2,
+				detail.mGameObjectInfoDic[10101028].mExpandedAnimationInfo.mScale[0].x, 3);
 			Do("tap 10101008");
 			Assert.EndsWith("\t1", Row("UnitUserInfo", "1"));
 			s = Do("tap 10101006");
