@@ -271,7 +271,7 @@ public class CSMissionListScreen : CSCommonScreen
 				if (tMissionData.mRequiredCount >= tMissionData.mRequired)
 				{
 					tMissionData.mMissionState = MissionStateType.complete;
-					string[] releaseID = tMissionData.mReleaseID.Replace(" ", string.Empty).Replace("\r", string.Empty).Split(':');
+					string[] releaseID = tMissionData.mReleaseID.Replace(" ", string.Empty).Replace("\r", string.Empty).Split(new char[]{':'}, System.StringSplitOptions.RemoveEmptyEntries);
 					releaseIDList.AddRange(releaseID);
 				}
 				continue;
