@@ -174,6 +174,10 @@ namespace GameB
 			s = Next();
 			Assert.Contains("screen: investigateMap", s);
 			Assert.Equal("normal", Row("MapSpotUserInfo", "1011", "302")[3]);
+			// a script whose last line is a command, with no newline after it, ends the story after that command
+			CSMessage m = new CSMessage("あ@\n#label(x)");
+			m.ViewNextMessage();
+			Assert.Null(m.mViewMessage);
 		}
 
 		// spot 303: the fight is computed, replayed (Transit's animation events), won; counters, exp (2 × 10 × 1.5 × 1.2 / 2) and the
