@@ -106,6 +106,23 @@ public class RulesTests
 		Assert.Equal(99, unit.Lv);				// the level cap
 	}
 
+	// catches a miss chance that stays at 5% between a quarter and four times the attacker's dexterity (equal: 20%)
+	[Fact]
+	public void BattleMissChanceScalesWithDexterity()
+	{
+		Boot();
+		FieldInfo data = typeof(BattleUnit).GetField("m_UnitData", BindingFlags.NonPublic | BindingFlags.Instance);
+		var units = new BattleUnit[2];
+		for (int i = 0; i < 2; i++)
+		{
+			units[i] = new UnityEngine.GameObject("unit" + i).AddComponent<BattleUnit>();
+			data.SetValue(units[i], new PlayData.UnitData(App.Instance.FindUnit(11101)));
+		}
+		Assert.True(units[0].DEX > 0);
+		int misses = Enumerable.Range(0, 4000).Count(i => BattleUnit.CalcDamage(units[0], units[1], true).isMiss);
+		Assert.InRange(misses, 650, 950);
+	}
+
 	// catches strengthening that passes the strengthening table's value for the unit's level, or ignores the level's row
 	[Fact]
 	public void PowerUpStrengtheningStopsAtTheTableCap()
@@ -203,7 +220,7 @@ public class RulesTests
 		Assert.Equal(presents + 1, saved.Presents.Length);
 	}
 
-	// catches stamina that does not come back (+1 per 180 s), passes the maximum, is not saved, or spends the overflow last
+	// catches stamina that does not come back (+1 per 180 s), passes the maximum, is not saved, spends the overflow last, or a header counter that never starts again
 	[Fact]
 	public void StaminaRegeneratesAndOverflowIsSpentFirst()
 	{
@@ -228,6 +245,15 @@ public class RulesTests
 		p.UsePlayerStamina(30);
 		Assert.Equal(14, p.GetPlayerStamina());
 		Assert.Equal(0, p.OverStamina);
+
+		// the counter, stopped at the maximum, runs again once stamina is spent and the header refreshed
+		p.SetPlayerStamina(p.MaxStamina);
+		Play.Run("frames 10");
+		p.UsePlayerStamina(12);
+		header.Refresh();
+		p.LastStaminaRecoveryDate = DateTime.Now.AddSeconds(-7 * 60);
+		Play.Run("frames 5");
+		Assert.Equal(12, p.GetPlayerStamina());
 	}
 
 	// catches a save that loses or shifts a column, files written in plain text, and a cipher that does not read back its own output
