@@ -25,7 +25,7 @@ public class CSGameObject
 	public static GameObject mDDCameraGameObject = GameObject.Find("DD Camera");
 	public static GameObject mBackgroundQuadCameraGameObject = GameObject.Find("BackgroundQuad");
 
-	public static GameObject mSmoomlaGameObject = GameObject.Find("Soomla").transform.GetChild(0).gameObject;
+	public static GameObject mSoomlaGameObject = GameObject.Find("Soomla").transform.GetChild(0).gameObject;
 	public static Shader mDefaultShader = Shader.Find("Legacy Shaders/Transparent/Diffuse");
 
 	// 指定したオブジェクトのメモリーを開放して、画像を非表示にしてから削除

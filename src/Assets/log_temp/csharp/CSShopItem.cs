@@ -178,7 +178,7 @@ public class CSShopItem : CSObject
 			}
 		}
 		else{
-			CSGameObject.mSmoomlaGameObject.GetComponent<CSStore>().StartPurchase ( mShopItemBaseInfo.mShopItemID.ToString(), CallbackStore );
+			CSGameObject.mSoomlaGameObject.GetComponent<CSStore>().StartPurchase ( mShopItemBaseInfo.mShopItemID.ToString(), CallbackStore );
 		}
 	}
 	
