@@ -47,7 +47,7 @@ public class CSBattleEffects : CSEffect
 	public Dictionary<WeaponType, int> mImpactSkillEffectDic;					//命中スキルエフェクト管理ディクショナリー
 	public Dictionary<VariationEffectType, int> mVariationEffectDic;			//変化エフェクト管理ディクショナリー
 	private Dictionary<LastBattleResultType, int> mResultDic;					//バトル結果
-	public Dictionary<int, GameObject> mEffectGame0bjectDic;					//戦闘エフェクトデータリスト
+	public Dictionary<int, GameObject> mEffectGameObjectDic;					//戦闘エフェクトデータリスト
 	private GameObjectInfo mActivateWeaponEffectGameObjectInfo;					//起動武器エフェクトゲームオブジェクト
 	private GameObjectInfo mActivateSkillEffectGameObjectInfo;					//起動スキルエフェクトゲームオブジェクト
 	public GameObject gameObject1;
@@ -187,98 +187,98 @@ public class CSBattleEffects : CSEffect
 		this.mResultDic.Add( LastBattleResultType.draw, 200023 );
 
 		//戦闘エフェクトゲームオブジェクトリスト BattleEffects
-		this.mEffectGame0bjectDic = new Dictionary<int, GameObject>();
-		this.mEffectGame0bjectDic.Add( -1, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600000, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600001, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600002, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600003, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600004, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600005, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600006, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600007, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600008, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600009, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600010, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600011, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600012, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600099, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600100, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600101, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600102, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600103, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600104, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600105, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600106, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600107, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600108, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600109, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600110, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600111, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600112, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600199, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600200, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600201, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600202, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600203, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600204, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600205, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600206, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600207, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600208, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600209, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600210, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600211, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600212, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600299, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600500, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600501, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600502, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600503, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600504, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600505, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600506, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600507, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600508, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600509, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600510, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600511, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600512, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600599, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600600, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600601, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600602, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600603, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600604, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600605, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600606, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600607, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600608, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600609, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600610, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600611, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600612, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600699, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600700, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600701, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600702, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600703, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600704, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600705, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600706, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600707, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600708, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600709, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600710, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600711, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600712, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600799, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600801, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600802, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600811, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600812, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600821, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
-		this.mEffectGame0bjectDic.Add( 600822, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic = new Dictionary<int, GameObject>();
+		this.mEffectGameObjectDic.Add( -1, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600000, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600001, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600002, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600003, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600004, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600005, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600006, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600007, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600008, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600009, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600010, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600011, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600012, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600099, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600100, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600101, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600102, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600103, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600104, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600105, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600106, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600107, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600108, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600109, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600110, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600111, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600112, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600199, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600200, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600201, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600202, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600203, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600204, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600205, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600206, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600207, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600208, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600209, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600210, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600211, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600212, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600299, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600500, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600501, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600502, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600503, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600504, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600505, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600506, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600507, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600508, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600509, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600510, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600511, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600512, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600599, Resources.Load( "Prefab/SimpleParticlePack/Flares/Flare04-ColorBurst" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600600, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600601, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600602, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600603, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600604, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600605, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600606, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600607, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600608, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600609, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600610, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600611, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600612, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600699, Resources.Load( "Prefab/Small particle pack/Stars_update" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600700, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600701, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600702, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600703, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600704, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600705, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600706, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600707, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600708, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600709, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600710, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600711, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600712, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600799, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600801, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600802, Resources.Load( "Prefab/Elementals/Prefabs (Mobile)/Fire/Fireball" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600811, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600812, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600821, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
+		this.mEffectGameObjectDic.Add( 600822, Resources.Load( "Prefab/NullGameObject" ) as GameObject );
 
 		this.mEffectObjectList = new Dictionary<GameObject, CSObject>();
 
@@ -921,7 +921,7 @@ public class CSBattleEffects : CSEffect
 		effectObject.CreateParentChildRelationship( this.mGameObjectInfoList[0] );
 
 		UnityEngine.Object.DestroyImmediate( effectObject.mGameObjectInfoList[0].mGameObject );
-		this.SetEffectGameObjectInfo( effectObject.mGameObjectInfoList[0], this.mEffectGame0bjectDic[ effectGameObjectID ] );
+		this.SetEffectGameObjectInfo( effectObject.mGameObjectInfoList[0], this.mEffectGameObjectDic[ effectGameObjectID ] );
 
 		float SX = 1f;
 		if( attackerUnitContainer.mUnitObject.mUnitUserInfo.mUID >= 20000 ){ SX = -1f; }
@@ -984,7 +984,7 @@ public class CSBattleEffects : CSEffect
 			effectObject.CreateParentChildRelationship( this.mGameObjectInfoList[0] );
 
 			UnityEngine.Object.DestroyImmediate( effectObject.mGameObjectInfoList[0].mGameObject );
-			this.SetEffectGameObjectInfo( effectObject.mGameObjectInfoList[0], this.mEffectGame0bjectDic[ effectGameObjectID ] );
+			this.SetEffectGameObjectInfo( effectObject.mGameObjectInfoList[0], this.mEffectGameObjectDic[ effectGameObjectID ] );
 
 			float SX;
 			if( attackerUnitContainer.mUnitObject.mUnitUserInfo.mUID >= 20000 ){ SX = -1f; }
