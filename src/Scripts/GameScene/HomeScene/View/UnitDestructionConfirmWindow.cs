@@ -78,12 +78,12 @@ public class UnitDestructionConfirmWindow : SubWindow
             playdata.RemoveUnitData(m_Units[i]);
         }
 
-        uint WATER = 111u;
+        uint coinID = Define.COIN_FIRE_ID;
 
         for (int i = 0; i < itemSum.Length; ++i)
         {
-            App.Instance.PlayData.ItemIncrease(WATER, itemSum[i], false);
-            ++WATER;
+            App.Instance.PlayData.ItemIncrease(coinID, itemSum[i], false);
+            ++coinID;
         }
 
         App.Instance.PlayData.SaveUserItemData();
