@@ -33,9 +33,9 @@ public class Spot : MonoBehaviour
             {
                 break;
             }
-            float ef_nol = t / sec;
+            float ratio = t / sec;
 
-            sp.alpha = ef_nol;
+            sp.alpha = ratio;
             yield return null;
         }
 

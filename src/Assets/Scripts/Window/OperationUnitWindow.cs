@@ -76,13 +76,13 @@ public class OperationUnitWindow : Window
 	public void OnClickTeamEditButton()
 	{
 		PagePool.FindPagePool<HomePagePool>().LoadUnitPage();
-		var owef = Window.FindWindow<OperationSelectWindow>();
+		var selectWindow = Window.FindWindow<OperationSelectWindow>();
       
 		var team = Window.FindWindow<TeamSettingWindow>();
-        team.NextWindow = owef;
+        team.NextWindow = selectWindow;
 		team.SetMode(TeamSettingWindow.MODE.EDIT);
 		team.Show();
 		Hide();
-		owef.Hide();
+		selectWindow.Hide();
 	}
 }

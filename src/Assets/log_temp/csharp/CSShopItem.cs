@@ -225,9 +225,9 @@ public class CSShopItem : CSObject
 	}
 	void AddBed( GameObject gameObject )
 	{
-		int tavervSize =4;
+		int maxTavernSize =4;
 		int nowTavernSize = int.Parse( CSBaseParam.mUserConfigInfo[ UserConfigType.USR_BED ]);
-		if( nowTavernSize < tavervSize){
+		if( nowTavernSize < maxTavernSize){
 			( CSCommonScreen.mCommonScreenDic[ TransitionID.treatment ] as CSTreatmentScreen ).CallbackMessageBox( gameObject );		
 		}
 		

@@ -130,34 +130,34 @@ public class CSHorizontalTreatmentUnitListScreen : CSListView
 		}
 
 		// リストのユニットを更新
-		int jjj = 9;
-		for( int kkk = 0; kkk < jjj; kkk ++ )
+		int slotCount = 9;
+		for( int slot = 0; slot < slotCount; slot ++ )
 		{
 			// 番号奇数
-			if( kkk % 2 == 0 )
+			if( slot % 2 == 0 )
 			{
-				mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ] );
+				mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ slot ] );
 			}
 			// 番号偶数
 			else
 			{
 				// ユニット情報が空だった場合
-				if( mUnitUserInfoList[ kkk / 2 ].mUUID <= 0 )
+				if( mUnitUserInfoList[ slot / 2 ].mUUID <= 0 )
 				{
-					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ].mUID = 0;
-					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ].mUUID = 0;
-					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ kkk ] );
-					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mGameObjectInfoList[ 0 ].mGameObject, true );
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ slot ].mUID = 0;
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ slot ].mUUID = 0;
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mUnitObject.UpdateUnitUserInfo( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mEmptyUnitUserInfoList[ slot ] );
+					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mGameObjectInfoList[ 0 ].mGameObject, true );
 				}
 				// ユニット情報がある場合
 				else
 				{
 					// 入渠残り時間の取得
-					System.TimeSpan recoveryTime = CSTreatmentScreen.GetRecoveryTime( mUnitUserInfoList[ kkk / 2 ] );
+					System.TimeSpan recoveryTime = CSTreatmentScreen.GetRecoveryTime( mUnitUserInfoList[ slot / 2 ] );
 					// 入渠時間の更新
-					CSTextGameObject.UpdateText( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.mGameObjectInfoDic[ 501052 ], recoveryTime.Hours.ToString( "D2" ) + ":" + recoveryTime.Minutes.ToString( "D2" ) + ":" + recoveryTime.Seconds.ToString( "D2" ) );
-					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mUnitObject.UpdateUnitUserInfo( mUnitUserInfoList[ kkk / 2 ] );
-					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ kkk ].mGameObjectInfoList[ 0 ].mGameObject, true );
+					CSTextGameObject.UpdateText( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mUnitObject.mGameObjectInfoDic[ 501052 ], recoveryTime.Hours.ToString( "D2" ) + ":" + recoveryTime.Minutes.ToString( "D2" ) + ":" + recoveryTime.Seconds.ToString( "D2" ) );
+					mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mUnitObject.UpdateUnitUserInfo( mUnitUserInfoList[ slot / 2 ] );
+					CSGameObject.SetActive( mTeamContainerSetUnitList.mTeamSetList[ 0 ].mUnitContainerList[ slot ].mGameObjectInfoList[ 0 ].mGameObject, true );
 				}
 			}
 		}

@@ -82,8 +82,8 @@ public class EquipBaseInfo {
 	
 	// 運の強さ
 	public int mLuc {
-		get { return melug; }
-		set { melug = value; }
+		get { return meluc; }
+		set { meluc = value; }
 	}
 
 	// スキルID
@@ -557,7 +557,7 @@ public class EquipBaseInfo {
 	int mespd;
 	
 	// 運の強さ
-	int melug;
+	int meluc;
 
 	// スキルID
 	int meskillID;

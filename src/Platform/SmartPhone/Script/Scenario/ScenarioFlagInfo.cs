@@ -62,12 +62,12 @@ public class ScenarioFlagInfo : MapSpotInfo
 		int i = 0;
 		for(; i < cnt; i++)
 		{
-			string[] assetFolFig = assetFile[i].Split('\t');
+			string[] columns = assetFile[i].Split('\t');
 
 			ScenarioFlagInfo scenarioFlagInfoTmp = new ScenarioFlagInfo();
-			scenarioFlagInfoTmp.mMapChapterID   = int.Parse(assetFolFig[0]);
-			scenarioFlagInfoTmp.mScenarioFlagID = int.Parse(assetFolFig[1]);
-			scenarioFlagInfoTmp.mScenarioFlag   = int.Parse(assetFolFig[2]);
+			scenarioFlagInfoTmp.mMapChapterID   = int.Parse(columns[0]);
+			scenarioFlagInfoTmp.mScenarioFlagID = int.Parse(columns[1]);
+			scenarioFlagInfoTmp.mScenarioFlag   = int.Parse(columns[2]);
 			scenarioFlagInfo[scenarioFlagInfoTmp.mScenarioFlagID * 1000 + scenarioFlagInfoTmp.mMapChapterID] = scenarioFlagInfoTmp;
 		}
 

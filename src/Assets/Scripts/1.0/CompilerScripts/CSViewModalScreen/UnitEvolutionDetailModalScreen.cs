@@ -64,7 +64,7 @@ public class CSUnitEvolutionDetailModalScreen : CSModalScreen
         };
 
         //開眼コインの情報紐付け
-        Dictionary<int, int> noveliCoinDic = new Dictionary<int, int>(){
+        Dictionary<int, int> evolutionCoinDic = new Dictionary<int, int>(){
                                                             {111,510010},
                                                             {112,510013},
                                                             {113,510012},
@@ -75,12 +75,12 @@ public class CSUnitEvolutionDetailModalScreen : CSModalScreen
 
         //ゲームオブジェクトの色情報
         Dictionary<int,Color?> colDic = new Dictionary<int,Color?>(){
-                                                            {noveliCoinDic[111],CSBaseParam.mGameObjectInfoBase[510010].mColor},
-                                                            {noveliCoinDic[112],CSBaseParam.mGameObjectInfoBase[510013].mColor},
-                                                            {noveliCoinDic[113],CSBaseParam.mGameObjectInfoBase[510012].mColor},
-                                                            {noveliCoinDic[114],CSBaseParam.mGameObjectInfoBase[510011].mColor},
-                                                            {noveliCoinDic[115],CSBaseParam.mGameObjectInfoBase[510014].mColor},
-                                                            {noveliCoinDic[116],CSBaseParam.mGameObjectInfoBase[510015].mColor}
+                                                            {evolutionCoinDic[111],CSBaseParam.mGameObjectInfoBase[510010].mColor},
+                                                            {evolutionCoinDic[112],CSBaseParam.mGameObjectInfoBase[510013].mColor},
+                                                            {evolutionCoinDic[113],CSBaseParam.mGameObjectInfoBase[510012].mColor},
+                                                            {evolutionCoinDic[114],CSBaseParam.mGameObjectInfoBase[510011].mColor},
+                                                            {evolutionCoinDic[115],CSBaseParam.mGameObjectInfoBase[510014].mColor},
+                                                            {evolutionCoinDic[116],CSBaseParam.mGameObjectInfoBase[510015].mColor}
         };
 
         //フラグ初期化
@@ -95,7 +95,7 @@ public class CSUnitEvolutionDetailModalScreen : CSModalScreen
             itemUserInfo = itemUserInfo.GetItemUserInfo(CSBaseParam.mItemUserInfo, coinList[position]);
             if ((itemUserInfo.mPossessions - (itemUserInfoList[position].mPossessions)) < 0)
             {
-                colDic[noveliCoinDic[coinList[position]]] = new Color(1f, 0f, 0f, 1f);
+                colDic[evolutionCoinDic[coinList[position]]] = new Color(1f, 0f, 0f, 1f);
                 coinOK = false;
             }
         }

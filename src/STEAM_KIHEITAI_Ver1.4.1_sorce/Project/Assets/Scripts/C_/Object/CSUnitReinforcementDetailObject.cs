@@ -362,7 +362,7 @@ public class CSUnitReinforcementDetailObject : CSObject
         CSUnitDetailModalScreen unitDetailModalScreen = (CSUnitDetailModalScreen)CSModalScreen.mModalScreenDic[TransitionID.unitDetail];
         CSSound.MixStartSEPlay();
         InitUnitReinforcement();
-        Dictionary<float, int> finetablereine = new Dictionary<float, int>{
+        Dictionary<float, int> magnificationWeights = new Dictionary<float, int>{
       {1,200},{0.7f,400},{0.5f,300},{0f,100}
     };
         List<int> tmpReinforcementDiffParam = new List<int>
@@ -379,7 +379,7 @@ public class CSUnitReinforcementDetailObject : CSObject
             int rand = UnityEngine.Random.Range(0, 1000);
             int totalProb = 0;
             float reinforcementMagnification = 0;
-            foreach (var item in finetablereine)
+            foreach (var item in magnificationWeights)
             {
                 if (rand >= totalProb && rand < totalProb + item.Value)
                 {
