@@ -116,17 +116,9 @@ namespace Player
 
 		static bool IsBehaviour(Type t) { return t != null && typeof(MonoBehaviour).IsAssignableFrom(t); }
 
-		// CSFenvono (Main Camera's coroutine runner) only where it is a MonoBehaviour of its own, not CSVocadol under another name
-		static bool Wanted(string c)
-		{
-			if (c != "CSFenvono") return true;
-			Type t = FindType(c), v = FindType("CSVocadol");
-			return IsBehaviour(t) && (v == null || !(t.IsAssignableFrom(v) || v.IsAssignableFrom(t)));
-		}
-
 		// game B's scene: "path:Component,Component"; the effects under GeneralEffectGameObject start hidden
 		static readonly string[] ChronicleScene = {
-			"Main Camera:Camera,CSCommunication,CachingLoad,CSFenvono,CSVocadol", "Frame Camera:Camera", "DD Camera:Camera",
+			"Main Camera:Camera,CSCommunication,CachingLoad,CSVocadol", "Frame Camera:Camera", "DD Camera:Camera",
 			"BackgroundQuad", "BackgroundQuad/Quad:SpriteRenderer", "Soomla", "Soomla/Store:CSStore",
 			"GeneralEffectGameObject", "~PaperEffect", "~GetUnit", "~GetUnit/Card:ParticleSystem", "~GetUnit/Detail:CSGetUnitDetailModalScreenAnimation",
 			"~GetItem", "~GetItem/Particle:ParticleSystem", "~ADVDetail", "~ADVDetail/Detail:CSADVDetailModalScreen", "~ADVDetail/Detail/Body",
@@ -161,7 +153,7 @@ namespace Player
 				int slash = path.LastIndexOf('/');
 				GameObject parent = slash < 0 ? null : made[path.Substring(0, slash)];
 				GameObject go = NewObject(path.Substring(slash + 1), parent == null ? null : parent.transform,
-					!pc[0].StartsWith("~") || pc[0].IndexOf('/') >= 0, pc.Length > 1 ? pc[1].Split(',').Where(Wanted).ToArray() : new string[0]);
+					!pc[0].StartsWith("~") || pc[0].IndexOf('/') >= 0, pc.Length > 1 ? pc[1].Split(',') : new string[0]);
 				if (go.name == "Main Camera") SetMember(go, "tag", "MainCamera");
 				made[path] = go;
 			}
