@@ -313,11 +313,11 @@ public class GachaWindow : SubWindow {
 		d.LoadPlayerData();
 
 		if(type == 0) {
-			if(d.GetItemCount(101u) >= cost) {
+			if(d.GetItemCount(Define.COIN_ID) >= cost) {
 				// 指定のガチャを引く.
 
 				// 枚数消費
-				App.Instance.PlayData.ItemIncrease(101u, -cost, true);
+				App.Instance.PlayData.ItemIncrease(Define.COIN_ID, -cost, true);
 
 				if(m_GachaCount == 1) {
 					App.Instance.PlayData.Info.GachaR_Count++;
@@ -333,10 +333,10 @@ public class GachaWindow : SubWindow {
 					Window.FindWindow<InductionDialogWindow>().ShowCoinDialog();
 			}
 		} else {
-			if(d.GetItemCount(111u) >= cost
-				&& d.GetItemCount(112u) >= cost
-				&& d.GetItemCount(113u) >= cost
-				&& d.GetItemCount(114u) >= cost
+			if(d.GetItemCount(Define.COIN_FIRE_ID) >= cost
+				&& d.GetItemCount(Define.COIN_WIND_ID) >= cost
+				&& d.GetItemCount(Define.COIN_SOIL_ID) >= cost
+				&& d.GetItemCount(Define.COIN_WATER_ID) >= cost
 				) {
 				for(int j = 1 ; j <= 4 ; j++) {
 					App.Instance.PlayData.ItemIncrease((uint)(110 + j), -cost, true);

@@ -35,11 +35,11 @@ public class ShopListItem : MonoBehaviour
 			m_IconSprite.spriteName = "item_" + m_ShopItem.ItemID;
             m_PriceLabel.text = "x" + m_ShopItem.Price;
 			if (shopItem.Category == ShopItem.ProductCategory.TeamExpansion) {
-				if (shopItem.ItemID == 133 && App.Instance.PlayData.TeamSlotOperation >= 4) {
+				if (shopItem.ItemID == Define.TEAM_OP_SLOT_ID && App.Instance.PlayData.TeamSlotOperation >= Define.OP_TEAM_MAX_COUNT) {
 					m_BuyButtonLabel.text = "売り切れ";
 					m_BuyButton.GetComponent<BoxCollider2D>().enabled = false;
 					m_BuyButton.GetComponent<BoxCollider2D>().enabled = false;
-				} else if (shopItem.ItemID == 134 && App.Instance.PlayData.TeamSlotExpedition >= 4) {
+				} else if (shopItem.ItemID == Define.TEAM_EX_SLOT_ID && App.Instance.PlayData.TeamSlotExpedition >= Define.EX_TEAM_MAX_COUNT) {
 					m_BuyButtonLabel.text = "売り切れ";
 					m_BuyButton.GetComponent<BoxCollider2D>().enabled = false;
 					m_BuyButton.GetComponent<BoxCollider2D>().enabled = false;
@@ -79,14 +79,14 @@ public class ShopListItem : MonoBehaviour
 	public void Update()
 	{
 		if (m_ShopItem != null && m_ShopItem.Category == ShopItem.ProductCategory.TeamExpansion) {
-			if (m_ShopItem.ItemID == 133 && App.Instance.PlayData.TeamSlotOperation >= 4) {
+			if (m_ShopItem.ItemID == Define.TEAM_OP_SLOT_ID && App.Instance.PlayData.TeamSlotOperation >= Define.OP_TEAM_MAX_COUNT) {
 				if(m_BuyButton.GetComponent<BoxCollider2D>().enabled == true)
 				{
 					m_BuyButtonLabel.text = "売り切れ";
 					m_BuyButton.GetComponent<BoxCollider2D>().enabled = false;
 					m_BuyButton.SetState(UIButtonColor.State.Disabled, true);
 				}
-			} else if (m_ShopItem.ItemID == 134 && App.Instance.PlayData.TeamSlotExpedition >= 4) {
+			} else if (m_ShopItem.ItemID == Define.TEAM_EX_SLOT_ID && App.Instance.PlayData.TeamSlotExpedition >= Define.EX_TEAM_MAX_COUNT) {
 				if(m_BuyButton.GetComponent<BoxCollider2D>().enabled == true)
 				{
 					m_BuyButtonLabel.text = "売り切れ";

@@ -38,9 +38,9 @@ public class StaminaWindow : Window
 	/// </summary>
 	protected override void OnEnable()
 	{
-		m_CoinLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(101);
+		m_CoinLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(Define.COIN_ID);
 
-		int itemCount = App.Instance.PlayData.GetItemCount(121);
+		int itemCount = App.Instance.PlayData.GetItemCount(Define.STAMINA_MEDICINE_ID);
 		m_StaminaItemCountLabel.text = "x" + itemCount;
 
 		base.OnEnable();
@@ -51,7 +51,7 @@ public class StaminaWindow : Window
 	/// </summary>
 	public void OnClickYesButton()
 	{
-		var count = App.Instance.PlayData.GetItemCount(101);
+		var count = App.Instance.PlayData.GetItemCount(Define.COIN_ID);
 
 		if (count <= 0)
 		{
@@ -68,7 +68,7 @@ public class StaminaWindow : Window
             }
 
             App.Instance.PlayData.AddPlayerStamina(App.Instance.PlayData.MaxStamina);
-            App.Instance.PlayData.ItemIncrease(101, -1);
+            App.Instance.PlayData.ItemIncrease(Define.COIN_ID, -1);
             App.Instance.PlayData.SavePlayerData();
             App.Instance.PlayData.SaveUserItemData();
 			Panel.FindPanel<MainHeaderPanel>().Refresh();
@@ -92,7 +92,7 @@ public class StaminaWindow : Window
 	/// </summary>
 	public void OnClickStaminaItemButton()
 	{
-		var itemCount = App.Instance.PlayData.GetItemCount(121);
+		var itemCount = App.Instance.PlayData.GetItemCount(Define.STAMINA_MEDICINE_ID);
 
 		if(0 < itemCount)
 		{
@@ -103,7 +103,7 @@ public class StaminaWindow : Window
                 return;
             }
 
-            App.Instance.PlayData.ItemIncrease(121 , -1 , true);
+            App.Instance.PlayData.ItemIncrease(Define.STAMINA_MEDICINE_ID , -1 , true);
             App.Instance.PlayData.AddPlayerStamina(App.Instance.PlayData.MaxStamina);
             App.Instance.PlayData.SavePlayerData();
             Panel.FindPanel<MainHeaderPanel>().Refresh();

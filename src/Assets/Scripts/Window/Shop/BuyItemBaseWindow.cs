@@ -42,7 +42,7 @@ public class BuyItemBaseWindow : SubWindow
 			m_ListItems.Add(item);
 		}
 		m_ContentGrid.Reposition();
-		m_CoinLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(101);
+		m_CoinLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(Define.COIN_ID);
 	}
 
 	/// <summary>
@@ -59,18 +59,18 @@ public class BuyItemBaseWindow : SubWindow
 		var item = listItem.ShopItem;
 		PlayData playData = App.Instance.PlayData;
 
-		if (playData.GetItemCount(101) < item.Price)
+		if (playData.GetItemCount(Define.COIN_ID) < item.Price)
 		{
 			Window.FindWindow<InductionDialogWindow>().ShowCoinDialog();
 			return;
 		}
 
-		playData.ItemIncrease(101, -(int)item.Price, false);
+		playData.ItemIncrease(Define.COIN_ID, -(int)item.Price, false);
 		playData.ItemIncrease(item.ItemID, item.Count, true);
 		playData.MissionCheck_BuyItemWithCoin(1);
 
 		HomeDialogWindow.ShowIconDialog("購入完了", item.ItemID, item.Name + item.Count + item.CountStr + "\n購入しました！", HomeDialogWindow.Buttons.OK);
-		m_CoinLabel.text = string.Empty + playData.GetItemCount(101);
+		m_CoinLabel.text = string.Empty + playData.GetItemCount(Define.COIN_ID);
 		Panel.FindPanel<MainHeaderPanel>().Refresh();
 	}
 
