@@ -37,7 +37,7 @@ public class PowerUpMaterialUnit : MonoBehaviour
                 t = tim;
             }
 
-            float a = (float)t / tim;
+            float a = t / tim;
             a = 1 - a;
             a = a * a * a;
             a = (1 - a);
@@ -70,7 +70,7 @@ public class PowerUpMaterialUnit : MonoBehaviour
                 t = tim;
             }
 
-            float a = (float)t / tim;
+            float a = t / tim;
             a = 1 - a;
             a = a * a;
             a = (1 - a);

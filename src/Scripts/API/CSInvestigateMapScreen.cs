@@ -188,7 +188,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		{
 			// マップ上のスポット操作
 			int cellDigit = CSBaseParam.mMapSpotID;
-			int colmunDigit = (int)cellDigit / 100;
+			int colmunDigit = cellDigit / 100;
 			int rowDigit = cellDigit % 100;
 			
 			((CSVerticalMapSpotListScreen)CSListView.mScrollListDic[ListViewID.verticalMapSpotListScreen])
@@ -228,7 +228,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		
 		
 		int cellDigit = CSBaseParam.mMapSpotID;
-		int colmunDigit = (int)cellDigit / 100;
+		int colmunDigit = cellDigit / 100;
 		int rowDigit = cellDigit % 100;
 		
 		// 衛星イベント探索選出中か
@@ -251,10 +251,10 @@ public class CSInvestigateMapScreen : CSCommonScreen
 			// 四方向の位置を算出
 			int[] aroundMapSpot = new int[4]
 			{
-				((int)rowDigit == 0 ? -1 : cellDigit-1),
-				((int)colmunDigit == 6 ? -1 : cellDigit+100), 
-				((int)rowDigit == 19 ? -1 : cellDigit+1), 
-				((int)colmunDigit == 0 ? -1 : cellDigit-100) 
+				(rowDigit == 0 ? -1 : cellDigit-1),
+				(colmunDigit == 6 ? -1 : cellDigit+100), 
+				(rowDigit == 19 ? -1 : cellDigit+1), 
+				(colmunDigit == 0 ? -1 : cellDigit-100) 
 			};
 			
 			// IDとの変換テーブル
@@ -363,7 +363,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 			return -1;
 		}
 		
-		int colmunDigit = (int)cellDigit / 100;
+		int colmunDigit = cellDigit / 100;
 		int rowDigit = cellDigit % 100;
 		// 次の行き先を割り出す
 		// 現在移動可能なスポットの状態を保存する
@@ -381,10 +381,10 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		// 進める可能な天体候補をスポット状態に入れる
 		int[] roundMapSpot = new int[4]
 		{
-			((int)rowDigit == 0 ? -1 : cellDigit-1), 
-			((int)colmunDigit == 6 ? -1 : cellDigit+100), 
-			((int)rowDigit == 19 ? -1 : cellDigit+1), 
-			((int)colmunDigit == 0 ? -1 : cellDigit-100) 
+			(rowDigit == 0 ? -1 : cellDigit-1), 
+			(colmunDigit == 6 ? -1 : cellDigit+100), 
+			(rowDigit == 19 ? -1 : cellDigit+1), 
+			(colmunDigit == 0 ? -1 : cellDigit-100) 
 		};
 				
 		// 選択肢インデックと進める（次の）候補IDの取得
@@ -413,7 +413,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		}
 			
 		// 外部イベントの削除
-		colmunDigit = ((int)cellDigit / 100);
+		colmunDigit = (cellDigit / 100);
 		rowDigit = cellDigit % 100;
 		
 		String satelliteDigit = mapSpotConteinList[colmunDigit+(rowDigit*7)].mMapSpotObject.mMapSpotUserInfo.mDirectState.ToString();
@@ -456,7 +456,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 		if(traversableSize.Count==1)
 		{
 			// 現在の位置
-			colmunDigit = ((int)cellDigit / 100);
+			colmunDigit = (cellDigit / 100);
 			rowDigit = cellDigit % 100;
 			CSGameObject.SetActive(mapSpotConteinList[colmunDigit+(rowDigit*7)].mMapSpotObject.mGameObjectInfoDic[CURRENT_ARROW_ID]
 							.mGameObject, false);
@@ -497,7 +497,7 @@ public class CSInvestigateMapScreen : CSCommonScreen
 	private void UnknownAction(CSMapSpot mapSpot)
 	{
 		int cellDigit = CSBaseParam.mMapSpotID;
-		int colmunDigit = (int)cellDigit / 100;
+		int colmunDigit = cellDigit / 100;
 		int rowDigit = cellDigit % 100;
 		
 		List<CSMapSpotContainer> mapSpotConteinList = ((CSVerticalMapSpotListScreen)CSListView.mScrollListDic

@@ -149,7 +149,7 @@ public class CSVerticalTeamBuildListScreen : CSListView
         }
 
         // ビューポジションの移動位置を算出
-        mSubCameraEndPosition = new Vector3(mSubCameraStartPosition.x, mSubCameraStartPosition.y - Mathf.Clamp((float)Math.Ceiling(viewTeamCount / (float)1.0) - 1.8f, 0, (float)Math.Ceiling(viewTeamCount / (float)1.0) - 1.8f) * mTeamFrameSetList.mTeamContainerSetList[0].mGameObjectInfoList[0].mHeight, mSubCameraStartPosition.z);
+        mSubCameraEndPosition = new Vector3(mSubCameraStartPosition.x, mSubCameraStartPosition.y - Mathf.Clamp((float)Math.Ceiling(viewTeamCount / 1.0f) - 1.8f, 0, (float)Math.Ceiling(viewTeamCount / 1.0f) - 1.8f) * mTeamFrameSetList.mTeamContainerSetList[0].mGameObjectInfoList[0].mHeight, mSubCameraStartPosition.z);
 
         // スクロールバーオブジェクトの位置変更
         mScrollBarObject.UpdateBar(this);
