@@ -88,16 +88,16 @@ public class UserInfoWindow : SubWindow {
         m_UserNameInput.text = App.Instance.PlayData.Name;
         UserNameLabel.text = App.Instance.PlayData.Name;
         
-        UserLevelLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Lv;
-        UserExpLabel.text =  string.Empty + (App.Instance.PlayData as PlayData).Exp;
-        UnitCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Units.Length + "/" + (App.Instance.PlayData as PlayData).UnitListSlot;
-        EquipCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Equips.Length + "/" + (App.Instance.PlayData as PlayData).EquipListSlot;
+        UserLevelLabel.text = string.Empty + App.Instance.PlayData.Lv;
+        UserExpLabel.text =  string.Empty + App.Instance.PlayData.Exp;
+        UnitCountLabel.text = string.Empty + App.Instance.PlayData.Units.Length + "/" + App.Instance.PlayData.UnitListSlot;
+        EquipCountLabel.text = string.Empty + App.Instance.PlayData.Equips.Length + "/" + App.Instance.PlayData.EquipListSlot;
         HPHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(122);
         STHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(121);
 		
-        TeamCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).Team.Length + "/" + 4;
+        TeamCountLabel.text = string.Empty + App.Instance.PlayData.Team.Length + "/" + 4;
 		
-        ExpeditionTeamCountLabel.text = string.Empty + (App.Instance.PlayData as PlayData).ExpeditionTeams.Length + "/" + 4;
+        ExpeditionTeamCountLabel.text = string.Empty + App.Instance.PlayData.ExpeditionTeams.Length + "/" + 4;
         UserIDLabel.text = string.Empty + ((PlayData)App.Instance.PlayData).Info.UserID;
 		
 		LoadingWindow.Hide();
