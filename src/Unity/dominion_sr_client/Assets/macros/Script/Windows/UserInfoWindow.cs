@@ -92,13 +92,13 @@ public class UserInfoWindow : SubWindow {
         UserExpLabel.text =  string.Empty + App.Instance.PlayData.Exp;
         UnitCountLabel.text = string.Empty + App.Instance.PlayData.Units.Length + "/" + App.Instance.PlayData.UnitListSlot;
         EquipCountLabel.text = string.Empty + App.Instance.PlayData.Equips.Length + "/" + App.Instance.PlayData.EquipListSlot;
-        HPHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(122);
-        STHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(121);
+        HPHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(Define.LIFE_MEDICINE_ID);
+        STHealingPortionCountLabel.text = string.Empty + App.Instance.PlayData.GetItemCount(Define.STAMINA_MEDICINE_ID);
 		
-        TeamCountLabel.text = string.Empty + App.Instance.PlayData.Team.Length + "/" + 4;
+        TeamCountLabel.text = string.Empty + App.Instance.PlayData.Team.Length + "/" + Define.OP_TEAM_MAX_COUNT;
 		
-        ExpeditionTeamCountLabel.text = string.Empty + App.Instance.PlayData.ExpeditionTeams.Length + "/" + 4;
-        UserIDLabel.text = string.Empty + ((PlayData)App.Instance.PlayData).Info.UserID;
+        ExpeditionTeamCountLabel.text = string.Empty + App.Instance.PlayData.ExpeditionTeams.Length + "/" + Define.EX_TEAM_MAX_COUNT;
+        UserIDLabel.text = string.Empty + App.Instance.PlayData.Info.UserID;
 		
 		LoadingWindow.Hide();
         yield return null;
@@ -109,7 +109,7 @@ public class UserInfoWindow : SubWindow {
     public void ChangeUserNameSubmitButton()
     {
         App.Instance.PlayData.SetUserName(UIInput.current.value);
-        ((PlayData)App.Instance.PlayData).SavePlayerData();
+        App.Instance.PlayData.SavePlayerData();
         App.Instance.PlayData.MissionCheck_ChangeNameCount(1);
         Panel.FindPanel<MainHeaderPanel>().Refresh();
     }
