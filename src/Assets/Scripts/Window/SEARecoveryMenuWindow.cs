@@ -18,7 +18,7 @@ public class SEARecoveryMenuWindow : Window
 		ShowTime = 0f;
 		m_SearchScene = scene;
 		App.Instance.PlayData.LoadPlayerData();
-		itemCount = App.Instance.PlayData.GetItemCount(122);
+		itemCount = App.Instance.PlayData.GetItemCount(Define.LIFE_MEDICINE_ID);
 		
 		m_Label.text = ""+itemCount;
 		
@@ -32,7 +32,7 @@ public class SEARecoveryMenuWindow : Window
 			m_UnitData = App.Instance.PlayData.CurrentTeam.Units[m_SearchScene.ClickUnitIconNum];
 			if(m_UnitData.HP != m_UnitData.MaxHP)
 			{
-			App.Instance.PlayData.ItemIncrease(122, -1, true);
+			App.Instance.PlayData.ItemIncrease(Define.LIFE_MEDICINE_ID, -1, true);
 			
 			
 			m_Effects[m_SearchScene.ClickUnitIconNum].SetActive(true);

@@ -721,10 +721,10 @@ public class BattleScene : GameScene
 			
 			if (m_PlayerTeam.TotalHP == 0)
 			{
-				if (App.Instance.PlayData.GetItemCount(101u) > 0)
+				if (App.Instance.PlayData.GetItemCount(Define.COIN_ID) > 0)
 				{
 					BattleContinueWindow w = Window.FindWindow<BattleContinueWindow>();
-					w.Setup(this, App.Instance.PlayData.GetItemCount(101u));
+					w.Setup(this, App.Instance.PlayData.GetItemCount(Define.COIN_ID));
 					w.Show();
 
 					while (w.IsShowed)
@@ -734,7 +734,7 @@ public class BattleScene : GameScene
 
 					if (w.ResultYes)
 					{
-						App.Instance.PlayData.ItemIncrease(101u, -1, true);
+						App.Instance.PlayData.ItemIncrease(Define.COIN_ID, -1, true);
 						for (int i = 0; i < m_PlayerTeam.Units.Length; i++)
 						{
 							if (m_PlayerTeam.Units[i] == null)
