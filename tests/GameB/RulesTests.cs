@@ -222,6 +222,17 @@ namespace GameB
 			Assert.InRange(since.TotalHours, 0, 24);
 			Assert.Equal(59, CSTimer.mDateTimeMission.ToLocalTime().Minute);
 			Assert.Contains(CSTimer.mDateTimeMission.ToString("s"), CSBaseParam.mUserConfigInfo[UserConfigType.USR_TIME]);
+
+			// reset on Monday 1 June (the mark 04:59 that day), opened again on Tuesday 2 June: no second weekly or monthly reset
+			TimeSpan shift = CSTimer.mTimeSpanDifference;
+			CSTimer.mTimeSpanDifference = DateTime.UtcNow - new DateTime(2026, 6, 2, 10, 0, 0, DateTimeKind.Local).ToUniversalTime();
+			CSTimer.mDateTimeMission = new DateTime(2026, 6, 1, 4, 59, 0, DateTimeKind.Local).ToUniversalTime();
+			m[101].mRequiredCount = m[201].mRequiredCount = m[301].mRequiredCount = 1;
+			screen.ConfirmMission(m);
+			CSTimer.mTimeSpanDifference = shift;
+			Assert.Equal(0, m[101].mRequiredCount);
+			Assert.Equal(1, m[201].mRequiredCount);
+			Assert.Equal(1, m[301].mRequiredCount);
 		}
 
 		// catches: treatment time (rarity minutes per HP lost), partial healing by the time left, release of healed units only

@@ -183,7 +183,7 @@ public class CSMissionListScreen : CSCommonScreen
         int tWeekSum = 0;
         int tMonthSum = 0;
         int tDaySpan = (int)tTimeSpan.TotalDays;
-        System.DateTime tNextDateTime = CSTimer.mDateTimeMission.ToLocalTime();
+        System.DateTime tNextDateTime = CSTimer.mDateTimeMission.ToLocalTime().AddDays(1);
         System.TimeSpan tTimeSpanDay = new System.TimeSpan(1, 0, 0, 0);
 
         for (tDaySum = 0, tWeekSum = 0, tMonthSum = 0; tDaySum < tDaySpan; tDaySum++)
