@@ -178,6 +178,9 @@ namespace GameB
 			CSMessage m = new CSMessage("あ@\n#label(x)");
 			m.ViewNextMessage();
 			Assert.Null(m.mViewMessage);
+			// a direction is added to those the spot already has
+			new CSMessage("#label(top)\n#direction(1011:301=8)\nあ@").ViewNextMessage();
+			Assert.Equal("28", Row("MapSpotUserInfo", "1011", "301")[2]);
 		}
 
 		// spot 303: the fight is computed, replayed (Transit's animation events), won; counters, exp (2 × 10 × 1.5 × 1.2 / 2) and the

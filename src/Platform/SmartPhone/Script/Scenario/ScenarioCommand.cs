@@ -713,7 +713,7 @@ public class ScenarioCommand
 		// 指定の方向がまだ含まれていないとき
 		if(mapSpotUserinfo.mDirectState.IndexOf(no[2]) < 0)
 		{
-			mapSpotUserinfo.mDirectState = no[2];
+			mapSpotUserinfo.mDirectState += no[2];
 			(new MapSpotUserInfo()).SaveMapSpotUserInfo(CSBaseParam.mMapSpotUserInfo,  "DataFile/User/MapSpotUserInfo_txt.bytes");
 		}
 	} // func UpdateDirectState
