@@ -12,7 +12,7 @@ public class CSCommunication : MonoBehaviour
 	const string USERCONFIG_FILE = "DataFile/User/UserConfigInfo_txt.bytes";
 	const string CIPHER_KEY = "VOCADOLCHRONICLE-local-key-12345";
 	const string CIPHER_IV = "VOCADOLCHRONICLE-local-iv-123456";
-	const string USER_REGIST_URL = "http://user.example/usr/aiOp.php";
+	const string USER_REGIST_URL = "https://user.example/usr/aiOp.php";
 	public const Int32 USER_REGIST_ITEM_ID = 12136;
 
 	Int32 mRetryCount = 0;
