@@ -336,7 +336,9 @@ public abstract class CSAbstractInterface : MonoBehaviour {
 				gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x * (int)mGameObjectInfo.mExpandedAnimationInfo.mDirection[mGameObjectInfo.mExpandedAnimationInfo.mNextEndPosID], gameObject.transform.localScale.y, gameObject.transform.localScale.z);
 			} else {
 				mLastDistance = Vector3.Distance(newMovePos, endPos);
-				if(mGameObjectInfo.mExpandedAnimationInfo.mLocalParam) {
+				if(mGameObjectInfo.mExpandedAnimationInfo.mMoveFlag == MoveFlag.stopFluctuation) {
+					// 揺らぎ移動の座標は上で設定済み
+				} else if(mGameObjectInfo.mExpandedAnimationInfo.mLocalParam) {
 					mGameObjectInfo.mGameObject.transform.localPosition = new Vector3(newMovePos.x, newMovePos.y, newMovePos.z);
 				} else {
 					mGameObjectInfo.mGameObject.transform.position = new Vector3(newMovePos.x, newMovePos.y, newMovePos.z);
