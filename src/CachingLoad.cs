@@ -144,7 +144,7 @@ public class CachingLoad : MonoBehaviour
 		}
 		else
 		{
-			while (!Caching.ready) { }
+			while (!Caching.ready) yield return null;
 			uint mCRC = Convert.ToUInt32(mVersionInfo[Path.GetFileName(url)].mCRC, 16);
 			using (WWW www = WWW.LoadFromCacheOrDownload(url, version, mCRC))
 			{
